@@ -1,0 +1,19 @@
+using UnityEngine;
+using Configs;
+using Engine;
+
+public class PanelManager : MonoBehaviour
+{
+	
+	// Use this for initialization
+	void Start ()
+	{
+	}
+	
+	// Update is called once per frame
+
+	void Update ()
+	{
+	}
+
+}
