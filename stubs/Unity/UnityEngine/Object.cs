@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Object (the Unity engine is not rebuilt): the base of every engine
-// object, with a name, destroy state and Unity's "destroyed equals null" comparison.
+// object, with a name, Instantiate, end-of-frame Destroy and Unity's "destroyed equals null".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,5 +25,53 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+        public static Object Instantiate(Object original) { return Clone(original, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            Object o = Clone(original, null);
+            Transform t = o is GameObject g ? g.transform : (o as Component)?.transform;
+            if (t != null) { t.position = position; t.rotation = rotation; }
+            return o;
+        }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
+
+        static Object Clone(Object original, Transform parent)
+        {
+            if (original is GameObject go) return go.CloneTree(parent, true);
+            if (original is Component c) return c.gameObject.CloneTree(parent, true).GetComponent(c.GetType());
+            return (Object)original.MemberwiseClone();
+        }
+
+        public static void Destroy(Object obj) { if (obj) PlayerLoop.destroyQueue.Add(obj); }
+        public static void Destroy(Object obj, float t)
+        {
+            if (obj) PlayerLoop.Delay(t, () => Destroy(obj));
+        }
+        public static void DestroyImmediate(Object obj) { if (obj) obj.DestroyNow(); }
+
+        internal virtual void DestroyNow() { destroyed = true; }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.kept = true;
+        }
+
+        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = new List<Object>();
+            foreach (GameObject root in PlayerLoop.roots.ToArray())
+                foreach (Transform t in root.transform.SelfAndDescendants())
+                {
+                    if (!t.gameObject.activeInHierarchy) continue;
+                    if (type.IsInstanceOfType(t.gameObject)) found.Add(t.gameObject);
+                    found.AddRange(t.gameObject.components.Where(c => type.IsInstanceOfType(c)));
+                }
+            return found.ToArray();
+        }
+        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     }
 }

@@ -1,0 +1,55 @@
+// Stand-in for the NGUI plug-in's widgets (NGUI is not shipped): sizes, values and texts held
+// plainly; a label prints each text it is given, which is this program's "screen".
+using System;
+using UnityEngine;
+
+public partial class UIRect : MonoBehaviour
+{
+    public float alpha = 1f;
+}
+
+public partial class UIWidget : UIRect
+{
+    public int width = 100;
+    public int height = 100;
+    public Color color = Color.white;
+}
+
+public partial class UISprite : UIWidget
+{
+    public string spriteName;
+}
+
+public partial class UILabel : UIWidget
+{
+    string value = "";
+
+    public string text
+    {
+        get { return value; }
+        set
+        {
+            this.value = value ?? "";
+            Console.WriteLine("[label] " + Path(transform) + ": " + this.value);
+        }
+    }
+
+    internal static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+}
+
+public partial class UIProgressBar : MonoBehaviour
+{
+    public float value;
+}
+
+public partial class UISlider : UIProgressBar
+{
+}
+
+public partial class UIPanel : UIRect
+{
+    /// <summary>The visible area in virtual pixels; the screen size unless the scene sets it.</summary>
+    public Vector2 viewSize = new Vector2(Screen.width, Screen.height);
+
+    public Vector2 GetViewSize() { return viewSize; }
+}

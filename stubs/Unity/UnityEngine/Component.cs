@@ -1,0 +1,186 @@
+// Stand-ins for UnityEngine.Component, Behaviour, MonoBehaviour and Transform (the Unity engine
+// is not rebuilt): components on a GameObject, coroutines, and a position/rotation/scale tree.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public partial class Component : Object
+    {
+        internal GameObject owner;
+
+        public GameObject gameObject { get { return owner; } }
+        public Transform transform { get { return owner.transform; } }
+        public string tag { get { return owner.tag; } set { owner.tag = value; } }
+        public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
+
+        public bool CompareTag(string t) { return owner.tag == t; }
+        public Component GetComponent(Type type) { return owner.GetComponent(type); }
+        public T GetComponent<T>() { return owner.GetComponent<T>(); }
+        public Component GetComponent(string type) { return owner.GetComponent(type); }
+        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return owner.GetComponentsInChildren(type, includeInactive); }
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage(methodName, value, options); }
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage(methodName, value, options); }
+
+        internal virtual object CloneComponent() { return MemberwiseClone(); }
+
+        internal override void DestroyNow()
+        {
+            if (destroyed) return;
+            if (this is MonoBehaviour mb && mb.awoken) PlayerLoop.Call(this, "OnDestroy");
+            base.DestroyNow();
+            owner.components.Remove(this);
+            PlayerLoop.behaviours.Remove(this as MonoBehaviour);
+        }
+    }
+
+    public partial class Behaviour : Component
+    {
+        bool enabledValue = true;
+        public bool enabled
+        {
+            get { return enabledValue; }
+            set
+            {
+                if (enabledValue == value) return;
+                enabledValue = value;
+                if (this is MonoBehaviour mb && mb.awoken && gameObject.activeInHierarchy) PlayerLoop.Call(this, value ? "OnEnable" : "OnDisable");
+            }
+        }
+        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
+    }
+
+    public partial class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, started;
+        internal List<Coroutine> coroutines = new List<Coroutine>();
+
+        internal override object CloneComponent()
+        {
+            var c = (MonoBehaviour)MemberwiseClone();
+            c.awoken = c.started = false;
+            c.coroutines = new List<Coroutine>();
+            return c;
+        }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            var co = new Coroutine(this, routine);
+            coroutines.Add(co);
+            co.Step();
+            return co;
+        }
+        public Coroutine StartCoroutine(string methodName)
+        {
+            return StartCoroutine((IEnumerator)PlayerLoop.FindMethod(GetType(), methodName).Invoke(this, null));
+        }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines) if (c.Runs(routine)) c.done = true; }
+        public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
+
+        public void Invoke(string methodName, float time)
+        {
+            PlayerLoop.Delay(time, () => { if (this) PlayerLoop.Call(this, methodName); }, this);
+        }
+        public void CancelInvoke() { PlayerLoop.CancelDelays(this); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    public partial class Transform : Component, IEnumerable
+    {
+        internal Transform parentValue;
+        internal readonly List<Transform> children = new List<Transform>();
+        public Vector3 localPosition;
+        public Quaternion localRotation = Quaternion.identity;
+        public Vector3 localScale = Vector3.one;
+
+        public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
+        public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+
+        public Vector3 position
+        {
+            get { return parentValue == null ? localPosition : parentValue.TransformPoint(localPosition); }
+            set { localPosition = parentValue == null ? value : parentValue.InverseTransformPoint(value); }
+        }
+        public Quaternion rotation
+        {
+            get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
+            set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+        }
+        public Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+        public Vector3 right { get { return rotation * Vector3.right; } }
+        public Vector3 up { get { return rotation * Vector3.up; } }
+
+        public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 s = lossyScale, local = Quaternion.Inverse(rotation) * (p - position);
+            return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
+        }
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+
+        public void LookAt(Transform target) { LookAt(target.position); }
+        public void LookAt(Vector3 worldPosition)
+        {
+            Vector3 d = worldPosition - position;
+            if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d);
+        }
+        public void Translate(Vector3 translation) { localPosition += translation; }
+        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
+
+        /// <summary>Finds a child by name or by a "a/b/c" path below this transform.</summary>
+        public Transform Find(string path)
+        {
+            Transform t = this;
+            foreach (string part in path.Split('/'))
+            {
+                t = t.children.FirstOrDefault(c => c.name == part);
+                if (t == null) return null;
+            }
+            return t;
+        }
+        public Transform FindChild(string path) { return Find(path); }
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            Vector3 pos = position; Quaternion rot = rotation;
+            bool wasActive = gameObject.activeInHierarchy;
+            SetParentRaw(p);
+            if (worldPositionStays) { position = pos; rotation = rot; }
+            if (gameObject.live)
+            {
+                if (p == null) { if (!PlayerLoop.roots.Contains(gameObject)) PlayerLoop.roots.Add(gameObject); }
+                else PlayerLoop.roots.Remove(gameObject);
+                if (wasActive != gameObject.activeInHierarchy) PlayerLoop.ActiveChanged(gameObject, !wasActive);
+            }
+        }
+        internal void SetParentRaw(Transform p)
+        {
+            if (parentValue != null) parentValue.children.Remove(this);
+            parentValue = p;
+            if (p != null) p.children.Add(this);
+        }
+
+        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
+
+        internal IEnumerable<Transform> SelfAndDescendants()
+        {
+            yield return this;
+            foreach (Transform c in children.ToArray())
+                foreach (Transform d in c.SelfAndDescendants()) yield return d;
+        }
+    }
+}
