@@ -59,8 +59,7 @@ public class AudioPlayer : MonoBehaviour
         }
 
         AudioClip ac = AssetLoader.Instance.loadAsset("Audio/Sound/" + clipName + ".mp3", typeof(AudioClip)) as AudioClip;
-        // The volume is multiplied by soundVolume again inside, so at 0.5 the clip plays at 0.25.
-        return PlaySound(ac, AudioPlayer.soundVolume);
+        return PlaySound(ac);
     }
     public static AudioSource PlaySound(string clipName)
     {
@@ -70,7 +69,7 @@ public class AudioPlayer : MonoBehaviour
         }
 
         AudioClip ac = AssetLoader.Instance.loadSoundClip(clipName);
-        return PlaySound(ac, AudioPlayer.soundVolume);
+        return PlaySound(ac);
     }
 
 
@@ -233,9 +232,7 @@ public class AudioPlayer : MonoBehaviour
             return null;
         }
         AudioClip ac = AssetLoader.Instance.loadMusicClip(clipName);
-        // musicVolume is passed in, but the method below multiplies by soundVolume, not
-        // musicVolume.
-        return PlayMusic(ac, AudioPlayer.musicVolume, 1.0f);
+        return PlayMusic(ac);
     }
 
     /// <summary>
@@ -251,7 +248,7 @@ public class AudioPlayer : MonoBehaviour
     /// </summary>
     private static AudioSource PlayMusic(AudioClip clip, float volume, float pitch)
     {
-        volume *= soundVolume;
+        volume *= musicVolume;
         if (clip != null && volume > 0.01f)
         {
             if (mListener == null || !NGUITools.GetActive(mListener))
@@ -287,7 +284,7 @@ public class AudioPlayer : MonoBehaviour
                 if (source == null) source = mListener.gameObject.AddComponent<AudioSource>();
                 source.priority = 50;
                 source.pitch = pitch;
-                
+                source.volume = volume;
                 source.loop = true;
                 // Applies the stored mute state, since a newly created source would not have it.
                 source.mute = isAudioMute;

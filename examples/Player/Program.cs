@@ -60,9 +60,12 @@ static class Program
             case "click":
                 GameObject go = GameObject.Find(rest);
                 if (go == null) Console.WriteLine("[player] no active object " + rest);
-                else go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                else { UICamera.hoveredObject = go; go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); }
                 return true;
             case "key":
+                if (Enum.TryParse(rest, true, out KeyCode key)) Input.PressKey(key);
+                else Console.WriteLine("[player] unknown key " + rest);
+                return true;
             case "lua":
                 Console.WriteLine("[player] " + verb + ": that part is not in the build yet");
                 return true;

@@ -65,7 +65,7 @@ namespace Engine
             if (funcs[trigger] == null) return;
             var luaSelf = luaSelfs.ContainsKey(trigger) ? luaSelfs[trigger] : null;
             var luaObj = luaObjs.ContainsKey(trigger) ? luaObjs[trigger] : null;
-            LuaController.Instance.callFunction(funcs[trigger], luaSelf,luaObj, param);
+            LuaController.Instance.callFunction(funcs[trigger], luaSelf,luaObj, param == null ? null : param[0]);
         }
         /// <summary>
         /// Only triggers that were added are dispatched. Other NGUI messages stop here.

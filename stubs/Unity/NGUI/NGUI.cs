@@ -53,3 +53,24 @@ public partial class UIPanel : UIRect
 
     public Vector2 GetViewSize() { return viewSize; }
 }
+
+public static partial class NGUITools
+{
+    public static bool GetActive(Behaviour mb) { return mb && mb.enabled && mb.gameObject.activeInHierarchy; }
+    public static bool GetActive(GameObject go) { return go && go.activeInHierarchy; }
+}
+
+/// <summary>Time that ignores the time scale.</summary>
+public static class RealTime
+{
+    public static float time { get { return Time.unscaledTime; } }
+    public static float deltaTime { get { return Time.unscaledDeltaTime; } }
+}
+
+public partial class UICamera : MonoBehaviour
+{
+    /// <summary>The object under the pointer: the host sets it to what the player clicks.</summary>
+    public static GameObject hoveredObject;
+}
+
+public partial class UIAtlas : MonoBehaviour { }

@@ -49,6 +49,7 @@ namespace UnityEngine
         public static void Step(float dt)
         {
             Time.Advance(dt);
+            Input.NextFrame();
             foreach (MonoBehaviour b in Active())
                 if (!b.started) { b.started = true; Call(b, "Start"); }
             fixedAccumulator += Time.deltaTime;
