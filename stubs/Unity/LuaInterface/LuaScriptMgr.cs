@@ -18,6 +18,9 @@ using KType = KeraLua.LuaType;
 using KReg = KeraLua.LuaRegistry;
 using KStatus = KeraLua.LuaStatus;
 
+// The tests reach the state handle (LuaScriptMgr.L) to register their own bindings.
+[assembly: InternalsVisibleTo("Game.Tests")]
+
 public class LuaMethod
 {
     public string name;
@@ -175,7 +178,7 @@ return H
             ((Action<IntPtr>)Delegate.CreateDelegate(typeof(Action<IntPtr>), bind))(L.Handle);
             return;
         }
-        Console.Error.WriteLine("LuaScriptMgr: no LuaBinder.Bind(IntPtr) found; no C# classes are registered in Lua");
+        UnityEngine.Debug.LogWarning("LuaScriptMgr: no LuaBinder.Bind(IntPtr) found; no C# classes are registered in Lua");
     }
 
     /// <summary>Closes the Lua state. LuaTable/LuaFunction values still held give null after.</summary>
@@ -248,7 +251,7 @@ return H
         return result;
     }
 
-    internal static void Report(string message) { Console.Error.WriteLine("LuaException: " + message); }
+    internal static void Report(string message) { UnityEngine.Debug.LogError("LuaException: " + message); }
 
     // ---- C# functions seen from Lua ----
 
@@ -288,7 +291,7 @@ return H
 
     int Write(IntPtr p)
     {
-        Console.WriteLine(ToStr(State(p), 1));
+        UnityEngine.Debug.Log(ToStr(State(p), 1));
         return 0;
     }
 
