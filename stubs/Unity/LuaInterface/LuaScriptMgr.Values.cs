@@ -71,6 +71,7 @@ public partial class LuaScriptMgr
             case int or long or short or sbyte or byte or ushort or uint: l.PushInteger(Convert.ToInt64(o)); return;
             case ulong u: l.PushNumber(u); return;
             case Array a: PushArray(l, a); return;
+            case UnityEngine.Object u when !u: l.PushNil(); return;
         }
         PushNetObject(l, o);
     }
@@ -144,11 +145,11 @@ public partial class LuaScriptMgr
     public static void Push(IntPtr L, Type t) { PushObject(L, t); }
     public static void Push(IntPtr L, Enum e) { PushObject(L, e); }
     public static void Push(IntPtr L, LuaTable t) { PushObject(L, t); }
-    public static void Push(IntPtr L, UnityEngine.Object o) { PushObject(L, o ? o : null); }
+    public static void Push(IntPtr L, UnityEngine.Object o) { PushObject(L, o); }
     public static void Push(IntPtr L, object o) { PushObject(L, o); }
 
-    /// <summary>Any value: primitives as Lua values, arrays as sequence tables, other objects
-    /// as userdata handles.</summary>
+    /// <summary>Any value: primitives as Lua values, arrays as sequence tables, a destroyed
+    /// Unity object as nil, other objects as userdata handles.</summary>
     public static void PushObject(IntPtr L, object o) { Of(L).PushVar(State(L), o); }
 
     public static void PushArray(IntPtr L, Array a) { PushObject(L, a); }
