@@ -1,6 +1,4 @@
 using UnityEngine;
-using Explorer;
-using Tables;
 using Configs;
 using LuaInterface;
 

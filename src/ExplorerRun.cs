@@ -1,5 +1,4 @@
 using UnityEngine;
-using Tables;
 using Configs;
 using LuaInterface;
 

@@ -67,7 +67,8 @@ static class Program
                 else Console.WriteLine("[player] unknown key " + rest);
                 return true;
             case "lua":
-                Console.WriteLine("[player] " + verb + ": that part is not in the build yet");
+                if (Engine.LuaController.LuaMgr == null) Console.WriteLine("[player] lua: the Lua runtime has not started yet (S3 starts it)");
+                else Engine.LuaController.LuaMgr.DoString(rest);
                 return true;
             default:
                 Console.WriteLine("[player] commands: click PATH, key NAME, pause, resume, lua CODE, quit");

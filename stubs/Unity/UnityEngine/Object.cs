@@ -70,7 +70,10 @@ namespace UnityEngine
                     if (type.IsInstanceOfType(t.gameObject)) found.Add(t.gameObject);
                     found.AddRange(t.gameObject.components.Where(c => type.IsInstanceOfType(c)));
                 }
-            return found.ToArray();
+            // As in Unity, the array's element type is the type asked for.
+            var typed = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     }

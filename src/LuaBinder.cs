@@ -1,0 +1,18 @@
+using System;
+
+/// <summary>
+/// Registers every Lua binding of the build; LuaScriptMgr.Start calls Bind.
+/// </summary>
+public static class LuaBinder
+{
+    public static void Bind(IntPtr L)
+    {
+        AudioPlayerWrap.Register(L);
+        ConsWrap.Register(L);
+        Dabuger_DabugWrap.Register(L);
+        Engine_AssetLoaderWrap.Register(L);
+        Engine_LuaEventTriggerWrap.Register(L);
+        Engine_LuaEventTrigger_TriggerWrap.Register(L);
+        LuaConfigInfoWrap.Register(L);
+    }
+}
