@@ -14,5 +14,6 @@ public static class LuaBinder
         Engine_LuaEventTriggerWrap.Register(L);
         Engine_LuaEventTrigger_TriggerWrap.Register(L);
         LuaConfigInfoWrap.Register(L);
+        NetHttpWrap.Register(L);
     }
 }
