@@ -284,7 +284,7 @@ public class S2 : MonoBehaviour
             {
                 //执行 Delete 操作
                 Dabuger.Dabug.Log("Delete :" + fileName);
-                string deletePath = Application.persistentDataPath + "/" + fileName;
+                string deletePath = Application.persistentDataPath + "/" + Path.GetFileName(fileName);
                 if (isInsideFolder(Application.persistentDataPath, deletePath))
                 {
                     IOMgr.DeleteFile(deletePath);

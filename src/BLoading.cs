@@ -197,11 +197,11 @@ public class BLoading : MonoBehaviour
             showRatio = (float)totalTickCount / 500;
             if (showRatio > 0.9)
             {
-                slider.value = 0.9f;
+                SetSliderValue(0.9f);
             }
             else
             {
-                slider.value = showRatio;
+                SetSliderValue(showRatio);
             }
         }
         
@@ -252,12 +252,18 @@ public class BLoading : MonoBehaviour
             else
             {
                 showRatio += 0.01f;
-                slider.value = showRatio;
+                SetSliderValue(showRatio);
 
                 lblPercentTip.text = "正在连接服务器";
             }
 
         }
+    }
+
+    void SetSliderValue(float value)
+    {
+        slider.value = value;
+        lblPercent.text = ((int)(value * 100)).ToString() + "%";
     }
 
     /// <summary>

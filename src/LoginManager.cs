@@ -1,8 +1,7 @@
 using UnityEngine;
 using LuaInterface;
-using Soap;
 using Dabug = Dabuger.Dabug;
-using Engine.LuaController;
+using Engine;
 
 public class LoginManager : MonoBehaviour {
 

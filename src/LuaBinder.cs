@@ -8,12 +8,19 @@ public static class LuaBinder
     public static void Bind(IntPtr L)
     {
         AudioPlayerWrap.Register(L);
+        BLoadingWrap.Register(L);
+        ChinaSDKWrap.Register(L);
         ConsWrap.Register(L);
         Dabuger_DabugWrap.Register(L);
         Engine_AssetLoaderWrap.Register(L);
+        Engine_LuaBehaviourWrap.Register(L);
         Engine_LuaEventTriggerWrap.Register(L);
         Engine_LuaEventTrigger_TriggerWrap.Register(L);
+        LoginManagerWrap.Register(L);
         LuaConfigInfoWrap.Register(L);
+        MainTickWrap.Register(L);
         NetHttpWrap.Register(L);
+        SLoadingWrap.Register(L);
+        UnityEngine_ObjectWrap.Register(L);
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
-using Engine.LuaController;
+using Engine;
+using static Engine.LuaController;
 using System;
 
 public class MainTick : MonoBehaviour

@@ -253,9 +253,9 @@ public class SLoading : MonoBehaviour {
 			totalTickCount++;
 			showRatio = totalTickCount / 500.0f;
 			if (showRatio > 0.9) {
-				slider.value = 0.9f;
+				SetSliderValue(0.9f);
 			}else{
-				slider.value = showRatio;
+				SetSliderValue(showRatio);
 			}
 		}
 
@@ -285,7 +285,7 @@ public class SLoading : MonoBehaviour {
 				UnityEngine.SceneManagement.SceneManager.LoadSceneAsync (sceneName);
 			} else {
 				showRatio += 0.01f;
-				slider.value = showRatio;
+				SetSliderValue(showRatio);
 				lblPercentTip.text = "正在连接服务器";
 			}
 

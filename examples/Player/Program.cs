@@ -40,6 +40,7 @@ static class Program
             while (input.TryTake(out string line))
                 if (!Command(line.Trim())) return 0;
             PlayerLoop.Step(frame);
+            if (PlayerLoop.QuitRequested) return 0;
             long wait = (long)(n * frame * 1000) - clock.ElapsedMilliseconds;
             if (wait > 0) Thread.Sleep((int)wait);
         }

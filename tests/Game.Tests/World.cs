@@ -35,5 +35,37 @@ static class World
         return done();
     }
 
+    /// <summary>Steps frames until done, for at most ten seconds of real time (network answers).</summary>
+    public static bool Wait(Func<bool> done)
+    {
+        for (var clock = System.Diagnostics.Stopwatch.StartNew(); !done() && clock.ElapsedMilliseconds < 10000; )
+            PlayerLoop.Step(1f / 60f);
+        return done();
+    }
+
+    /// <summary>Starts the server stand-in on a free port with these update steps
+    /// (versions.txt lines) and files.</summary>
+    public static System.Net.HttpListener StartServer(string versions, params string[] files)
+    {
+        string update = NewDataFolder();
+        Directory.CreateDirectory(Path.Combine(update, "Android"));
+        File.WriteAllText(Path.Combine(update, "Android/versions.txt"), versions);
+        foreach (string f in files) File.WriteAllText(Path.Combine(update, "Android", f), f);
+        return GameServer.Start(0, update);
+    }
+
+    /// <summary>The first launch as the Player runs it, with GameConfig's URLs pointed at the
+    /// server before S2 reads them; returns the data folder.</summary>
+    public static string Boot(System.Net.HttpListener server, string untilScene = "S3")
+    {
+        string data = Start("S1");
+        RunUntil(() => Scene == "S2");
+        string config = Path.Combine(data, "GameConfig.xml");
+        File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:8765/", System.Linq.Enumerable.Single(server.Prefixes)));
+        Assert.True(Wait(() => Scene == untilScene), "reached " + Scene + Output);
+        RunUntil(() => false, 2);
+        return data;
+    }
+
     public static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
 }

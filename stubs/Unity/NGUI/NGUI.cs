@@ -22,13 +22,14 @@ public partial class UISprite : UIWidget
 
 public partial class UILabel : UIWidget
 {
-    string value = "";
+    [SerializeField] string value = "";
 
     public string text
     {
         get { return value; }
         set
         {
+            if (this.value == (value ?? "") && this.value != "") return;
             this.value = value ?? "";
             Console.WriteLine("[label] " + Path(transform) + ": " + this.value);
         }
@@ -74,3 +75,51 @@ public partial class UICamera : MonoBehaviour
 }
 
 public partial class UIAtlas : MonoBehaviour { }
+
+/// <summary>A callback NGUI runs on an event: a delegate, or a method by name on a target.</summary>
+[System.Serializable]
+public partial class EventDelegate
+{
+    public delegate void Callback();
+
+    public MonoBehaviour target;
+    public string methodName;
+    Callback callback;
+
+    public EventDelegate() { }
+    public EventDelegate(Callback call) { callback = call; }
+    public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
+
+    public void Execute()
+    {
+        if (callback != null) callback();
+        else if (target) target.SendMessage(methodName, null, SendMessageOptions.DontRequireReceiver);
+    }
+
+    public static EventDelegate Add(System.Collections.Generic.List<EventDelegate> list, Callback callback)
+    {
+        var d = new EventDelegate(callback);
+        list.Add(d);
+        return d;
+    }
+
+    public static void Execute(System.Collections.Generic.List<EventDelegate> list)
+    {
+        foreach (EventDelegate d in list.ToArray()) d.Execute();
+    }
+}
+
+public partial class UIButton : MonoBehaviour
+{
+    public System.Collections.Generic.List<EventDelegate> onClick = new System.Collections.Generic.List<EventDelegate>();
+
+    void OnClick()
+    {
+        if (enabled) EventDelegate.Execute(onClick);
+    }
+}
+
+public static partial class NGUIDebug
+{
+    public static void Log(params object[] objs) { Debug.Log(string.Join(", ", objs)); }
+}

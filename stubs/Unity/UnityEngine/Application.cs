@@ -21,6 +21,8 @@ namespace UnityEngine
         /// <summary>A file:// URL to the built package, as WWW reads it.</summary>
         public static string streamingAssetsPath { get; internal set; } = "";
         public static void OpenURL(string url) { Console.WriteLine("[url] " + url); }
+        /// <summary>Asks the host to end the program after this frame.</summary>
+        public static void Quit() { Console.WriteLine("[app] quit"); PlayerLoop.QuitRequested = true; }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -27,7 +28,31 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage(methodName, value, options); }
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage(methodName, value, options); }
 
-        internal virtual object CloneComponent() { return MemberwiseClone(); }
+        /// <summary>A new component of this type with the serialized fields copied, as Instantiate
+        /// does: public or [SerializeField] fields of value, string, engine-object, [Serializable]
+        /// or list types; every other field keeps its initial value.</summary>
+        internal Component CloneComponent()
+        {
+            var copy = (Component)Activator.CreateInstance(GetType(), true);
+            for (Type t = GetType(); t != typeof(Component); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && Serialized(f.FieldType))
+                    {
+                        object v = f.GetValue(this);
+                        if (v is IList list && !(v is Array)) v = Activator.CreateInstance(f.FieldType, list);
+                        else if (v is Array a) v = a.Clone();
+                        f.SetValue(copy, v);
+                    }
+            return copy;
+        }
+
+        static bool Serialized(Type t)
+        {
+            if (t.IsArray) return Serialized(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serialized(t.GetGenericArguments()[0]);
+            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
+                || (t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System"));
+        }
 
         internal override void DestroyNow()
         {
@@ -41,7 +66,7 @@ namespace UnityEngine
 
     public partial class Behaviour : Component
     {
-        bool enabledValue = true;
+        [SerializeField] bool enabledValue = true;
         public bool enabled
         {
             get { return enabledValue; }
@@ -59,14 +84,6 @@ namespace UnityEngine
     {
         internal bool awoken, started;
         internal List<Coroutine> coroutines = new List<Coroutine>();
-
-        internal override object CloneComponent()
-        {
-            var c = (MonoBehaviour)MemberwiseClone();
-            c.awoken = c.started = false;
-            c.coroutines = new List<Coroutine>();
-            return c;
-        }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -187,6 +204,10 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
+    /// <summary>Marks a private field that Instantiate copies.</summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute { }
+
     /// <summary>Where the editor lists a component: no effect outside the editor.</summary>
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute

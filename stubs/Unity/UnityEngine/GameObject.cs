@@ -132,14 +132,14 @@ namespace UnityEngine
 
         internal GameObject CloneTree(Transform parent, bool makeLive)
         {
-            var copy = new GameObject(name, false) { activeSelfValue = activeSelfValue, layer = layer, tag = tag };
+            var copy = new GameObject(makeLive ? name + "(Clone)" : name, false) { activeSelfValue = activeSelfValue, layer = layer, tag = tag };
             Transform src = transform;
             copy.transform.localPosition = src.localPosition;
             copy.transform.localRotation = src.localRotation;
             copy.transform.localScale = src.localScale;
             foreach (Component c in components.Skip(1))
             {
-                var cc = (Component)c.CloneComponent();
+                var cc = c.CloneComponent();
                 cc.owner = copy;
                 copy.components.Add(cc);
             }

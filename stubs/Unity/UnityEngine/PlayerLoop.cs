@@ -21,6 +21,9 @@ namespace UnityEngine
         internal static AsyncOperation pendingScene;
         internal static string pendingSceneName;
 
+        /// <summary>Set by Application.Quit: the host ends the program.</summary>
+        public static bool QuitRequested { get; internal set; }
+
         /// <summary>The project's Assets folder: scenes, Resources, and the sources of bundles.</summary>
         public static string AssetsRoot { get; private set; }
 
@@ -29,7 +32,7 @@ namespace UnityEngine
         {
             foreach (GameObject r in roots.ToArray()) r.DestroyNow();
             roots.Clear(); behaviours.Clear(); destroyQueue.Clear(); delays.Clear();
-            pendingScene = null; fixedAccumulator = 0;
+            pendingScene = null; fixedAccumulator = 0; QuitRequested = false;
             Time.Reset();
             AssetsRoot = assetsRoot;
             Application.streamingAssetsPath = "file://" + streamingAssetsFolder;

@@ -38,6 +38,14 @@ namespace UnityEngine
 
         static GameObject Build(JsonElement e, Transform parent)
         {
+            // { "prefab": "path" } places a copy of Resources/<path>.prefab, keeping its name.
+            if (e.TryGetProperty("prefab", out JsonElement prefab))
+            {
+                GameObject template = Resources.Load<GameObject>(prefab.GetString());
+                GameObject placed = template.CloneTree(parent, false);
+                placed.name = template.name;
+                return placed;
+            }
             var go = new GameObject(Str(e, "name") ?? "GameObject", false);
             if (e.TryGetProperty("active", out JsonElement a)) go.activeSelfValue = a.GetBoolean();
             if (e.TryGetProperty("layer", out JsonElement l)) go.layer = l.GetInt32();
