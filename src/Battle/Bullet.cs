@@ -233,7 +233,7 @@ namespace Battle
 			}else if (mySkill.releaseType == SkillActive.RELEASE_TYPE.BULLET_BACK) {
 				mySkill.effectRole (mySkill.myRole, releaseIndex, this.transform.position);
 			}else{
-				if (mySkill.effectAreaType == SkillActive.EFFECT_AREA_TYPE.SINGLE || mySkill.effectAreaType == SkillActive.EFFECT_AREA_TYPE.JUMP) {
+				if (mySkill.effectAreaType == SkillActive.EFFECT_AREA_TYPE.NO || mySkill.effectAreaType == SkillActive.EFFECT_AREA_TYPE.JUMP) {
 					mySkill.effectRole (myTarget, releaseIndex, this.transform.position);
 				} else {
 					mySkill.effectArea (this.transform.position, myForward, mySkill.findReleaseTarget ());

@@ -5,7 +5,6 @@ using Dabuger;
 using System.Collections.Generic;
 using Engine;
 using LitJson;
-using ExcelData;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Linq;
 

@@ -852,7 +852,7 @@ namespace Battle
             }
             if (onlyAttack)
             {
-                if (skill.triggerType != SkillActive.TRIGGER_TYPE.NORMAL)
+                if (skill.triggerType != SkillActive.TRIGGER_TYPE.ATK)
                 {
                     return false;
                 }

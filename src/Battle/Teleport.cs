@@ -134,7 +134,7 @@ namespace Battle
         {
             // Single and jump skills hit the stored target; every other area type hits around this
             // effect's position, facing the forward captured at creation.
-            if (mySkill.effectAreaType == SkillActive.EFFECT_AREA_TYPE.SINGLE || mySkill.effectAreaType == SkillActive.EFFECT_AREA_TYPE.JUMP)
+            if (mySkill.effectAreaType == SkillActive.EFFECT_AREA_TYPE.NO || mySkill.effectAreaType == SkillActive.EFFECT_AREA_TYPE.JUMP)
             {
                 // In the position overload myTarget stays null and is passed on as is.
                 mySkill.effectRole(myTarget, releaseIndex, transform.position);
