@@ -8,7 +8,7 @@ namespace Battle
 	public class BossTx : MonoBehaviour
 	{
 		/// <summary>
-		/// Clips are named "0", "1", "2"… on layer 0; playback starts at curIndex and advances
+		/// Clips are named "0", "1", "2"… on layer 0; each Play starts at "0" and advances
 		/// until a name is missing.
 		/// </summary>
 		Animator animator ;
@@ -34,6 +34,7 @@ namespace Battle
 		public void Play(){
 			animator =  this.GetComponent<Animator>();
 			if(animator!=null){
+				curIndex = 0;
 				curAniName = curIndex.ToString();
 				animator.Play(curAniName);
 				isPlay = true;

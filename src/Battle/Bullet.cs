@@ -206,7 +206,7 @@ namespace Battle
 					// BULLET_BACK uses bulletSpeed as the step count directly.
 					myBezier.setMaxCount ((int)(dis * BezierMaxCount));
 				}
-				// P1 and P2 both take h as given, an absolute point, not an offset from the start.
+				// P1 and P2 both lift the straight path by h (Bezier takes them as offsets).
 				Vector3 h1 = new Vector3 (0, h, 0);
 				myBezier.setP1 (h1);
 				myBezier.setP2 (h1);
