@@ -8,6 +8,7 @@ public static class LuaBinder
     public static void Bind(IntPtr L)
     {
         AudioPlayerWrap.Register(L);
+        Battle_BattleLuaWrap.Register(L);
         BLoadingWrap.Register(L);
         ChinaSDKWrap.Register(L);
         ConsWrap.Register(L);
