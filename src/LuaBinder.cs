@@ -9,11 +9,13 @@ public static class LuaBinder
     {
         AudioPlayerWrap.Register(L);
         ConsWrap.Register(L);
+        CTWrap.Register(L);
         Dabuger_DabugWrap.Register(L);
         Engine_AssetLoaderWrap.Register(L);
         Engine_LuaEventTriggerWrap.Register(L);
         Engine_LuaEventTrigger_TriggerWrap.Register(L);
         LuaConfigInfoWrap.Register(L);
         NetHttpWrap.Register(L);
+        RankingUtilityWrap.Register(L);
     }
 }
