@@ -327,6 +327,7 @@ public class CheckDataTool : MonoBehaviour {
 						}
 					} catch {
 						Dabug.Log ("解析sceneSettings表数据出异常了！");
+						isHaveErrResult = true;
 						addLogicErrInfo ("解析sceneSettings表", "字符串转数字异常，字段：sceneType、chapterNum");
 					} 
 				}			
@@ -984,11 +985,11 @@ public class CheckDataTool : MonoBehaviour {
 								//要求不能填0或者负数
 								if (intValue <= 0) {
 									isHaveErrResult = true;
-									addResultInfo (tableName, dataTitle3, mStrID, "任务奖励的物品数量必须大于0，错误数据：" + curLineData2);
+									addResultInfo (tableName, dataTitle3, mStrID, "任务奖励的物品数量必须大于0，错误数据：" + curLineData3);
 								}
 							} catch {
 								isHaveErrResult = true;
-								addResultInfo (tableName, dataTitle3, mStrID, "任务奖励的物品数量必须填一个有意义的数！错误数据：" + curLineData2);
+								addResultInfo (tableName, dataTitle3, mStrID, "任务奖励的物品数量必须填一个有意义的数！错误数据：" + curLineData3);
 							}
 						}
 					}
@@ -1014,11 +1015,11 @@ public class CheckDataTool : MonoBehaviour {
 								//要求不能填0或者负数
 								if (intValue <= 0) {
 									isHaveErrResult = true;
-									addResultInfo (tableName, dataTitle3, mStrID, "任务奖励的物品数量必须大于0，错误数据：" + curLineData2);
+									addResultInfo (tableName, dataTitle3, mStrID, "任务奖励的物品数量必须大于0，错误数据：" + curLineData3);
 								}
 							} catch {
 								isHaveErrResult = true;
-								addResultInfo (tableName, dataTitle3, mStrID, "任务奖励的物品数量必须填一个有意义的数！错误数据：" + curLineData2);
+								addResultInfo (tableName, dataTitle3, mStrID, "任务奖励的物品数量必须填一个有意义的数！错误数据：" + curLineData3);
 							}
 						}
 					}
@@ -1596,9 +1597,9 @@ public class CheckDataTool : MonoBehaviour {
 									addResultInfo (tableName, dataTitle2, mStrID, "试炼任务完成条件的士兵id值必须为两套！");
 								} else {
 									for (int i = 0; i < temp.Length; i++) {
-										// This tests the whole completeValue, not the current
-										// half, so an empty half isn't caught here.
-										if (isNullData (curLineData2)) {
+										// Each half is tested on its own, so an empty half is
+										// reported.
+										if (isNullData (temp [i])) {
 											isHaveErrResult = true;
 											addResultInfo (tableName, dataTitle2, mStrID, "试炼任务完成条件数值填写了一个无意义的值！");
 											break;

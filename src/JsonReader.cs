@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using LitJson;
 using UnityEngine;
 
@@ -18,10 +19,20 @@ public class JsonReader
         JsonData data;
         if (!tables.TryGetValue(table, out data))
         {
-            TextAsset text = (TextAsset)Engine.AssetLoader.Instance.loadAsset("DesignDatas/" + table + ".json", typeof(TextAsset));
+            TextAsset text = (TextAsset)(Engine.AssetLoader.Instance ? Engine.AssetLoader.Instance.loadAsset("DesignDatas/" + table + ".json", typeof(TextAsset)) : null) ?? FromBundle(table);
             data = JsonMapper.ToObject(text.text);
             tables[table] = data;
         }
         return data;
+    }
+
+    // Before a loader has read AssetsConfig (the data check scene reads its tables in Awake), a
+    // table comes straight from the designdatas bundle in the data folder.
+    private AssetBundle designdatas;
+
+    private TextAsset FromBundle(string table)
+    {
+        designdatas = designdatas ?? AssetBundle.LoadFromMemory(File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "designdatas")));
+        return designdatas.LoadAsset<TextAsset>("Assets/DesignDatas/" + table + ".json");
     }
 }

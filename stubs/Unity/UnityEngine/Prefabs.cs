@@ -1,7 +1,9 @@
 // Stand-in for Unity's serialized scenes and prefabs and for Resources (the engine is not
 // rebuilt). A prefab is JSON: { "name", "active", "layer", "tag", "components": [ { "type":
 // "Full.Type.Name", "<public field or property>": value } ], "children": [ ... ] }; a scene file
-// Assets/Scenes/<name>.scene is a JSON list of root objects in that format.
+// Assets/Scenes/<name>.scene is a JSON list of root objects in that format. A member whose type
+// is a component takes the path of an object of the same scene or prefab ("Root/child"): that
+// object's component of the member's type, linked once the whole file is built.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,6 +26,7 @@ namespace UnityEngine
             using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path)))
             {
                 List<GameObject> built = doc.RootElement.EnumerateArray().Select(e => Build(e, null)).ToList();
+                Link(built);
                 PlayerLoop.roots.AddRange(built);
                 foreach (GameObject go in built) go.MakeLive();
             }
@@ -33,7 +36,27 @@ namespace UnityEngine
         /// <summary>Reads a prefab file as a template object: not in the scene until instantiated.</summary>
         public static GameObject Parse(string json)
         {
-            using (JsonDocument doc = JsonDocument.Parse(json)) return Build(doc.RootElement, null);
+            using (JsonDocument doc = JsonDocument.Parse(json))
+            {
+                GameObject go = Build(doc.RootElement, null);
+                Link(new List<GameObject> { go });
+                return go;
+            }
+        }
+
+        static readonly List<Action<List<GameObject>>> links = new List<Action<List<GameObject>>>();
+
+        static void Link(List<GameObject> roots)
+        {
+            foreach (var link in links) link(roots);
+            links.Clear();
+        }
+
+        static GameObject FindBuilt(List<GameObject> roots, string path)
+        {
+            string[] parts = path.Split('/', 2);
+            GameObject root = roots.First(r => r.name == parts[0]);
+            return parts.Length == 1 ? root : root.transform.Find(parts[1]).gameObject;
         }
 
         static GameObject Build(JsonElement e, Transform parent)
@@ -77,10 +100,13 @@ namespace UnityEngine
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             FieldInfo f = target.GetType().GetField(member, flags);
-            if (f != null) { f.SetValue(target, Convert(value, f.FieldType)); return; }
-            PropertyInfo p = target.GetType().GetProperty(member, flags);
-            if (p == null) throw new InvalidOperationException(target.GetType().FullName + " has no member " + member);
-            p.SetValue(target, Convert(value, p.PropertyType));
+            PropertyInfo p = f == null ? target.GetType().GetProperty(member, flags) : null;
+            if (f == null && p == null) throw new InvalidOperationException(target.GetType().FullName + " has no member " + member);
+            Type type = f != null ? f.FieldType : p.PropertyType;
+            Action<object> set = v => { if (f != null) f.SetValue(target, v); else p.SetValue(target, v); };
+            string path = value.ValueKind == JsonValueKind.String ? value.GetString() : null;
+            if (typeof(Component).IsAssignableFrom(type) && path != null) links.Add(roots => set(FindBuilt(roots, path).GetComponent(type)));
+            else set(Convert(value, type));
         }
 
         internal static object Convert(JsonElement v, Type type)
