@@ -15,6 +15,7 @@ public static class LuaBinder
         Engine_LuaEventTriggerWrap.Register(L);
         Engine_LuaEventTrigger_TriggerWrap.Register(L);
         LuaConfigInfoWrap.Register(L);
+        LuaUtilsWrap.Register(L);
         NetHttpWrap.Register(L);
         RankingUtilityWrap.Register(L);
     }

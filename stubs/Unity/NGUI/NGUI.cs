@@ -74,3 +74,9 @@ public partial class UICamera : MonoBehaviour
 }
 
 public partial class UIAtlas : MonoBehaviour { }
+
+/// <summary>NGUI's on-screen debug log: each line printed.</summary>
+public static partial class NGUIDebug
+{
+    public static void Log(string text) { Console.WriteLine("[ngui] " + text); }
+}

@@ -21,6 +21,16 @@ namespace UnityEngine
         /// <summary>A file:// URL to the built package, as WWW reads it.</summary>
         public static string streamingAssetsPath { get; internal set; } = "";
         public static void OpenURL(string url) { Console.WriteLine("[url] " + url); }
+        /// <summary>The host's interface language.</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                string c = System.Globalization.CultureInfo.CurrentUICulture.Name;
+                return c.StartsWith("zh-Hant") || c == "zh-TW" || c == "zh-HK" ? SystemLanguage.ChineseTraditional
+                    : c.StartsWith("zh") ? SystemLanguage.ChineseSimplified : c.StartsWith("en") ? SystemLanguage.English : SystemLanguage.Unknown;
+            }
+        }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
