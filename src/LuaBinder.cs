@@ -12,6 +12,7 @@ public static class LuaBinder
         BLoadingWrap.Register(L);
         ChinaSDKWrap.Register(L);
         ConsWrap.Register(L);
+        CTWrap.Register(L);
         Dabuger_DabugWrap.Register(L);
         Engine_AssetLoaderWrap.Register(L);
         Engine_LuaBehaviourWrap.Register(L);
@@ -19,8 +20,10 @@ public static class LuaBinder
         Engine_LuaEventTrigger_TriggerWrap.Register(L);
         LoginManagerWrap.Register(L);
         LuaConfigInfoWrap.Register(L);
+        LuaUtilsWrap.Register(L);
         MainTickWrap.Register(L);
         NetHttpWrap.Register(L);
+        RankingUtilityWrap.Register(L);
         SLoadingWrap.Register(L);
         UnityEngine_ObjectWrap.Register(L);
     }

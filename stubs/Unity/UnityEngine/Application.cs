@@ -23,6 +23,16 @@ namespace UnityEngine
         public static void OpenURL(string url) { Console.WriteLine("[url] " + url); }
         /// <summary>Asks the host to end the program after this frame.</summary>
         public static void Quit() { Console.WriteLine("[app] quit"); PlayerLoop.QuitRequested = true; }
+        /// <summary>The host's interface language.</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                string c = System.Globalization.CultureInfo.CurrentUICulture.Name;
+                return c.StartsWith("zh-Hant") || c == "zh-TW" || c == "zh-HK" ? SystemLanguage.ChineseTraditional
+                    : c.StartsWith("zh") ? SystemLanguage.ChineseSimplified : c.StartsWith("en") ? SystemLanguage.English : SystemLanguage.Unknown;
+            }
+        }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
