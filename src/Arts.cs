@@ -416,6 +416,10 @@ public class S3 : MonoBehaviour
 		JPush.JPushEventManager.instance.addEventListener (JPush.CustomEventObj.EVENT_ADD_LOCAL_NOTIFICATION, this.gameObject, "addLocalNotification");
 	}
 
+	void addLocalNotification(JPush.CustomEventObj evt){
+		Dabuger.Dabug.Log ("addLocalNotification " + evt.type);
+	}
+
 	void Update(){
 	}
 }
