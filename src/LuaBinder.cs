@@ -1,10 +1,20 @@
 using System;
 
-/// <summary>Registers the project's Lua bindings; LuaScriptMgr.Start finds it by reflection.</summary>
+/// <summary>
+/// Registers every Lua binding of the build; LuaScriptMgr.Start calls Bind.
+/// </summary>
 public static class LuaBinder
 {
     public static void Bind(IntPtr L)
     {
+        AudioPlayerWrap.Register(L);
         Battle_BattleLuaWrap.Register(L);
+        ConsWrap.Register(L);
+        Dabuger_DabugWrap.Register(L);
+        Engine_AssetLoaderWrap.Register(L);
+        Engine_LuaEventTriggerWrap.Register(L);
+        Engine_LuaEventTrigger_TriggerWrap.Register(L);
+        LuaConfigInfoWrap.Register(L);
+        NetHttpWrap.Register(L);
     }
 }
