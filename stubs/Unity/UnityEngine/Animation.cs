@@ -6,6 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    [System.Serializable]
     public class AnimatorState
     {
         public string name;
@@ -14,6 +15,7 @@ namespace UnityEngine
         public List<AnimatorEvent> events = new List<AnimatorEvent>();
     }
 
+    [System.Serializable]
     public class AnimatorEvent
     {
         public float time;
