@@ -9,6 +9,13 @@ public class FlowTests : IDisposable
 {
     HttpListener server;
 
+    /// <summary>What one launch leaves in statics is cleared, as a return to S1 does.</summary>
+    public FlowTests()
+    {
+        MainTick.Destroy();
+        Battle.BattleManager.isDebug = false;
+    }
+
     public void Dispose()
     {
         Cons.isDownLoad = false;
@@ -121,5 +128,22 @@ public class FlowTests : IDisposable
         Assert.Contains("[lua] call_lua_obj.chinaOnPayFailure(nil, unpaid: gem60)", output);
         Lua("ChinaSDK.Logout()");
         Assert.True(World.RunUntil(() => World.Scene == "S1"));
+    }
+
+    [Fact]
+    public void BattleFromLuaLoadsItsBundlesFightsAndReportsTheResultsToLua()
+    {
+        server = World.StartServer("");
+        World.Boot(server);
+        Lua("BLoading.LoadLevelAsync({ sourceMode = 1, stageId = '7', stage = 'stage01', cameraPref = 'BattleCamera', sceneAudio = 'battle', isAutoBattle = true,"
+            + " hero = { id = 'H1001', hp = 1600, atk = 120, def = 40, mAtk = 110, mDef = 30 }, team = { { id = 'S1001', hp = 700, atk = 70, def = 30, mAtk = 20, mDef = 20 } },"
+            + " waves = { { team = { { id = 'S2001', hp = 300, atk = 40, def = 20, mAtk = 10, mDef = 10, gold = 10 } } } } })");
+        Assert.True(World.RunUntil(() => World.Scene == "S5"));
+        Assert.True(AssetLoader.Instance.openedBundles.ContainsKey("arts_battleres_roles_war_a01"));
+        Assert.True(World.RunUntil(() => World.Output.ToString().Contains("showBattleResults"), 20000));
+        string output = World.Output.ToString();
+        Assert.Contains("[lua] s5_lua_obj.Start()", output);
+        Assert.Contains("[lua] battle_ui.setBattleIndex(1/1)", output);
+        Assert.Contains("[lua] battle_ui.showBattleResults(true, 7, 1, ", output);
     }
 }
