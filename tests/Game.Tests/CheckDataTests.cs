@@ -68,7 +68,7 @@ public class CheckDataTests
         string output = Check(t =>
         {
             t("missions")["1"]["itemNum1"] = "-2";
-            t("trialTaskData")["1"]["completeValue"] = "S1#";
+            t("trialTaskData")["1"]["completeValue"] = "S1001#";
         });
         Assert.Contains("itemNum1[-] 数据id：[00d4ff]1[-] 错误：[ffff00]任务奖励的物品数量必须大于0，错误数据：-2", output);
         Assert.Contains("completeValue[-] 数据id：[00d4ff]1[-] 错误：[ffff00]试炼任务完成条件数值填写了一个无意义的值", output);
