@@ -8,7 +8,16 @@ using Xunit;
 /// <summary>Drives the player loop in-process, as examples/Player does, without pacing.</summary>
 static class World
 {
-    public static StringWriter Output;
+    public static Log Output;
+
+    /// <summary>The captured console: the server stand-in writes from its own threads, so reads
+    /// take the writers' lock.</summary>
+    public sealed class Log : StringWriter
+    {
+        public readonly TextWriter Sync;
+        public Log() { Sync = TextWriter.Synchronized(this); }
+        public override string ToString() { lock (Sync) return base.ToString(); }
+    }
 
     public static string NewDataFolder()
     {
@@ -21,8 +30,8 @@ static class World
     public static string Start(string scene, string data = null)
     {
         data = data ?? NewDataFolder();
-        Output = new StringWriter();
-        Console.SetOut(Output);
+        Output = new Log();
+        Console.SetOut(Output.Sync);
         string home = AppContext.BaseDirectory;
         PlayerLoop.Setup(Path.Combine(home, "Assets"), Path.Combine(home, "StreamingAssets"), data);
         PlayerLoop.LoadFirstScene(scene);
