@@ -1,5 +1,5 @@
 using UnityEngine;
-using ASUI;
+using Dabuger;
 
 public class AnalyticsManager : MonoBehaviour
 {
@@ -30,11 +30,12 @@ public class AnalyticsManager : MonoBehaviour
 
     void InitFireBase()
     {
+        InitializeFirebase();
     }
 
     void InitializeFirebase()
     {
-
+        Firebase.Analytics.FirebaseAnalytics.SetAnalyticsCollectionEnabled(true);
     }
 
     bool isAllowEvents()
@@ -50,26 +51,32 @@ public class AnalyticsManager : MonoBehaviour
 
     public void SendFirebaseLogEvent(string eventName)
     {
+        if (isAllowEvents()) Firebase.Analytics.FirebaseAnalytics.LogEvent(eventName);
     }
 
     public void SendFirebaseLogEvent(string eventName, string parameterName, string parameterValue)
     {
+        if (isAllowEvents()) Firebase.Analytics.FirebaseAnalytics.LogEvent(eventName, parameterName, parameterValue);
     }
 
     public void SendFirebaseLogEvent(string eventName, string parameterName, int parameterValue)
     {
+        if (isAllowEvents()) Firebase.Analytics.FirebaseAnalytics.LogEvent(eventName, parameterName, parameterValue);
     }
 
     public void SendFacebookLogEvent(string eventName)
     {
+        if (isAllowEvents()) Facebook.Unity.FB.LogAppEvent(eventName);
     }
 
     public void SendKochavaLogEvent(string eventName)
     {
+        if (isAllowEvents()) Kochava.Tracker.SendEvent(eventName);
     }
 
     public void SendKochavaLogEvent(string eventName, string eventData)
     {
+        if (isAllowEvents()) Kochava.Tracker.SendEvent(eventName, eventData);
     }
 
     private void DebugLog(string s)

@@ -410,6 +410,9 @@ public class S3 : MonoBehaviour
 		Engine.LuaController.Instance.InitLuaController ();
 		Dabuger.Dabug.Log ("add LuaController end");
 		SDKManager.Instance.Init ();
+		SdkUtils.callLua = null; // the Lua runtime has just been (re)started
+		SdkUtils.initSdkUtils ();
+		SDKMgr.Instance.Init ();
 
 		JPush.JPushBinding.setDebug (true);
 		JPush.JPushBinding.initJPush (this.gameObject.name, string.Empty);

@@ -40,12 +40,17 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
     public void InitPurchasing(LuaInterface.LuaTable data)
     {
+        InitializePurchasing(data);
     }
 
     private string curProductIDConsumable;
 
     private void InitializePurchasing(LuaInterface.LuaTable data)
     {
+        if (IsInitialized()) return;
+        ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        for (int i = 1; i <= data.Count; i++) builder.AddProduct((string)data[i], ProductType.Consumable);
+        UnityPurchasing.Initialize(this, builder);
     }
 
     /// <summary>
@@ -257,7 +262,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
             luaData["isPurchaseSuccess"] = 1;
             luaData["Store"] = store;
-            Engine.LuaController.LuaController.Instance.callFunction(luaFunc, luaSelf, luaData);
+            Engine.LuaController.Instance.callFunction(luaFunc, luaSelf, luaData);
 
         }
     }
@@ -271,7 +276,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
         luaData["isPurchaseSuccess"] = 0;
         luaData["Product"] = i.definition.storeSpecificId;
         luaData["PurchaseFailureReason"] = p.ToString();
-        Engine.LuaController.LuaController.Instance.callFunction(luaFunc, luaSelf, luaData);
+        Engine.LuaController.Instance.callFunction(luaFunc, luaSelf, luaData);
     }
 
     private void DebugPrint(PurchaseEventArgs e)

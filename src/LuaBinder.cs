@@ -7,6 +7,7 @@ public static class LuaBinder
 {
     public static void Bind(IntPtr L)
     {
+        AnalyticsManagerWrap.Register(L);
         AudioPlayerWrap.Register(L);
         Battle_BattleLuaWrap.Register(L);
         BLoadingWrap.Register(L);
@@ -18,12 +19,14 @@ public static class LuaBinder
         Engine_LuaBehaviourWrap.Register(L);
         Engine_LuaEventTriggerWrap.Register(L);
         Engine_LuaEventTrigger_TriggerWrap.Register(L);
+        IAPManagerWrap.Register(L);
         LoginManagerWrap.Register(L);
         LuaConfigInfoWrap.Register(L);
         LuaUtilsWrap.Register(L);
         MainTickWrap.Register(L);
         NetHttpWrap.Register(L);
         RankingUtilityWrap.Register(L);
+        SdkUtilsWrap.Register(L);
         SLoadingWrap.Register(L);
         UnityEngine_ObjectWrap.Register(L);
     }

@@ -54,11 +54,11 @@ public class SdkUtils
         rechargeNoneChannelCallFunc(id);
     }
 
-    static void rechargeNoneChannelCallFunc(string rid)
+    static void rechargeNoneChannelCallFunc(string rid, bool paid = true)
     {//主要是无渠道申请号的charge充值回调
         if (rechargeCallBackFunc != null)
         {
-                LuaController.Instance.callFunction(rechargeCallBackFunc, luaRechargeSelf, rechargeFuncPara, rid, true);
+                LuaController.Instance.callFunction(rechargeCallBackFunc, luaRechargeSelf, rechargeFuncPara, rid, paid);
                 rechargeCallBackFunc = null;
                 rechargeFuncPara = null;
             }
@@ -115,9 +115,9 @@ public class SdkUtils
             GoLuaNoneChannelBuyPanel(rechargeID);
         }
         public void OnCancel()
-        { Debug.Log("PayCallBack.OnCancel"); }
+        { Debug.Log("PayCallBack.OnCancel"); rechargeNoneChannelCallFunc(rechargeID, false); }
 
         public void OnFail()
-        { Debug.Log("LoginCallBack.OnFail"); }
+        { Debug.Log("PayCallBack.OnFail"); rechargeNoneChannelCallFunc(rechargeID, false); }
     }
 }

@@ -26,6 +26,8 @@ namespace UnityEngine
     /// <summary>The native SDK stand-ins, one answer per method name.</summary>
     static partial class NativeSdk
     {
+        static bool sdkReady, signedIn;
+
         static readonly Dictionary<string, Action<object[]>> methods = new Dictionary<string, Action<object[]>>
         {
             // The channel SDK answers to the "SDKManager" object.
@@ -37,6 +39,13 @@ namespace UnityEngine
             ["unityOrder"] = a => Answer("SDKManager", "onPayFailure", "unpaid: " + a[2]),
             ["unityExit"] = a => Application.Quit(),
             ["UnityCall"] = a => Console.WriteLine("[android] " + a[0]),
+            // The generic SDK answers SDKMgr on the kept "DontDestroy" object: "success" signs in
+            // once Init has run, and an empty pay result is SDKMgr's failure (unpaid).
+            ["Init"] = a => sdkReady = true,
+            ["login"] = a => Answer("DontDestroy", "LoginCallBack", (signedIn = sdkReady) ? "success" : ""),
+            ["LogOut"] = a => signedIn = false,
+            ["Pay"] = a => Answer("DontDestroy", "PayCallBack", ""),
+            ["GameCenter"] = a => Console.WriteLine(signedIn ? "[android] game center shown" : "[android] game center: not signed in"),
         };
 
         internal static bool Call(string method, object[] args)
