@@ -53,6 +53,7 @@ public class LuaTests
     {
         StartLua();
         Assert.Equal(false, Lua("pcall(Cons.InitGameConst, 1)"));
+        Assert.Equal(false, Lua("pcall(Engine.LuaEventTrigger.Add, 'not an object', 3, print)"));
         LuaController.LuaMgr.DoString("Cons.InitGameConst(1)");
         Assert.Contains("LuaException", World.Output.ToString());
         Assert.Equal(2.0, System.Convert.ToDouble(Lua("1 + 1")));

@@ -18,9 +18,6 @@ using KType = KeraLua.LuaType;
 using KReg = KeraLua.LuaRegistry;
 using KStatus = KeraLua.LuaStatus;
 
-// The tests reach the state handle (LuaScriptMgr.L) to register their own bindings.
-[assembly: InternalsVisibleTo("Game.Tests")]
-
 public class LuaMethod
 {
     public string name;
