@@ -69,7 +69,7 @@ public class LuaTests
         Assert.Contains("[audio] music main (volume 0.5)", output);
         Assert.Contains("[audio] sound click (volume 0.4)", output);
         LuaController.LuaMgr.DoString("AudioPlayer.SetAudioMute(true)");
-        Assert.True(Object.FindObjectOfType<AudioSource>().mute);
+        Assert.True(((AudioSource)Object.FindObjectOfType(typeof(AudioSource))).mute);
     }
 
     [Fact]

@@ -51,17 +51,14 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static int frameCount { get; private set; }
 
-        internal static void Reset() { timeScale = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = 0; frameCount = 0; }
+        internal static void Reset() { timeScale = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = 0; }
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
-            frameCount++;
         }
     }
 
@@ -76,38 +73,24 @@ namespace UnityEngine
         public static void LogException(Exception e) { Console.WriteLine("[exception] " + e); }
     }
 
-    /// <summary>Preferences kept in a file in persistentDataPath.</summary>
+    /// <summary>Preferences kept in a file in persistentDataPath ("key=value" lines).</summary>
     public static class PlayerPrefs
     {
         static Dictionary<string, string> values = new Dictionary<string, string>();
-        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
         internal static void Reload()
         {
             values = new Dictionary<string, string>();
-            if (!File.Exists(FilePath)) return;
-            foreach (string line in File.ReadAllLines(FilePath))
+            string file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+            if (!File.Exists(file)) return;
+            foreach (string line in File.ReadAllLines(file))
             {
                 int i = line.IndexOf('=');
                 if (i > 0) values[Uri.UnescapeDataString(line.Substring(0, i))] = Uri.UnescapeDataString(line.Substring(i + 1));
             }
         }
 
-        public static void Save()
-        {
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllLines(FilePath, values.Select(kv => Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value)));
-        }
-
-        static void Set(string key, string value) { values[key] = value; Save(); }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
-        public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out string v) && int.TryParse(v, out int r) ? r : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { return values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float r) ? r : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out string v) ? v : defaultValue; }
     }
 }
 

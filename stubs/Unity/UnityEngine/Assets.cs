@@ -35,7 +35,6 @@ namespace UnityEngine
         }
 
         public bool Contains(string name) { return entries.ContainsKey(name); }
-        public string[] GetAllAssetNames() { return entries.Keys.ToArray(); }
 
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }

@@ -10,7 +10,7 @@ namespace UnityEngine
         public static float Angle(Vector3 from, Vector3 to)
         {
             float d = from.magnitude * to.magnitude;
-            return d < 1e-10f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1, 1)) * Mathf.Rad2Deg;
+            return d < 1e-10f ? 0 : (float)Math.Acos(Mathf.Clamp((from.x * to.x + from.y * to.y + from.z * to.z) / d, -1, 1)) * Mathf.Rad2Deg;
         }
     }
 
@@ -32,5 +32,6 @@ namespace UnityEngine
     public partial class Transform
     {
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
     }
 }

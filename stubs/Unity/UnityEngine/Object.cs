@@ -48,7 +48,6 @@ namespace UnityEngine
         {
             if (obj) PlayerLoop.Delay(t, () => Destroy(obj));
         }
-        public static void DestroyImmediate(Object obj) { if (obj) obj.DestroyNow(); }
 
         internal virtual void DestroyNow() { destroyed = true; }
 
@@ -59,7 +58,6 @@ namespace UnityEngine
         }
 
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();

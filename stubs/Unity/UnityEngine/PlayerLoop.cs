@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
-        static readonly List<(float at, Action act, object owner)> delays = new List<(float, Action, object)>();
+        static readonly List<(float at, Action act)> delays = new List<(float, Action)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static float fixedAccumulator;
         internal static AsyncOperation pendingScene;
@@ -129,8 +129,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void Delay(float seconds, Action act, object owner = null) { delays.Add((Time.time + seconds, act, owner)); }
-        internal static void CancelDelays(object owner) { delays.RemoveAll(d => ReferenceEquals(d.owner, owner)); }
+        internal static void Delay(float seconds, Action act) { delays.Add((Time.time + seconds, act)); }
 
         internal static MethodInfo FindMethod(Type type, string name)
         {
@@ -174,8 +173,6 @@ namespace UnityEngine
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
-        internal bool Runs(IEnumerator routine) { return stack.Contains(routine); }
-
         internal bool Ready()
         {
             switch (wait)
@@ -209,7 +206,6 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;

@@ -162,7 +162,6 @@ namespace UnityEngine
             return loaded[path] = Prefabs.Parse(File.ReadAllText(file));
         }
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-        public static Object Load(string path, Type type) { return Load(path); }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1 }; }
     }
 }
