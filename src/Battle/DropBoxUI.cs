@@ -80,7 +80,7 @@ namespace Battle
                 if (curTime >= moveTime)
                 {
                     BattleLua.addItemNum(1);
-                    Destroy(this);
+                    Destroy(gameObject);
                 }
             }
         }

@@ -146,4 +146,35 @@ public class FlowTests : IDisposable
         Assert.Contains("[lua] battle_ui.setBattleIndex(1/1)", output);
         Assert.Contains("[lua] battle_ui.showBattleResults(true, 7, 1, ", output);
     }
+
+    [Fact]
+    public void LuaControlsTheBattlePauseHeroSkillTimeOutAndDropsFlyToTheCounter()
+    {
+        server = World.StartServer("");
+        World.Boot(server);
+        Lua("BLoading.LoadLevelAsync({ stageId = '8', stage = 'stage01', cameraPref = 'BattleCamera', sceneAudio = 'battle', isAutoBattle = false,"
+            + " hero = { id = 'H1001', hp = 1600, atk = 120, def = 40, mAtk = 110, mDef = 30 }, team = { { id = 'S1001', hp = 700, atk = 70, def = 30, mAtk = 20, mDef = 20 } },"
+            + " waves = { { team = { { id = 'S2001', hp = 60, atk = 1, def = 0, mAtk = 1, mDef = 0, items = { { code = 'I1001', num = 1 } } } } },"
+            + " { team = { { id = 'S2001', hp = 90000, atk = 1, def = 0, mAtk = 1, mDef = 0 } } } } })");
+        Assert.True(World.RunUntil(() => World.Output.ToString().Contains("setBattleIndex(2/2)"), 20000));
+        Assert.True(World.RunUntil(() => World.Output.ToString().Contains("battle_ui.addItemNum(1)"), 600));
+        World.RunUntil(() => false, 2);
+        Assert.Null(GameObject.Find("box_cartoon(Clone)"));
+
+        Battle.BattleManager bm = Battle.BattleManager.Instance;
+        Assert.True(World.RunUntil(() => bm.bState == Battle.BattleManager.BattleState.Battle, 2000));
+        Lua("Battle.BattleLua.pauseBattle(true)");
+        int hp = bm.curTeam2[0].curHP;
+        World.RunUntil(() => false, 300);
+        Assert.Equal(hp, (int)bm.curTeam2[0].curHP);
+        Lua("Battle.BattleLua.pauseBattle(false)");
+        World.RunUntil(() => (int)bm.curTeam2[0].curHP < hp, 600);
+        Assert.True((int)bm.curTeam2[0].curHP < hp);
+        Assert.True(World.RunUntil(() => World.Output.ToString().Contains("battle_ui.setSkillCanUse(0, true)"), 6000));
+        Lua("used = Battle.BattleLua.useHeroSkill(0) again = Battle.BattleLua.useHeroSkill(0)");
+        Assert.Equal(true, LuaController.LuaMgr.lua["used"]);
+        Assert.Equal(false, LuaController.LuaMgr.lua["again"]);
+        Lua("Battle.BattleLua.timeOut()");
+        Assert.True(World.RunUntil(() => World.Output.ToString().Contains("[lua] battle_ui.showBattleResults(false, 8, "), 600));
+    }
 }
