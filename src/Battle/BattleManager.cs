@@ -673,6 +673,7 @@ namespace Battle
             battleUICamera = null;
             RoleBase.allRoleList.Clear();
             Teleport.TeleportArray.Clear();
+            DropBox.boxes.Clear();
         }
 
         void Update()

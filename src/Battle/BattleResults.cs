@@ -46,15 +46,28 @@ namespace Battle
             dic[source.battleId] = old + num;
         }
 
-        /// <summary>showBattleResults(isWin, stageId, sourceMode, { "battleId=damage"... }, otherData)</summary>
+        /// <summary>
+        /// showBattleResults(isWin, stageId, sourceMode, { "battleId=damage"... }, otherData,
+        /// { { "battleId=damage"... } for each wave's enemies }, { bigHeadId... })
+        /// </summary>
         public void sendToLua(bool isWin)
         {
+            string[][] output2 = new string[outputNumDic2Arr.Length][];
+            for (int i = 0; i < outputNumDic2Arr.Length; i++)
+            {
+                output2[i] = toStrings(outputNumDic2Arr[i]);
+            }
+            BattleLua.report("showBattleResults", isWin, stageId, sourceMode, toStrings(outputNumDic1), otherData, output2, bigHeadIds.ToArray());
+        }
+
+        private static string[] toStrings(Dictionary<string, int> dic)
+        {
             List<string> output = new List<string>();
-            foreach (KeyValuePair<string, int> kv in outputNumDic1)
+            foreach (KeyValuePair<string, int> kv in dic)
             {
                 output.Add(kv.Key + "=" + kv.Value);
             }
-            BattleLua.report("showBattleResults", isWin, stageId, sourceMode, output.ToArray(), otherData);
+            return output.ToArray();
         }
     }
 }

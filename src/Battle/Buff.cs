@@ -241,12 +241,12 @@ namespace Battle
         }
         
         /// <summary>
-        /// The role keeps one buffStateCount flag per type. It is set to 1 before the switch, so
-        /// the "== 1" checks below always pass.
+        /// The role counts the buffs of each type it holds; only the first one of a type applies
+        /// the state below ("== 1").
         /// </summary>
         public void enter()
         {
-            myRole.buffStateCount[type] = 1;
+            myRole.buffStateCount[type]++;
             myRole.addBuffEffect(artName, artPos, releaseArtName, releaseArtPos,overArtName,overArtPos);
 
             switch (type)
@@ -473,9 +473,8 @@ namespace Battle
             }
             isExit = true;
 
-            // Resets the flag for this type even if another buff of the same type is still active,
-            // so every "== 0" check below always passes.
-            myRole.buffStateCount[type] = 0;
+            // Only the last buff of this type to end clears the state below ("== 0").
+            myRole.buffStateCount[type]--;
             myRole.delBuffEffect(artName);
             if (isShadowAttendant != null)
             {
@@ -722,10 +721,8 @@ namespace Battle
                     if (effectList != null)
                     {
                       dotCount++;
-                        // Ticks fire when dotCount exceeds dotRound, so a tick actually comes
-                        // every dotRound + 1 calls. This can give one tick fewer than getPerNum
-                        // assumed, which leaves part of the total undealt.
-                        if (dotCount > dotRound)
+                        // A tick comes every dotRound calls, the share getPerNum split the total into.
+                        if (dotCount >= dotRound)
                         {
                             dotCount = 0;
                             for (int i = effectList.Count - 1; i >= 0; i--)
@@ -744,7 +741,7 @@ namespace Battle
                     
                     case TYPE.HP_CONTINUE_REDUCE://持续掉血
                     dotCount++;
-                    if (dotCount > dotRound)
+                    if (dotCount >= dotRound)
                     {
                         dotCount = 0;
                         // The bleed has a null source, so no attacker is credited, unlike POISON.
@@ -755,7 +752,7 @@ namespace Battle
                     
                     case TYPE.CURE_CONTINUE:
                     dotCount++;
-                    if (dotCount > dotRound)
+                    if (dotCount >= dotRound)
                     {
                         dotCount = 0;
                         myRole.getCure(perNum);
@@ -763,7 +760,7 @@ namespace Battle
                     break;
                     case TYPE.POISON:
                     dotCount++;
-                    if (dotCount > dotRound)
+                    if (dotCount >= dotRound)
                     {
                         dotCount = 0;
                         myRole.getHurt(perNum, sourceRole);
@@ -780,7 +777,7 @@ namespace Battle
                     if (effectOddsA != 0.0f)
                     {
                         effectOddsACount++;
-                        if (effectOddsACount > dotRound)
+                        if (effectOddsACount >= dotRound)
                         {
                             effectOddsACount = 0;
                             // Property buffs grow their effectOdds over time by effectOddsA per

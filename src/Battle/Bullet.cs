@@ -226,9 +226,9 @@ namespace Battle
 		{
 			if(mySkill.releaseType == SkillActive.RELEASE_TYPE.BULLPORT){
 				if (myTarget != null) { 
-					Teleport.creatTeleport (mySkill, myTarget);
+					Teleport.creatTeleport (mySkill, myTarget).releaseIndex = releaseIndex;
 				} else {
-					Teleport.creatTeleport (mySkill, myTargetPos);
+					Teleport.creatTeleport (mySkill, myTargetPos).releaseIndex = releaseIndex;
 				}	
 			}else if (mySkill.releaseType == SkillActive.RELEASE_TYPE.BULLET_BACK) {
 				mySkill.effectRole (mySkill.myRole, releaseIndex, this.transform.position);
@@ -236,7 +236,7 @@ namespace Battle
 				if (mySkill.effectAreaType == SkillActive.EFFECT_AREA_TYPE.NO || mySkill.effectAreaType == SkillActive.EFFECT_AREA_TYPE.JUMP) {
 					mySkill.effectRole (myTarget, releaseIndex, this.transform.position);
 				} else {
-					mySkill.effectArea (this.transform.position, myForward, mySkill.findReleaseTarget ());
+					mySkill.effectArea (this.transform.position, myForward, mySkill.findReleaseTarget (), releaseIndex);
 				}
 			}				
 		}

@@ -9,7 +9,7 @@ namespace Battle
     /// </summary>
     public class DropBox
     {
-        private static List<DropBox> boxes = new List<DropBox>();
+        public static List<DropBox> boxes = new List<DropBox>();
         private Vector3 pos;
         private string code;
         private int num;

@@ -796,7 +796,7 @@ namespace Battle
                         {
                             return;
                         }
-                        effectArea(myRole.myTrans.position, myRole.myTrans.forward, list);
+                        effectArea(myRole.myTrans.position, myRole.myTrans.forward, list, releaseIndex);
                     }
                     break;
                 case RELEASE_TYPE.BULLET://释放飞行道具
@@ -988,7 +988,7 @@ namespace Battle
                                 {
                                     return;
                                 }
-                                effectArea(myRole.myTrans.position, myRole.myTrans.forward, list);
+                                effectArea(myRole.myTrans.position, myRole.myTrans.forward, list, releaseIndex);
                             }
                         }
                     }
@@ -1198,7 +1198,7 @@ namespace Battle
             return (int)temp;
         }
         //作用范围生效。一般人群类的才用 
-        public void effectArea(Vector3 pos, Vector3 forward, List<RoleBase> list)
+        public void effectArea(Vector3 pos, Vector3 forward, List<RoleBase> list, int releaseIndex)
         {
             if (list == null)
                 return;

@@ -12,7 +12,7 @@ namespace Battle
     public class Teleport : MonoBehaviour
     {
         SkillActive mySkill;
-        int releaseIndex;
+        public int releaseIndex;
         RoleBase myTarget;
         Vector3 myTargetPos;
         Vector3 myForward;
@@ -82,7 +82,7 @@ namespace Battle
 
             c.mySkill = skill;
             // The release index is captured now, so effect() uses the value from creation time
-            // even if the skill has moved on.
+            // even if the skill has moved on; a landing bullet sets its own in its place.
             c.releaseIndex = skill.releaseIndex;
 
             return c;
@@ -141,7 +141,7 @@ namespace Battle
             }
             else
             {
-                mySkill.effectArea(myTrans.position, myForward, mySkill.findReleaseTarget());
+                mySkill.effectArea(myTrans.position, myForward, mySkill.findReleaseTarget(), releaseIndex);
             }
 
         }

@@ -42,15 +42,52 @@ public class BattleTests
     }
 
     [Fact]
-    public void PoisonHoldsForItsRoundsThenExpires()
+    public void PoisonDealsItsWholeTotalInTicksThenExpires()
     {
         BattleManager bm = StartDebugBattle();
-        bm.hero1.addBuffs(new[] { "BF001" }, bm.curTeam2[0]);
+        Buff poison = bm.hero1.addBuff("BF001", bm.curTeam2[0], 0);
+        int hp = bm.hero1.curHP;
+        for (int i = 0; i < 30; i++)
+        {
+            poison.update();
+        }
+        int tick = hp - bm.hero1.curHP;
+        Assert.True(tick > 0);
+        for (int i = 30; i < 150; i++)
+        {
+            poison.update();
+        }
+        Assert.Equal(5 * tick, hp - bm.hero1.curHP);
         Assert.True(bm.hero1.isInBuffState(Buff.TYPE.POISON));
-        World.RunUntil(() => false, 150 * 60 / 50 - 10);
-        Assert.True(bm.hero1.isInBuffState(Buff.TYPE.POISON));
-        World.RunUntil(() => false, 20);
+        poison.update();
         Assert.False(bm.hero1.isInBuffState(Buff.TYPE.POISON));
+    }
+
+    [Fact]
+    public void TwoStunsHoldTheRoleUntilTheLastOneEnds()
+    {
+        BattleManager bm = StartDebugBattle();
+        Buff first = bm.hero1.addBuff("BF004", bm.curTeam2[0], 0);
+        Buff second = bm.hero1.addBuff("BF005", bm.curTeam2[0], 0);
+        bm.hero1.delBuff(first);
+        Assert.True(bm.hero1.cantMove);
+        bm.hero1.delBuff(second);
+        Assert.False(bm.hero1.cantMove);
+    }
+
+    [Fact]
+    public void ADelayedAreaHitUsesThePercentOfTheStageThatReleasedIt()
+    {
+        BattleManager bm = StartDebugBattle();
+        SkillActive thunder = bm.hero1.skillHeroActiveArray[0];
+        RoleBase enemy = bm.curTeam2[0];
+        thunder.myData.effectPercent = new[] { 50 };
+        thunder.releaseIndex = 0;
+        Teleport strike = Teleport.creatTeleport(thunder, enemy);
+        thunder.releaseIndex = 1;
+        int hp = enemy.curHP;
+        strike.effect();
+        Assert.Equal(thunder.getEffectValue(enemy, 0), hp - enemy.curHP);
     }
 
     [Fact]

@@ -145,6 +145,8 @@ public class FlowTests : IDisposable
         Assert.Contains("[lua] s5_lua_obj.Start()", output);
         Assert.Contains("[lua] battle_ui.setBattleIndex(1/1)", output);
         Assert.Contains("[lua] battle_ui.showBattleResults(true, 7, 1, ", output);
+        // Team 1's damage, otherData, then the wave's enemy damage and the big-head ids.
+        Assert.Matches(@"showBattleResults\(true, 7, 1, .*, nil, S200100=\d+, S200100\)", output);
     }
 
     [Fact]
