@@ -749,11 +749,11 @@ public class CheckDataTool : MonoBehaviour {
 								intValue = int.Parse (curLineData2);
 								if (intValue <= 0) {
 									isHaveErrResult = true;
-									addResultInfo (tableName, dataStrArray[i], strID, "填写的物品数量必须大于0，错误id：" + curLineData);
+									addResultInfo (tableName, "num" + (i + 1), strID, "填写的物品数量必须大于0，错误数据：" + curLineData2);
 								}
 							} catch {							
 								isHaveErrResult = true;
-								addResultInfo (tableName, dataStrArray[i], strID, "填写的物品数量必须填写数字，错误id：" + curLineData);
+								addResultInfo (tableName, "num" + (i + 1), strID, "填写的物品数量必须填写数字，错误数据：" + curLineData2);
 							}
 						}
 					}
@@ -883,7 +883,7 @@ public class CheckDataTool : MonoBehaviour {
 				//检查英雄是否在train表中进行了配置
 				if (checkHeroHaveTrainData (mStrID) == false) {
 					isHaveErrResult = true;
-					addResultInfo (tableName, dataTitle, mStrID, "该英雄没有填写英雄成就任务数据！请到train表中补填！");
+					addResultInfo (tableName, "id", mStrID, "该英雄没有填写英雄成就任务数据！请到train表中补填！");
 				}
 			}
 		} else if (tableName == "hero_skill") {
@@ -1654,9 +1654,7 @@ public class CheckDataTool : MonoBehaviour {
 					if (isNullData (curLineData) == false) {
 						if (checkItemID (curLineData.ToString ())) {
 							isHaveErrResult = true;
-							// The missing-id error is filed under the count column name, not the
-							// id column.
-							addResultInfo (tableName, dataTitle2, mStrID, "试炼任务奖励1的物品id不存在，错误id：" + curLineData);
+							addResultInfo (tableName, dataTitle, mStrID, "试炼任务奖励1的物品id不存在，错误id：" + curLineData);
 						} else {
 							try {
 								intValue = int.Parse (curLineData2);
@@ -1680,7 +1678,7 @@ public class CheckDataTool : MonoBehaviour {
 					if (isNullData (curLineData) == false) {						
 						if (checkItemID (curLineData.ToString ())) {
 							isHaveErrResult = true;
-							addResultInfo (tableName, dataTitle2, mStrID, "试炼任务奖励2的物品id不存在，错误id：" + curLineData);
+							addResultInfo (tableName, dataTitle, mStrID, "试炼任务奖励2的物品id不存在，错误id：" + curLineData);
 						} else {
 							try {
 								intValue = int.Parse (curLineData2);

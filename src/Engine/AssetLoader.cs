@@ -287,7 +287,7 @@ namespace Engine
                     {
                         byte[] enc = IOMgr.EncDec_XOR(buf);
                         // Checked again because another coroutine may have added the same bundle
-                        // while this one waited on the download.
+                        // while this one waited on the download; then this open is counted.
                         if (!openedBundles.ContainsKey(name))
                         {
                             AssetBundle bundle = AssetBundle.LoadFromMemory(enc);
@@ -295,16 +295,22 @@ namespace Engine
                             abData.bundle = bundle;
                             openedBundles.Add(name, abData);
                         }                        
+                        else
+                        {
+                            openedBundles[name].refCount++;
+                        }
                     }
                 }
                 else if (www.error == null)
                 {
-                    if (www.assetBundle != null)
+                    if (openedBundles.ContainsKey(name))
+                    {
+                        openedBundles[name].refCount++;
+                    }
+                    else if (www.assetBundle != null)
                     {
                         AssetBundleData abData = new AssetBundleData();
                         abData.bundle = www.assetBundle;
-                        // Unlike the encrypted branch this is not rechecked, so a bundle opened by
-                        // a parallel coroutine makes Add throw here.
                         openedBundles.Add(name, abData);
                     }
                 }

@@ -69,8 +69,10 @@ public class CheckDataTests
         {
             t("missions")["1"]["itemNum1"] = "-2";
             t("trialTaskData")["1"]["completeValue"] = "S1001#";
+            t("equipment_compose")["1"]["num1"] = "0";
         });
         Assert.Contains("itemNum1[-] 数据id：[00d4ff]1[-] 错误：[ffff00]任务奖励的物品数量必须大于0，错误数据：-2", output);
+        Assert.Contains("num1[-] 数据id：[00d4ff]1[-] 错误：[ffff00]填写的物品数量必须大于0，错误数据：0", output);
         Assert.Contains("completeValue[-] 数据id：[00d4ff]1[-] 错误：[ffff00]试炼任务完成条件数值填写了一个无意义的值", output);
         output = Check(t => t("sceneSettings")["1"]["chapterNum"] = "one");
         Assert.Contains("检查结果：\n错误事件：[ff0000]解析sceneSettings表", output);

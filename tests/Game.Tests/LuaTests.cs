@@ -111,5 +111,12 @@ public class LuaTests
         loader.CleanUp();
         Assert.True(loader.openedBundles.ContainsKey("audio_music"));
         Assert.False(loader.openedBundles.ContainsKey("arts_uiroot"));
+        loader.StartCoroutine(loader.OpenBundle("audio_outsound"));
+        loader.StartCoroutine(loader.OpenBundle("audio_outsound"));
+        World.RunUntil(() => false, 3);
+        loader.CleanBundle("audio_outsound");
+        Assert.True(loader.openedBundles.ContainsKey("audio_outsound"));
+        loader.CleanBundle("audio_outsound");
+        Assert.False(loader.openedBundles.ContainsKey("audio_outsound"));
     }
 }
