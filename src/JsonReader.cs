@@ -19,7 +19,15 @@ public class JsonReader
         JsonData data;
         if (!tables.TryGetValue(table, out data))
         {
-            TextAsset text = (TextAsset)(Engine.AssetLoader.Instance ? Engine.AssetLoader.Instance.loadAsset("DesignDatas/" + table + ".json", typeof(TextAsset)) : null) ?? FromBundle(table);
+            TextAsset text = null;
+            if (Engine.AssetLoader.Instance)
+            {
+                text = (TextAsset)Engine.AssetLoader.Instance.loadAsset("DesignDatas/" + table + ".json", typeof(TextAsset));
+            }
+            if (text == null)
+            {
+                text = FromBundle(table);
+            }
             data = JsonMapper.ToObject(text.text);
             tables[table] = data;
         }

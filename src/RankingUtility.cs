@@ -1,4 +1,4 @@
-using System.Linq;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
@@ -27,19 +27,55 @@ public class RankingUtility
 
     public static void ShowLeaderboardUI()
     {
-        if (successAuth) Social.ShowLeaderboardUI();
+        if (successAuth)
+        {
+            Social.ShowLeaderboardUI();
+        }
     }
 
     public static void ReportScoreNormal(long score)
     {
-        if (successAuth) Social.ReportScore(score, NormalLeaderboard, ok => Debug.Log("[ranking] score " + score + " reported: " + ok));
+        if (successAuth)
+        {
+            Social.ReportScore(score, NormalLeaderboard, OnScoreReported);
+        }
+    }
+
+    static void OnScoreReported(bool success)
+    {
+        Debug.Log("[ranking] score reported: " + success);
     }
 
     /// <summary>Hands the handler the achievements at least minPercent complete (0: all).</summary>
     public static void LoadAchievements(LoadAchievementsHandler handler, int minPercent)
     {
-        if (!successAuth || handler == null) return;
-        Social.LoadAchievements(all => handler(all.Where(a => a.percentCompleted >= minPercent).Select(a => a.id).ToArray()));
+        if (!successAuth || handler == null)
+        {
+            return;
+        }
+        AchievementsRequest request = new AchievementsRequest();
+        request.handler = handler;
+        request.minPercent = minPercent;
+        Social.LoadAchievements(request.OnLoaded);
+    }
+
+    class AchievementsRequest
+    {
+        public LoadAchievementsHandler handler;
+        public int minPercent;
+
+        public void OnLoaded(IAchievement[] all)
+        {
+            List<string> ids = new List<string>();
+            foreach (IAchievement a in all)
+            {
+                if (a.percentCompleted >= minPercent)
+                {
+                    ids.Add(a.id);
+                }
+            }
+            handler(ids.ToArray());
+        }
     }
 
     /// <summary>The achievement is reached: reported complete.</summary>
@@ -50,11 +86,22 @@ public class RankingUtility
 
     public static void ReportAchievementLevelUp(string achievementId, double percent)
     {
-        if (successAuth) Social.ReportProgress(achievementId, percent, ok => Debug.Log("[ranking] achievement " + achievementId + " at " + percent + "%: " + ok));
+        if (successAuth)
+        {
+            Social.ReportProgress(achievementId, percent, OnProgressReported);
+        }
+    }
+
+    static void OnProgressReported(bool success)
+    {
+        Debug.Log("[ranking] achievement reported: " + success);
     }
 
     public static void ShowAchievementsUI()
     {
-        if (successAuth) Social.ShowAchievementsUI();
+        if (successAuth)
+        {
+            Social.ShowAchievementsUI();
+        }
     }
 }

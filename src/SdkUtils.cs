@@ -54,11 +54,11 @@ public class SdkUtils
         rechargeNoneChannelCallFunc(id);
     }
 
-    static void rechargeNoneChannelCallFunc(string rid, bool paid = true)
+    static void rechargeNoneChannelCallFunc(string rid)
     {//主要是无渠道申请号的charge充值回调
         if (rechargeCallBackFunc != null)
         {
-                LuaController.Instance.callFunction(rechargeCallBackFunc, luaRechargeSelf, rechargeFuncPara, rid, paid);
+                LuaController.Instance.callFunction(rechargeCallBackFunc, luaRechargeSelf, rechargeFuncPara, rid, true);
                 rechargeCallBackFunc = null;
                 rechargeFuncPara = null;
             }
@@ -115,9 +115,9 @@ public class SdkUtils
             GoLuaNoneChannelBuyPanel(rechargeID);
         }
         public void OnCancel()
-        { Debug.Log("PayCallBack.OnCancel"); rechargeNoneChannelCallFunc(rechargeID, false); }
+        { Debug.Log("PayCallBack.OnCancel"); }
 
         public void OnFail()
-        { Debug.Log("PayCallBack.OnFail"); rechargeNoneChannelCallFunc(rechargeID, false); }
+        { Debug.Log("PayCallBack.OnFail"); }
     }
 }

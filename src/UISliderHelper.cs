@@ -10,15 +10,31 @@ public class UISliderHelper : MonoBehaviour
     private float speed = 1f;
     private float target;
 
+    /// <summary>The helper of the object's slider, added once; null when the object has no UISlider.</summary>
     public static UISliderHelper Get(GameObject go)
     {
-        UISliderHelper h = go.GetComponent<UISliderHelper>() ?? go.AddComponent<UISliderHelper>();
-        h.mySlider = go.GetComponent<UISlider>();
-        h.target = h.mySlider.value;
+        UISlider slider = go.GetComponent<UISlider>();
+        if (slider == null)
+        {
+            return null;
+        }
+        UISliderHelper h = go.GetComponent<UISliderHelper>();
+        if (h == null)
+        {
+            h = go.AddComponent<UISliderHelper>();
+        }
+        h.mySlider = slider;
+        h.target = slider.value;
         return h;
     }
 
-    public float CurValue { get { return mySlider.value; } }
+    public float CurValue
+    {
+        get
+        {
+            return mySlider.value;
+        }
+    }
 
     public void setSpeed(float s)
     {
@@ -32,7 +48,19 @@ public class UISliderHelper : MonoBehaviour
 
     void Update()
     {
-        float step = Mathf.Abs(speed) * Time.deltaTime, v = mySlider.value;
-        mySlider.value = Mathf.Abs(target - v) <= step ? target : v + (target > v ? step : -step);
+        float step = Mathf.Abs(speed) * Time.deltaTime;
+        float v = mySlider.value;
+        if (Mathf.Abs(target - v) <= step)
+        {
+            mySlider.value = target;
+        }
+        else if (target > v)
+        {
+            mySlider.value = v + step;
+        }
+        else
+        {
+            mySlider.value = v - step;
+        }
     }
 }

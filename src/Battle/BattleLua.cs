@@ -29,7 +29,19 @@ namespace Battle
                 f.Call(a);
                 return;
             }
-            string text = string.Join(", ", System.Array.ConvertAll(args, o => o is string[] ? string.Join(" ", (string[])o) : o + ""));
+            string[] parts = new string[args.Length];
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] is string[])
+                {
+                    parts[i] = string.Join(" ", (string[])args[i]);
+                }
+                else
+                {
+                    parts[i] = args[i] + "";
+                }
+            }
+            string text = string.Join(", ", parts);
             string key = func + (args.Length > 0 ? args[0] + "" : "");
             string old;
             if (!func.StartsWith("set") || !lastReport.TryGetValue(key, out old) || old != text)

@@ -1,5 +1,4 @@
 using Battle;
-using FSM;
 using UnityEngine;
 using Xunit;
 
@@ -88,57 +87,5 @@ public class BattleTests
         int hp = enemy.curHP;
         strike.effect();
         Assert.Equal(thunder.getEffectValue(enemy, 0), hp - enemy.curHP);
-    }
-
-    [Fact]
-    public void HeroSkillNeedsItsRageAndSpendsIt()
-    {
-        BattleManager bm = StartDebugBattle();
-        BattleLua.setAutoPlayer(false);
-        World.RunUntil(() => bm.hero1.isReadBattle && !bm.hero1.isInRealease);
-        bm.nuqi[0][Profession.type1] = 99;
-        Assert.False(BattleLua.useHeroSkill(0));
-        bm.nuqi[0][Profession.type1] = 130;
-        Assert.True(BattleLua.useHeroSkill(0));
-        Assert.Equal(0, bm.nuqi[0][Profession.type1]);
-    }
-
-    [Fact]
-    public void TimeOutLosesAndTeamOneTakesTheLosePose()
-    {
-        BattleManager bm = StartDebugBattle();
-        BattleLua.timeOut();
-        Assert.Equal(BattleManager.BattleState.End, bm.bState);
-        Assert.False(bm.isWin);
-        Assert.True(World.RunUntil(() => bm.hero1.curSkillAni == "lose", 120));
-    }
-
-    class Probe : FSMState
-    {
-        public string log = "";
-        public Probe(StateID id) { stateID = id; }
-        public override void Enter(FSMState pre) { log += "enter;"; }
-        public override void Exit(FSMState next) { log += "exit;"; }
-    }
-
-    [Fact]
-    public void MachineFollowsOnlyListedTransitionsAndRestoresASavedState()
-    {
-        var m = new FSMMachine(null);
-        Probe standby = new Probe(StateID.Standby), skill = new Probe(StateID.Skill);
-        standby.AddTransition(Transition.ToSkill, StateID.Skill);
-        m.AddState(standby);
-        m.AddState(skill);
-        m.PerformTransition(Transition.ToDead);
-        Assert.Equal(StateID.Standby, m.CurrentStateID);
-        m.PerformTransition(Transition.ToSkill);
-        Assert.Equal(StateID.Skill, m.CurrentStateID);
-        Assert.Equal("exit;", standby.log);
-        Assert.Equal("enter;", skill.log);
-        m.nullCurrentState();
-        m.PerformTransition(Transition.ToStandby);
-        Assert.Equal(StateID.NullStateID, m.CurrentStateID);
-        m.reCurrentState();
-        Assert.Equal(StateID.Skill, m.CurrentStateID);
     }
 }

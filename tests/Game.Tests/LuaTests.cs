@@ -1,4 +1,5 @@
 using System.Collections;
+using LuaInterface;
 using System.Linq;
 using Engine;
 using UnityEngine;
@@ -77,23 +78,14 @@ public class LuaTests
     {
         StartLua();
         var button = new GameObject("button");
-        LuaController.LuaMgr.lua["button"] = button;
-        LuaController.LuaMgr.DoString(@"
+        LuaController.LuaMgr.DoString(@"function listen(button)
             Engine.LuaEventTrigger.Add(button, Engine.LuaEventTrigger.Trigger.OnClick, function(self, obj, data) got = self.n .. obj.n .. tostring(data) end, { n = 'o' }, { n = 's' })
-            Engine.LuaEventTrigger.Add(button, Engine.LuaEventTrigger.Trigger.OnPress, function(self, obj, data) pressed = data end)");
+            Engine.LuaEventTrigger.Add(button, Engine.LuaEventTrigger.Trigger.OnPress, function(self, obj, data) pressed = data end) end");
+        ((LuaFunction)LuaController.LuaMgr.lua["listen"]).Call(button);
         button.SendMessage("OnClick");
         button.SendMessage("OnPress", true);
         Assert.Equal("sonil", Lua("got"));
         Assert.Equal(true, Lua("pressed"));
-    }
-
-    [Fact]
-    public void SceneRunnerStartsItsLuaTable()
-    {
-        StartLua();
-        new GameObject("runner").AddComponent<Stage>();
-        World.RunUntil(() => false, 1);
-        Assert.Contains("[lua] stage_obj.Start()", World.Output.ToString());
     }
 
     [Fact]

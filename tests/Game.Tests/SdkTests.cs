@@ -26,17 +26,16 @@ public class SdkTests : IDisposable
     }
 
     [Fact]
-    public void GenericLoginReachesLuaAndPayReachesTheRechargeCallbackAsAFailure()
+    public void GenericLoginReachesLuaAndAnUnpaidPayOnlyLogsItsFailure()
     {
         World.Boot(server);
-        Lua("SdkUtils.SetRechargeCallBackFunc({}, function(_, para, rid, paid) recharge = { n = para.n, rid = rid, paid = paid } end, { n = 7 })"
+        Lua("SdkUtils.SetRechargeCallBackFunc({}, function() recharged = true end, {})"
             + " SdkUtils.GoSDKLoginPanel() SdkUtils.GoSDKBuyPanel('1002')");
         World.RunUntil(() => false, 2);
         Assert.Contains("[lua] call_lua_obj.googlePlayLogin()", World.Output.ToString());
         Assert.Contains("[android] Pay(2)", World.Output.ToString());
-        Assert.Equal("1002", Got("recharge.rid"));
-        Assert.Equal(false, Got("recharge.paid"));
-        Assert.Equal(7L, Convert.ToInt64(Got("recharge.n")));
+        Assert.Contains("PayCallBack.OnFail", World.Output.ToString());
+        Assert.Null(Got("recharged"));
     }
 
     const string Buy = "IAPManager.Instance:InitPurchasing({ 'gem60', 'gem300' })"

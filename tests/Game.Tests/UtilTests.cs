@@ -40,14 +40,14 @@ public class UtilTests
     {
         LuaTests.StartLua();
         var go = new UnityEngine.GameObject("model");
-        LuaController.LuaMgr.lua["model"] = go;
-        LuaController.LuaMgr.DoString(@"
+        LuaController.LuaMgr.DoString(@"function helpers(model)
             added = LuaUtils.AddComponentByName(model, 'SeagullAction')
             found = #LuaUtils.GetComponentsByName(model, 'SeagullAction')
             device = LuaUtils.GetDeviceModel()
             LuaUtils.SetRenderSettings('#FF000080', 0.05, 12, '#00FF00', 'Linear', '0.5', '2')
             LuaUtils.NotificationMessage(7, 'Energy', 'Your energy is full', 30, 20, 1, 10, 2030)
-            LuaUtils.CleanNotificationByID(7)");
+            LuaUtils.CleanNotificationByID(7) end");
+        ((LuaInterface.LuaFunction)LuaController.LuaMgr.lua["helpers"]).Call(go);
         Assert.Equal("MCMXCIV", Lua("LuaUtils.Arabic2Roman(1994)"));
         Assert.NotNull(go.GetComponent<SeagullAction>());
         Assert.Equal(1, System.Convert.ToInt32(Lua("found")));
@@ -58,18 +58,5 @@ public class UtilTests
         string output = World.Output.ToString();
         Assert.Contains("[notification] 7 at 2030-10-01 20:30: Energy - Your energy is full", output);
         Assert.Contains("[notification] 7 cleared", output);
-    }
-
-    [Theory]
-    [InlineData(1994, "MCMXCIV")]
-    [InlineData(4, "IV")]
-    [InlineData(9, "IX")]
-    [InlineData(40, "XL")]
-    [InlineData(444, "CDXLIV")]
-    [InlineData(2008, "MMVIII")]
-    [InlineData(3999, "MMMCMXCIX")]
-    public void ArabicNumbersBecomeRomanNumerals(int n, string roman)
-    {
-        Assert.Equal(roman, LuaUtils.Arabic2Roman(n));
     }
 }

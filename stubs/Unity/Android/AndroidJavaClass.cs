@@ -9,9 +9,7 @@ namespace UnityEngine
 {
     public partial class AndroidJavaClass : IDisposable
     {
-        public string className { get; private set; }
-
-        public AndroidJavaClass(string className) { this.className = className; }
+        public AndroidJavaClass(string className) { }
 
         public void CallStatic(string methodName, params object[] args)
         {

@@ -59,18 +59,6 @@ function H.getpath(path)
   end
   return v
 end
-function H.setpath(path, val)
-  local t, last = _G, nil
-  for part in path:gmatch('[^%.]+') do
-    if last then
-      local n = t[last]
-      if n == nil then n = {}; t[last] = n end
-      t = n
-    end
-    last = part
-  end
-  t[last] = val
-end
 local w = H.wrap(write)
 print = function(...)
   local parts = {}
@@ -88,7 +76,7 @@ return H
     internal bool closed;
     public LuaState lua;
 
-    internal int tracebackRef, getRef, setRef, getPathRef, setPathRef;
+    internal int tracebackRef, getRef, setRef, getPathRef;
     int wrapRef, cacheRef, instIndexRef, instNewIndexRef, staticIndexRef, staticNewIndexRef, gcRef, toStringRef;
     readonly List<KFn> keep = new List<KFn>();
 
@@ -145,7 +133,6 @@ return H
         getRef = HelperRef("get");
         setRef = HelperRef("set");
         getPathRef = HelperRef("getpath");
-        setPathRef = HelperRef("setpath");
         L.Pop(1);
 
         instIndexRef = FunctionRef(InstanceIndex);

@@ -16,7 +16,6 @@ namespace LuaInterface
         public object this[string path]
         {
             get { return mgr.CallHelper(mgr.getPathRef, path); }
-            set { mgr.CallHelper(mgr.setPathRef, path, value); }
         }
     }
 

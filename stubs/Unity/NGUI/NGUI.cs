@@ -12,7 +12,6 @@ public partial class UIWidget : UIRect
 {
     public int width = 100;
     public int height = 100;
-    public Color color = Color.white;
 }
 
 public partial class UISprite : UIWidget

@@ -44,6 +44,4 @@ public partial class TweenPosition : UITweener
     public Vector3 from, to;
 
     protected override void OnUpdate(float f, bool isFinished) { transform.localPosition = from * (1f - f) + to * f; }
-    public override void SetStartToCurrentValue() { from = transform.localPosition; }
-    public override void SetEndToCurrentValue() { to = transform.localPosition; }
 }

@@ -25,7 +25,6 @@ public partial class EventDelegate
 
     public EventDelegate() { }
     public EventDelegate(Callback call) { callback = call; }
-    public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
 
     public bool Execute()
     {

@@ -26,7 +26,6 @@ namespace UnityEngine
     {
         internal string name;
         public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
         public bool loop { get; internal set; }
         public bool IsName(string n) { return n == name; }
     }
@@ -67,7 +66,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             AnimatorState s = Current;
-            return s == null ? new AnimatorStateInfo() : new AnimatorStateInfo { name = s.name, length = s.length, loop = s.loop, normalizedTime = time / s.length };
+            return s == null ? new AnimatorStateInfo() : new AnimatorStateInfo { name = s.name, loop = s.loop, normalizedTime = time / s.length };
         }
 
         void Update()

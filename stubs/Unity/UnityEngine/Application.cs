@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android }
 
     public static class Application
     {
@@ -115,7 +115,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
         public static Scene GetActiveScene() { return new Scene { name = activeName }; }
     }
 }

@@ -34,7 +34,6 @@ namespace UnityEngine
             catch (InvalidDataException) { return null; }
         }
 
-        public bool Contains(string name) { return entries.ContainsKey(name); }
 
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
@@ -74,7 +73,6 @@ namespace UnityEngine
         public TextAsset() : this(new byte[0]) { }
         internal TextAsset(byte[] data) { this.data = data; }
         public string text { get { return Encoding.UTF8.GetString(data); } }
-        public byte[] bytes { get { return data; } }
     }
 
     /// <summary>A sound placeholder: only its name is known.</summary>
@@ -93,7 +91,6 @@ namespace UnityEngine
             isPlaying = clip != null;
             if (isPlaying) Console.WriteLine("[audio] music " + clip.name + " (volume " + volume + (mute ? ", muted" : "") + ")");
         }
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip c, float volumeScale)
         {
             Console.WriteLine("[audio] sound " + c.name + " (volume " + volumeScale * volume + (mute ? ", muted" : "") + ")");

@@ -8,8 +8,6 @@ namespace UnityEngine
         static readonly System.Random random = new System.Random();
         /// <summary>An int in [min, max).</summary>
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-        public static float value { get { return (float)random.NextDouble(); } }
     }
 
     public static class JsonUtility

@@ -44,10 +44,6 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object obj) { if (obj) PlayerLoop.destroyQueue.Add(obj); }
-        public static void Destroy(Object obj, float t)
-        {
-            if (obj) PlayerLoop.Delay(t, () => Destroy(obj));
-        }
 
         internal virtual void DestroyNow() { destroyed = true; }
 

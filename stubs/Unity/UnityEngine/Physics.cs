@@ -2,7 +2,7 @@
 // held; there is no simulation.
 namespace UnityEngine
 {
-    public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
+    public enum RigidbodyConstraints { FreezeAll = 126 }
 
     public partial class Collider : Component { }
 

@@ -98,7 +98,6 @@ namespace UnityEngine
             foreach (GameObject r in roots.ToArray()) if (!r.kept) r.DestroyNow();
             SceneManagement.SceneManager.activeName = name;
             if (!Prefabs.BuildScene(name)) Debug.Log("[scene] " + name + " has nothing to build yet");
-            op.progress = 1f;
             op.isDone = true;
         }
 
@@ -215,7 +214,6 @@ namespace UnityEngine
     public partial class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
         public bool allowSceneActivation = true;
     }
 }

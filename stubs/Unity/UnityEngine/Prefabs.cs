@@ -162,6 +162,6 @@ namespace UnityEngine
             return loaded[path] = Prefabs.Parse(File.ReadAllText(file));
         }
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1 }; }
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
     }
 }

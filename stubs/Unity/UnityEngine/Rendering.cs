@@ -40,11 +40,11 @@ namespace UnityEngine
         public float shadowStrength = 1f;
     }
 
+    /// <summary>No particles are simulated here, so pausing and playing change nothing.</summary>
     public partial class ParticleSystem : Component
     {
-        public bool isPaused { get; private set; }
-        public void Pause() { isPaused = true; }
-        public void Play() { isPaused = false; }
+        public void Pause() { }
+        public void Play() { }
     }
 
     public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
@@ -63,5 +63,5 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
+    public enum AmbientMode { Trilight = 1 }
 }

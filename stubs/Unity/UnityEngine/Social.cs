@@ -19,7 +19,6 @@ namespace UnityEngine.SocialPlatforms
     {
         string id { get; }
         double percentCompleted { get; }
-        bool completed { get; }
     }
 }
 
@@ -38,7 +37,6 @@ namespace UnityEngine
         {
             public string id { get; set; }
             public double percentCompleted { get; set; }
-            public bool completed { get { return percentCompleted >= 100; } }
         }
 
         static readonly LocalUser user = new LocalUser();

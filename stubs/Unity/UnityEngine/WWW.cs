@@ -50,7 +50,6 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return task.IsCompleted; } }
-        public float progress { get { return isDone ? 1 : 0; } }
         public string error { get { task.Wait(); return err; } }
         public byte[] bytes { get { task.Wait(); return data; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
