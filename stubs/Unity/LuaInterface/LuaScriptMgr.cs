@@ -453,7 +453,11 @@ return H
 
     // ---- metamethods of class tables and object userdata ----
 
-    int InstanceIndex(IntPtr p)
+    int InstanceIndex(IntPtr p) { return Index(p, false); }
+
+    /// <summary>A getter of the class or its bases, else a member of their method tables (for a
+    /// class table itself, only its bases': its own table is the one being indexed).</summary>
+    int Index(IntPtr p, bool isStatic)
     {
         KLua l = State(p);
         int id = TypeId(l, 1);
@@ -463,7 +467,7 @@ return H
         {
             LuaCSFunction g;
             if (c.getters.TryGetValue(key, out g)) return g(p);
-            if (c.tableRef != 0)
+            if (c.tableRef != 0 && !(isStatic && c.id == id))
             {
                 l.RawGetInteger(KReg.Index, c.tableRef);
                 l.PushCopy(2);
@@ -489,27 +493,7 @@ return H
         throw new LuaErrorException("no field or property " + key + " in " + (id < 0 ? "object" : classes[id].type.FullName));
     }
 
-    int StaticIndex(IntPtr p)
-    {
-        KLua l = State(p);
-        int id = TypeId(l, 1);
-        if (id < 0 || l.Type(2) != KType.String) { l.PushNil(); return 1; }
-        string key = ToStr(l, 2);
-        for (ClassInfo c = classes[id]; c != null; c = BaseOf(c))
-        {
-            LuaCSFunction g;
-            if (c.getters.TryGetValue(key, out g)) return g(p);
-            if (c.tableRef != 0 && c.id != id)
-            {
-                l.RawGetInteger(KReg.Index, c.tableRef);
-                l.PushCopy(2);
-                if (l.RawGet(-2) != KType.Nil) return 1;
-                l.Pop(2);
-            }
-        }
-        l.PushNil();
-        return 1;
-    }
+    int StaticIndex(IntPtr p) { return Index(p, true); }
 
     int StaticNewIndex(IntPtr p)
     {
