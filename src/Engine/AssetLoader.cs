@@ -34,7 +34,8 @@ namespace Engine
         public AssetsConfig assetsConfig;
         /// <summary>
         /// Cache keyed by the name passed to loadAsset, without the "Assets/" prefix, so a second
-        /// load of the same name returns the same object even after its bundle is freed.
+        /// load of the same name returns the same object even after its bundle is freed with
+        /// Unload(false).
         /// </summary>
         public Dictionary<string, UnityEngine.Object> openedAssets = new Dictionary<string, UnityEngine.Object>();
 
@@ -116,9 +117,9 @@ namespace Engine
 
         public UnityEngine.Object loadAsset(string name, Type assetType)
         {
-            // A null result is never cached, because only objects from an opened bundle are added
-            // below.
-            if (openedAssets.ContainsKey(name))
+            // A cached object destroyed with its bundle (Unload(true)) compares equal to null, so it
+            // is loaded again from the reopened bundle.
+            if (openedAssets.ContainsKey(name) && openedAssets[name] != null)
             {
                 return openedAssets[name];
             }
@@ -134,9 +135,8 @@ namespace Engine
                 if (bundle != null)
                 {
                     UnityEngine.Object obj = bundle.LoadAsset(fullName, assetType);
-                    // Add throws if another path cached the same name first; the check above makes
-                    // that impossible within one call.
-                    openedAssets.Add(name, obj);
+                    // Replaces a destroyed entry left by an earlier load.
+                    openedAssets[name] = obj;
                     return obj;
                 }
             }
@@ -340,10 +340,10 @@ namespace Engine
                 }
             }
             string filePath = Path.Combine(PlatformCons.persistentDataPath, name);
-            // WWW is not awaited here, so this relies on the local file being readable at once;
-            // otherwise error is null but bytes are empty and null is returned.
+            // The local read is waited out here, since this open must finish within the call.
             using (WWW www = new WWW(filePath))
             {
+                while (!www.isDone) { }
                 if (www.error == null)
                 {
                     AssetBundle result = null;
@@ -568,12 +568,12 @@ namespace Engine
         {
             openedAssets.Clear();
             Resources.UnloadUnusedAssets();
-            // openedBundles is not emptied here, so its entries keep pointing to unloaded bundles
-            // until removed.
             foreach (KeyValuePair<string, AssetBundleData> kvp in openedBundles)
             {
                 kvp.Value.bundle.Unload(true);
             }
+            // Emptied so a later open or load reads the bundle again instead of the unloaded one.
+            openedBundles.Clear();
         }
 
         public void initAllDep()

@@ -111,4 +111,15 @@ public class LuaTests
         loader.CleanBundle("audio_outsound");
         Assert.False(loader.openedBundles.ContainsKey("audio_outsound"));
     }
+
+    [Fact]
+    public void AssetsLoadAgainAfterTheirBundlesAreUnloaded()
+    {
+        AssetLoader loader = StartLua();
+        loader.loadAsset("Arts/UIRoot/UIRoot.prefab");
+        loader.CleanBundleByAssetName("Arts/UIRoot/UIRoot.prefab");
+        Assert.True(loader.loadAsset("Arts/UIRoot/UIRoot.prefab") != null);
+        loader.RealUnloadAll();
+        Assert.True(loader.loadAsset("Arts/UIRoot/UIRoot.prefab") != null);
+    }
 }
