@@ -87,8 +87,8 @@ namespace Engine
         }
         private int tickCount = 0;
         /// <summary>
-        /// Only calls events cached by getLuaFunc. An event outside the mask has no entry and does
-        /// nothing.
+        /// Only calls events cached by getLuaFunc. An event outside the mask or without a Lua
+        /// function has no entry and does nothing.
         /// </summary>
         void CallLuaEvent(EventType et)
         {
@@ -123,10 +123,12 @@ namespace Engine
         void getLuaFunc(LuaBehaviour.EventType et)
         {
             // Skips events whose bit is not in eventModel. A set bit with no matching Lua function
-            // still stores a null entry.
+            // stores no entry.
             if (((int)et & eventModel) == 0)
                 return;
-            luaFuncs[et] = luaObject[ET2Name(et)] as LuaFunction;
+            LuaFunction func = luaObject[ET2Name(et)] as LuaFunction;
+            if (func != null)
+                luaFuncs[et] = func;
         }
         public static Type GetLuaBehaviourType(int eventModel)
         {

@@ -89,12 +89,17 @@ public class FlowTests : IDisposable
         World.Boot(server);
         Lua("tbl = { n = {} } for _, e in ipairs({'Awake', 'Start', 'Update', 'FixedUpdate'}) do tbl[e] = function(self) self.n[e] = (self.n[e] or 0) + 1 end end"
             + " go = UnityEngine.Object.Instantiate(Engine.AssetLoader.Instance:loadAsset('Arts/UIRoot/UIRoot.prefab'))"
-            + " Engine.LuaBehaviour.Add(go, 1 | 2 | 8, 'tbl')");
+            + " Engine.LuaBehaviour.Add(go, 1 | 2 | 8, 'tbl') bare = {} added = pcall(Engine.LuaBehaviour.Add, go, 1 | 4 | 32, 'bare')");
         World.RunUntil(() => false, 6);
         Assert.Equal(1.0, LuaController.LuaMgr.lua["tbl.n.Awake"]);
         Assert.Equal(1.0, LuaController.LuaMgr.lua["tbl.n.Start"]);
         Assert.Null(LuaController.LuaMgr.lua["tbl.n.Update"]);
         Assert.Equal(5.0, LuaController.LuaMgr.lua["tbl.n.FixedUpdate"]);
+        // Masked events without a Lua function are skipped, and destroying releases the table.
+        Assert.Equal(true, LuaController.LuaMgr.lua["added"]);
+        UnityEngine.Object.Destroy((GameObject)LuaController.LuaMgr.lua["go"]);
+        World.RunUntil(() => false, 1);
+        Assert.Null(LuaController.LuaMgr.lua["bare.gameObject"]);
     }
 
     [Fact]
