@@ -34,24 +34,30 @@ namespace Engine
         public Dictionary<Trigger, LuaTable> luaSelfs = new Dictionary<Trigger, LuaTable>();
         /// <summary>
         /// Reuses an existing component on the object, so several triggers share one. Adding a
-        /// trigger again replaces its earlier function.
+        /// trigger again replaces its earlier function and tables, whose handles are released.
         /// </summary>
         public static LuaEventTrigger Add(GameObject go, Trigger trigger, LuaFunction func)
         {
             LuaEventTrigger listener = go.GetComponent<LuaEventTrigger>();
             if (listener == null) listener = go.AddComponent<LuaEventTrigger>();
+            LuaFunction old;
+            if (listener.funcs.TryGetValue(trigger, out old) && old != null && old != func) old.Dispose();
             listener.funcs[trigger] = func;
             return listener;
         }
         public static LuaEventTrigger Add(GameObject go, Trigger trigger, LuaFunction func, LuaTable luaObj)
         {
             LuaEventTrigger listener = LuaEventTrigger.Add(go, trigger, func);
+            LuaTable old;
+            if (listener.luaObjs.TryGetValue(trigger, out old) && old != null && old != luaObj) old.Dispose();
             listener.luaObjs[trigger] = luaObj;
             return listener;
         }
         public static LuaEventTrigger Add(GameObject go, Trigger trigger, LuaFunction func, LuaTable luaObj, LuaTable luaSelf)
         {
             LuaEventTrigger listener = LuaEventTrigger.Add(go, trigger, func, luaObj);
+            LuaTable old;
+            if (listener.luaSelfs.TryGetValue(trigger, out old) && old != null && old != luaSelf) old.Dispose();
             listener.luaSelfs[trigger] = luaSelf;
             return listener;
         }
