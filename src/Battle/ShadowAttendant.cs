@@ -532,11 +532,11 @@ namespace Battle
 			int result = 0;
 			
 			//距离 近的在前面
-			if (  BattleUtils.v3Distance_xz( role1.myTrans.position, myTrans.position)  <= BattleUtils.v3Distance_xz( role2.myTrans.position, myTrans.position) )
+			if (  BattleUtils.v3Distance_xz( role1.myTrans.position, myTrans.position)  < BattleUtils.v3Distance_xz( role2.myTrans.position, myTrans.position) )
 			{
 				result = -1;
 			}
-			else
+			else if (  BattleUtils.v3Distance_xz( role1.myTrans.position, myTrans.position)  > BattleUtils.v3Distance_xz( role2.myTrans.position, myTrans.position) )
 			{
 				result = 1;
 			}

@@ -1700,16 +1700,16 @@ namespace Battle
 
         }
         /// <summary>
-        /// These sort comparers never return 0. Ties order as if role1 came first.
+        /// These sort comparers return 0 for ties.
         /// </summary>
         private int sortCompare_distanceMin(RoleBase role1, RoleBase role2)
         {
             int re = 0;
-            if (BattleUtils.v3Distance_xz(role1.myTrans.position, myRole.myTrans.position) <= BattleUtils.v3Distance_xz(role2.myTrans.position, myRole.myTrans.position))
+            if (BattleUtils.v3Distance_xz(role1.myTrans.position, myRole.myTrans.position) < BattleUtils.v3Distance_xz(role2.myTrans.position, myRole.myTrans.position))
             {
                 re = -1;
             }
-            else
+            else if (BattleUtils.v3Distance_xz(role1.myTrans.position, myRole.myTrans.position) > BattleUtils.v3Distance_xz(role2.myTrans.position, myRole.myTrans.position))
             {
                 re = 1;
             }
@@ -1718,11 +1718,11 @@ namespace Battle
         private int sortCompare_distanceMax(RoleBase role1, RoleBase role2)
         {
             int re = 0;
-            if (BattleUtils.v3Distance_xz(role1.myTrans.position, myRole.myTrans.position) >= BattleUtils.v3Distance_xz(role2.myTrans.position, myRole.myTrans.position))
+            if (BattleUtils.v3Distance_xz(role1.myTrans.position, myRole.myTrans.position) > BattleUtils.v3Distance_xz(role2.myTrans.position, myRole.myTrans.position))
             {
                 re = -1;
             }
-            else
+            else if (BattleUtils.v3Distance_xz(role1.myTrans.position, myRole.myTrans.position) < BattleUtils.v3Distance_xz(role2.myTrans.position, myRole.myTrans.position))
             {
                 re = 1;
             }
@@ -1731,11 +1731,11 @@ namespace Battle
         private int sortCompare_hpMin(RoleBase role1, RoleBase role2)
         {
             int re = 0;
-            if ((int)role1.curHP <= (int)role2.curHP)
+            if ((int)role1.curHP < (int)role2.curHP)
             {
                 re = -1;
             }
-            else
+            else if ((int)role1.curHP > (int)role2.curHP)
             {
                 re = 1;
             }
@@ -1744,11 +1744,11 @@ namespace Battle
         private int sortCompare_hpMax(RoleBase role1, RoleBase role2)
         {
             int re = 0;
-            if ((int)role1.curHP >= (int)role2.curHP)
+            if ((int)role1.curHP > (int)role2.curHP)
             {
                 re = -1;
             }
-            else
+            else if ((int)role1.curHP < (int)role2.curHP)
             {
                 re = 1;
             }

@@ -190,13 +190,12 @@ namespace Battle
         private int sortCompare_hpMin(RoleBase role1, RoleBase role2)
         {
             int result = 0;
-            // Equal HP returns -1 and never 0, so ties are broken by whatever order List.Sort
-            // happens to use, not by list order.
-            if (role1.curHP <= role2.curHP)
+            // Equal HP returns 0.
+            if (role1.curHP < role2.curHP)
             {
                 result = -1;
             }
-            else
+            else if (role1.curHP > role2.curHP)
             {
                 result = 1;
             }
@@ -211,12 +210,12 @@ namespace Battle
         private int sortCompare_hpMax(RoleBase role1, RoleBase role2)
         {
             int result = 0;
-            // Reverse of sortCompare_hpMin; ties are likewise never reported as equal.
-            if (role1.curHP >= role2.curHP)
+            // Reverse of sortCompare_hpMin; ties likewise return 0.
+            if (role1.curHP > role2.curHP)
             {
                 result = -1;
             }
-            else
+            else if (role1.curHP < role2.curHP)
             {
                 result = 1;
             }

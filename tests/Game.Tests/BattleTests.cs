@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Battle;
 using UnityEngine;
 using Xunit;
@@ -87,5 +88,23 @@ public class BattleTests
         int hp = enemy.curHP;
         strike.effect();
         Assert.Equal(thunder.getEffectValue(enemy, 0), hp - enemy.curHP);
+    }
+
+    [Fact]
+    public void TargetsWithEqualHpKeepTheirListOrder()
+    {
+        BattleManager bm = StartDebugBattle();
+        List<RoleBase> roles = new List<RoleBase>(bm.team1);
+        roles.AddRange(bm.curTeam2);
+        foreach (RoleBase role in roles)
+        {
+            role.curHP = 100;
+        }
+        SkillActive slash = bm.hero1.skillActiveArray[0];
+        slash.scopeType = SkillActive.SCOPE_TYPE.HP_MIN;
+        Assert.Equal(roles, slash.sortReleaseTarget(roles));
+        SkillPassive passive = new SkillPassive("B1001", bm.hero1);
+        passive.scopeType = SkillPassive.SCOPE_TYPE.HP_MAX;
+        Assert.Equal(roles, passive.sortReleaseTarget(roles));
     }
 }
