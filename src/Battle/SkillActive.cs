@@ -1589,10 +1589,13 @@ namespace Battle
             else
             {//目标不一样，特殊算法
                 List<RoleBase> list = findReleaseTarget();
-                // SKILL_CHILD searches around the parent's target position, using the caster's
-                // facing. Area types without a shape here do nothing.
-                if (scopeType == SCOPE_TYPE.SKILL_CHILD)
+                // SKILL_CHILD searches around the parent's target position (the caster's when
+                // there is none), using the caster's facing. Area types without a shape here do
+                // nothing.
+                if (scopeType == SCOPE_TYPE.SKILL_CHILD && list != null)
                 {
+                    if (targetRole == null)
+                        targetRole = myRole;
                     switch (effectAreaType)
                     {
                         case EFFECT_AREA_TYPE.HALF_CIRCLE:///半圆 上半圆
@@ -1625,6 +1628,14 @@ namespace Battle
                     {//全体单位
                         for (int i = 0; i < list.Count; i++)
                         {
+                            if (list[i].isDead)
+                            {
+                                continue;
+                            }
+                            if (list[i].noPointTo)
+                            {
+                                continue;
+                            }
                             realReleaseChild(list[i]);
                         }
                     }

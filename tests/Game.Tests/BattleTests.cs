@@ -107,4 +107,24 @@ public class BattleTests
         passive.scopeType = SkillPassive.SCOPE_TYPE.HP_MAX;
         Assert.Equal(roles, passive.sortReleaseTarget(roles));
     }
+
+    [Fact]
+    public void AChildSkillWithoutAParentTargetHitsAroundItsCasterAndSkipsUntargetableRoles()
+    {
+        BattleManager bm = StartDebugBattle();
+        SkillActive child = bm.hero1.skillActiveArray[0];
+        RoleBase first = bm.curTeam2[0];
+        RoleBase hidden = bm.curTeam2[1];
+        child.scopeType = SkillActive.SCOPE_TYPE.SKILL_CHILD;
+        child.effectAreaType = SkillActive.EFFECT_AREA_TYPE.CIRCLE;
+        child.myData.effectAreaNum = new[] { 100f };
+        int hp = first.curHP;
+        child.releaseChild(null);
+        Assert.True(first.curHP < hp);
+        child.scopeType = SkillActive.SCOPE_TYPE.ALL;
+        hidden.noPointTo = true;
+        hp = hidden.curHP;
+        child.releaseChild(null);
+        Assert.Equal(hp, (int)hidden.curHP);
+    }
 }
