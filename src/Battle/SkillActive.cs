@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using System.Linq;
 using LitJson;
 using Dabuger;
@@ -189,7 +190,7 @@ namespace Battle
                 targetType = (TARGET_TYPE)(int)Enum.Parse(typeof(TARGET_TYPE), temp["targetType"].ToString());
                 scopeType = (SCOPE_TYPE)(int)Enum.Parse(typeof(SCOPE_TYPE), temp["scopeType"].ToString());
                 myData.targetNum = int.Parse(temp["targetNum"].ToString());
-                myData.distance = float.Parse(temp["distance"].ToString());
+                myData.distance = float.Parse(temp["distance"].ToString(), CultureInfo.InvariantCulture);
                 myData.releaseNum = int.Parse(temp["releaseNum"].ToString());
                 effectType = (EFFECT_TYPE)(int)Enum.Parse(typeof(EFFECT_TYPE), temp["effectType"].ToString());
                 effectAreaType = (EFFECT_AREA_TYPE)(int)Enum.Parse(typeof(EFFECT_AREA_TYPE), temp["effectAreaType"].ToString());
@@ -220,10 +221,10 @@ namespace Battle
                 string[] arrTemp = temp["drift"].ToString().Split('&');
                 if (arrTemp.Length > 0)
                 {
-                    myData.driftX = float.Parse(arrTemp[0]);
+                    myData.driftX = float.Parse(arrTemp[0], CultureInfo.InvariantCulture);
                     if (arrTemp.Length > 1)
                     {
-                        myData.driftY = float.Parse(arrTemp[1]);
+                        myData.driftY = float.Parse(arrTemp[1], CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -232,7 +233,7 @@ namespace Battle
                 myData.effectAreaNum=new float[arrTemp.Length];
                 for (int i = 0; i < arrTemp.Length; i++)//范围参数 .0
                 {
-                    myData.effectAreaNum[i] = float.Parse(arrTemp[i]);
+                    myData.effectAreaNum[i] = float.Parse(arrTemp[i], CultureInfo.InvariantCulture);
                 }
                 arrTemp = temp["actionOdds"].ToString().Split('&');
                 myData.effectPercent=new int[arrTemp.Length];
@@ -269,7 +270,7 @@ namespace Battle
                 myData.bulletEffect = temp["bulletEffect"].ToString();//子弹特效
                 myData.bulletPos = temp["bulletPos"].ToString();//子弹特效绑点
                 myData.bulletType = int.Parse(temp["bulletType"].ToString());//子弹类型
-                myData.bulletSpeed = float.Parse(temp["bulletSpeed"].ToString());//子弹速度
+                myData.bulletSpeed = float.Parse(temp["bulletSpeed"].ToString(), CultureInfo.InvariantCulture);//子弹速度
                 myData.teleportEffect = temp["teleportEffect"].ToString();//闪现特效
                 myData.teleportPos = temp["teleportPos"].ToString();//闪现特效绑点
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Dabuger;
 using Engine;
@@ -82,7 +83,7 @@ namespace Battle
 				scopeType = (SCOPE_TYPE)Enum.Parse(typeof(SCOPE_TYPE), jd["scopeType"].ToString());
 				myData.targetNum = int.Parse(jd["targetNum"].ToString());
 
-				myData.distance = float.Parse(jd["distance"].ToString());
+				myData.distance = float.Parse(jd["distance"].ToString(), CultureInfo.InvariantCulture);
 				myData.releaseNum = int.Parse(jd["releaseNum"].ToString());
 				effectType = (EFFECT_TYPE)Enum.Parse(typeof(EFFECT_TYPE), jd["effectType"].ToString());
 				effectAreaType = (EFFECT_AREA_TYPE)Enum.Parse(typeof(EFFECT_AREA_TYPE), jd["effectAreaType"].ToString());
@@ -106,7 +107,7 @@ namespace Battle
 				myData.hitOdds = int.Parse(jd["hitOdds"].ToString());
 				myData.mpSelfAdd = int.Parse(jd["mpSelfAdd"].ToString());
 
-				myData.driftX = float.Parse(jd["drift"].ToString());
+				myData.driftX = float.Parse(jd["drift"].ToString(), CultureInfo.InvariantCulture);
 
 				// Split never returns an empty array, so a blank cell gives one empty string and
 				// not a zero-length array.
@@ -116,9 +117,9 @@ namespace Battle
 				myData.effectAreaNum = new float[effectAreaNumString.Length];
 				for (int i = 0; i < effectAreaNumString.Length; i++)
 				{
-					// float.Parse uses the current culture, so a comma-decimal locale can misread
-					// "1.5".
-					myData.effectAreaNum[i] = float.Parse(effectAreaNumString[i]);
+					// Decimals are read with the invariant culture, so "1.5" reads the same on a
+					// comma-decimal locale.
+					myData.effectAreaNum[i] = float.Parse(effectAreaNumString[i], CultureInfo.InvariantCulture);
 				}
 
 				string[] actionOdds = jd["actionOdds"].ToString().Split('&');
@@ -153,7 +154,7 @@ namespace Battle
 				myData.bulletEffect = jd["bulletEffect"].ToString();
 				myData.bulletPos = jd["bulletPos"].ToString();
 				myData.bulletType = int.Parse(jd["bulletType"].ToString());
-				myData.bulletSpeed = float.Parse(jd["bulletSpeed"].ToString());
+				myData.bulletSpeed = float.Parse(jd["bulletSpeed"].ToString(), CultureInfo.InvariantCulture);
 				myData.teleportEffect = jd["teleportEffect"].ToString();
 				myData.teleportPos = jd["teleportPos"].ToString();
 				myData.skillAudio = jd["skillAudio"].ToString().Split('&');

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Battle;
 using UnityEngine;
 using Xunit;
@@ -126,5 +127,21 @@ public class BattleTests
         hp = hidden.curHP;
         child.releaseChild(null);
         Assert.Equal(hp, (int)hidden.curHP);
+    }
+
+    [Fact]
+    public void SkillDecimalsReadTheSameOnACommaDecimalLocale()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            BattleManager bm = StartDebugBattle();
+            Assert.Equal(1.5f, bm.hero1.skillActiveArray[0].myData.distance);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
