@@ -795,7 +795,7 @@ namespace Battle
                         list = findReleaseTarget();
                         if (list == null || list.Count == 0)
                         {
-                            return;
+                            break;
                         }
                         effectArea(myRole.myTrans.position, myRole.myTrans.forward, list, releaseIndex);
                     }
@@ -987,7 +987,7 @@ namespace Battle
                                 list = findReleaseTarget();
                                 if (list == null || list.Count == 0)
                                 {
-                                    return;
+                                    break;
                                 }
                                 effectArea(myRole.myTrans.position, myRole.myTrans.forward, list, releaseIndex);
                             }
@@ -1068,6 +1068,7 @@ namespace Battle
                             if (role0 != null)
                             {//瞬移到最前面的目标前面
                                 Vector3 pos = myRole.myTrans.position;
+                                myRole.stopSmallShake();
                                 if (role0.isBigBoss() == false)
                                 {
                                     pos.x = role0.myTrans.position.x - 1.5f;

@@ -5,7 +5,7 @@ namespace Battle
 	/// <summary>
 	/// 技能组
 	/// </summary>
-	public class SkillGroup : MonoBehaviour
+	public class SkillGroup
 	{
 		private string Id; //组ID
 		private RoleBase myRole;//拥有者
