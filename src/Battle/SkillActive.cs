@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using System.Linq;
 using LitJson;
 using Dabuger;
@@ -189,7 +190,7 @@ namespace Battle
                 targetType = (TARGET_TYPE)(int)Enum.Parse(typeof(TARGET_TYPE), temp["targetType"].ToString());
                 scopeType = (SCOPE_TYPE)(int)Enum.Parse(typeof(SCOPE_TYPE), temp["scopeType"].ToString());
                 myData.targetNum = int.Parse(temp["targetNum"].ToString());
-                myData.distance = float.Parse(temp["distance"].ToString());
+                myData.distance = float.Parse(temp["distance"].ToString(), CultureInfo.InvariantCulture);
                 myData.releaseNum = int.Parse(temp["releaseNum"].ToString());
                 effectType = (EFFECT_TYPE)(int)Enum.Parse(typeof(EFFECT_TYPE), temp["effectType"].ToString());
                 effectAreaType = (EFFECT_AREA_TYPE)(int)Enum.Parse(typeof(EFFECT_AREA_TYPE), temp["effectAreaType"].ToString());
@@ -220,10 +221,10 @@ namespace Battle
                 string[] arrTemp = temp["drift"].ToString().Split('&');
                 if (arrTemp.Length > 0)
                 {
-                    myData.driftX = float.Parse(arrTemp[0]);
+                    myData.driftX = float.Parse(arrTemp[0], CultureInfo.InvariantCulture);
                     if (arrTemp.Length > 1)
                     {
-                        myData.driftY = float.Parse(arrTemp[1]);
+                        myData.driftY = float.Parse(arrTemp[1], CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -232,7 +233,7 @@ namespace Battle
                 myData.effectAreaNum=new float[arrTemp.Length];
                 for (int i = 0; i < arrTemp.Length; i++)//范围参数 .0
                 {
-                    myData.effectAreaNum[i] = float.Parse(arrTemp[i]);
+                    myData.effectAreaNum[i] = float.Parse(arrTemp[i], CultureInfo.InvariantCulture);
                 }
                 arrTemp = temp["actionOdds"].ToString().Split('&');
                 myData.effectPercent=new int[arrTemp.Length];
@@ -269,7 +270,7 @@ namespace Battle
                 myData.bulletEffect = temp["bulletEffect"].ToString();//子弹特效
                 myData.bulletPos = temp["bulletPos"].ToString();//子弹特效绑点
                 myData.bulletType = int.Parse(temp["bulletType"].ToString());//子弹类型
-                myData.bulletSpeed = float.Parse(temp["bulletSpeed"].ToString());//子弹速度
+                myData.bulletSpeed = float.Parse(temp["bulletSpeed"].ToString(), CultureInfo.InvariantCulture);//子弹速度
                 myData.teleportEffect = temp["teleportEffect"].ToString();//闪现特效
                 myData.teleportPos = temp["teleportPos"].ToString();//闪现特效绑点
 
@@ -794,7 +795,7 @@ namespace Battle
                         list = findReleaseTarget();
                         if (list == null || list.Count == 0)
                         {
-                            return;
+                            break;
                         }
                         effectArea(myRole.myTrans.position, myRole.myTrans.forward, list, releaseIndex);
                     }
@@ -986,7 +987,7 @@ namespace Battle
                                 list = findReleaseTarget();
                                 if (list == null || list.Count == 0)
                                 {
-                                    return;
+                                    break;
                                 }
                                 effectArea(myRole.myTrans.position, myRole.myTrans.forward, list, releaseIndex);
                             }
@@ -1067,6 +1068,7 @@ namespace Battle
                             if (role0 != null)
                             {//瞬移到最前面的目标前面
                                 Vector3 pos = myRole.myTrans.position;
+                                myRole.stopSmallShake();
                                 if (role0.isBigBoss() == false)
                                 {
                                     pos.x = role0.myTrans.position.x - 1.5f;
@@ -1589,10 +1591,13 @@ namespace Battle
             else
             {//目标不一样，特殊算法
                 List<RoleBase> list = findReleaseTarget();
-                // SKILL_CHILD searches around the parent's target position, using the caster's
-                // facing. Area types without a shape here do nothing.
-                if (scopeType == SCOPE_TYPE.SKILL_CHILD)
+                // SKILL_CHILD searches around the parent's target position (the caster's when
+                // there is none), using the caster's facing. Area types without a shape here do
+                // nothing.
+                if (scopeType == SCOPE_TYPE.SKILL_CHILD && list != null)
                 {
+                    if (targetRole == null)
+                        targetRole = myRole;
                     switch (effectAreaType)
                     {
                         case EFFECT_AREA_TYPE.HALF_CIRCLE:///半圆 上半圆
@@ -1625,6 +1630,14 @@ namespace Battle
                     {//全体单位
                         for (int i = 0; i < list.Count; i++)
                         {
+                            if (list[i].isDead)
+                            {
+                                continue;
+                            }
+                            if (list[i].noPointTo)
+                            {
+                                continue;
+                            }
                             realReleaseChild(list[i]);
                         }
                     }
@@ -1700,16 +1713,16 @@ namespace Battle
 
         }
         /// <summary>
-        /// These sort comparers never return 0. Ties order as if role1 came first.
+        /// These sort comparers return 0 for ties.
         /// </summary>
         private int sortCompare_distanceMin(RoleBase role1, RoleBase role2)
         {
             int re = 0;
-            if (BattleUtils.v3Distance_xz(role1.myTrans.position, myRole.myTrans.position) <= BattleUtils.v3Distance_xz(role2.myTrans.position, myRole.myTrans.position))
+            if (BattleUtils.v3Distance_xz(role1.myTrans.position, myRole.myTrans.position) < BattleUtils.v3Distance_xz(role2.myTrans.position, myRole.myTrans.position))
             {
                 re = -1;
             }
-            else
+            else if (BattleUtils.v3Distance_xz(role1.myTrans.position, myRole.myTrans.position) > BattleUtils.v3Distance_xz(role2.myTrans.position, myRole.myTrans.position))
             {
                 re = 1;
             }
@@ -1718,11 +1731,11 @@ namespace Battle
         private int sortCompare_distanceMax(RoleBase role1, RoleBase role2)
         {
             int re = 0;
-            if (BattleUtils.v3Distance_xz(role1.myTrans.position, myRole.myTrans.position) >= BattleUtils.v3Distance_xz(role2.myTrans.position, myRole.myTrans.position))
+            if (BattleUtils.v3Distance_xz(role1.myTrans.position, myRole.myTrans.position) > BattleUtils.v3Distance_xz(role2.myTrans.position, myRole.myTrans.position))
             {
                 re = -1;
             }
-            else
+            else if (BattleUtils.v3Distance_xz(role1.myTrans.position, myRole.myTrans.position) < BattleUtils.v3Distance_xz(role2.myTrans.position, myRole.myTrans.position))
             {
                 re = 1;
             }
@@ -1731,11 +1744,11 @@ namespace Battle
         private int sortCompare_hpMin(RoleBase role1, RoleBase role2)
         {
             int re = 0;
-            if ((int)role1.curHP <= (int)role2.curHP)
+            if ((int)role1.curHP < (int)role2.curHP)
             {
                 re = -1;
             }
-            else
+            else if ((int)role1.curHP > (int)role2.curHP)
             {
                 re = 1;
             }
@@ -1744,11 +1757,11 @@ namespace Battle
         private int sortCompare_hpMax(RoleBase role1, RoleBase role2)
         {
             int re = 0;
-            if ((int)role1.curHP >= (int)role2.curHP)
+            if ((int)role1.curHP > (int)role2.curHP)
             {
                 re = -1;
             }
-            else
+            else if ((int)role1.curHP < (int)role2.curHP)
             {
                 re = 1;
             }

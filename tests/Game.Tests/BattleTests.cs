@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Globalization;
 using Battle;
 using UnityEngine;
 using Xunit;
@@ -87,5 +89,59 @@ public class BattleTests
         int hp = enemy.curHP;
         strike.effect();
         Assert.Equal(thunder.getEffectValue(enemy, 0), hp - enemy.curHP);
+    }
+
+    [Fact]
+    public void TargetsWithEqualHpKeepTheirListOrder()
+    {
+        BattleManager bm = StartDebugBattle();
+        List<RoleBase> roles = new List<RoleBase>(bm.team1);
+        roles.AddRange(bm.curTeam2);
+        foreach (RoleBase role in roles)
+        {
+            role.curHP = 100;
+        }
+        SkillActive slash = bm.hero1.skillActiveArray[0];
+        slash.scopeType = SkillActive.SCOPE_TYPE.HP_MIN;
+        Assert.Equal(roles, slash.sortReleaseTarget(roles));
+        SkillPassive passive = new SkillPassive("B1001", bm.hero1);
+        passive.scopeType = SkillPassive.SCOPE_TYPE.HP_MAX;
+        Assert.Equal(roles, passive.sortReleaseTarget(roles));
+    }
+
+    [Fact]
+    public void AChildSkillWithoutAParentTargetHitsAroundItsCasterAndSkipsUntargetableRoles()
+    {
+        BattleManager bm = StartDebugBattle();
+        SkillActive child = bm.hero1.skillActiveArray[0];
+        RoleBase first = bm.curTeam2[0];
+        RoleBase hidden = bm.curTeam2[1];
+        child.scopeType = SkillActive.SCOPE_TYPE.SKILL_CHILD;
+        child.effectAreaType = SkillActive.EFFECT_AREA_TYPE.CIRCLE;
+        child.myData.effectAreaNum = new[] { 100f };
+        int hp = first.curHP;
+        child.releaseChild(null);
+        Assert.True(first.curHP < hp);
+        child.scopeType = SkillActive.SCOPE_TYPE.ALL;
+        hidden.noPointTo = true;
+        hp = hidden.curHP;
+        child.releaseChild(null);
+        Assert.Equal(hp, (int)hidden.curHP);
+    }
+
+    [Fact]
+    public void SkillDecimalsReadTheSameOnACommaDecimalLocale()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            BattleManager bm = StartDebugBattle();
+            Assert.Equal(1.5f, bm.hero1.skillActiveArray[0].myData.distance);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
