@@ -171,7 +171,7 @@ namespace Battle
 				JsonData jData = jsonTest[id];
 	
 				prefName = jData["model"].ToString();
-				modelD =  float.Parse(jData["modelD"].ToString());
+				modelD =  float.Parse(jData["modelD"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
 				HP = int.Parse(jData["hp"].ToString());
 				skillId1 = jData["skill1"].ToString();
 				skillId2 = jData["skill2"].ToString();
