@@ -440,8 +440,7 @@ public class CheckDataTool : MonoBehaviour {
 
 	/// <summary>
 	/// Checking runs in FixedUpdate, so its pace follows the physics step rather than the frame
-	/// rate. The lock in checkData keeps it to one table per call. A failing table can leave the
-	/// lock closed, and then no later table is checked.
+	/// rate. The lock in checkData keeps it to one table per call.
 	/// </summary>
 	void FixedUpdate() {
 		if (checkToolState == 0) {
@@ -475,8 +474,12 @@ public class CheckDataTool : MonoBehaviour {
 	}
 
 	//开始检查数据
+	// Only once the tables are loaded (state 2) and before a check has run: a finished check keeps
+	// its lock closed and its result on screen.
 	public void clickStartButton() {
-		checkToolState = 0;
+		if (checkToolState == 2 && isCanCheckNextTable) {
+			checkToolState = 0;
+		}
 	}
 
 	/// <summary>
@@ -653,15 +656,16 @@ public class CheckDataTool : MonoBehaviour {
 		if (isCanCheckNextTable == false) {
 			return;//这样一来就达到类似于锁的机制了
 		}
-		// The lock is reopened only at the very end of this method. If anything above throws, for
-		// example a row missing a field so the index throws, it stays shut and checking halts on
-		// that table.
+		// The lock is reopened only at the very end of this method. A table that throws, for
+		// example a row missing a field so the index throws, is reported as an error and the
+		// check goes on with the next table.
 		isCanCheckNextTable = false;//锁上，每一个数据表检查完成后，都解锁
 
 		Dabug.Log ("检测数据，当前数组下标索引：" + checkDataArrayPointNum);
 
 		string tableName = myTableNameArray [checkDataArrayPointNum];
 		Dabug.Log ("检测数据，当前的表名：" + tableName);
+		try {
 		if (tableName == "building") {
 			JsonData tableData = getTabelArrayData (tableName);
 			JsonData tableData2 = getTabelArrayData ("technology");//主要为了建筑关联科技组id
@@ -2159,6 +2163,10 @@ public class CheckDataTool : MonoBehaviour {
 					}
 				}
 			}
+		}
+		} catch (System.Exception e) {
+			isHaveErrResult = true;
+			addLogicErrInfo ("检查" + tableName + "表", "数据异常，字段：" + dataTitle + "，" + e.Message);
 		}
 
 

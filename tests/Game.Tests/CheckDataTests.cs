@@ -63,7 +63,7 @@ public class CheckDataTests
     }
 
     [Fact]
-    public void BadCountsEmptyHalvesAndAChapterParseErrorAloneAreReported()
+    public void BadCountsEmptyHalvesParseErrorsAndATableThatThrowsAreReported()
     {
         string output = Check(t =>
         {
@@ -76,5 +76,9 @@ public class CheckDataTests
         Assert.Contains("completeValue[-] 数据id：[00d4ff]1[-] 错误：[ffff00]试炼任务完成条件数值填写了一个无意义的值", output);
         output = Check(t => t("sceneSettings")["1"]["chapterNum"] = "one");
         Assert.Contains("检查结果：\n错误事件：[ff0000]解析sceneSettings表", output);
+        // A row without a column stops only its own table: later tables are still checked.
+        output = Check(t => { t("building")["101"].AsObject().Remove("updateSpend"); t("shop")["1"]["drop_id_1"] = "D9"; });
+        Assert.Contains("错误事件：[ff0000]检查building表[-] 错误内容：[00ff00]数据异常，字段：updateSpend", output);
+        Assert.Contains("错误id：D9", output);
     }
 }
