@@ -24,6 +24,7 @@ public class S2 : MonoBehaviour
     int curIndex;
     int curFileSize;
     int allFileSize;
+    bool isDownloadFailed;
 
     List<string> openBundleList = new List<string>();
 
@@ -257,6 +258,13 @@ public class S2 : MonoBehaviour
     IEnumerator DownloadListRes(List<UpdataFileBean> list, string newVersion)
     {
         yield return StartCoroutine(downloadFileInfo());
+        if (isDownloadFailed)
+        {
+            // Without the size list the update is skipped, as when downloads are off; the version
+            // stays, so the next launch asks for these files again.
+            StartCoroutine(prepareS3());
+            yield break;
+        }
 
         allFileSize = 0;
         for (int i = 0; i < list.Count; i++)
@@ -272,7 +280,7 @@ public class S2 : MonoBehaviour
 
         curIndex = 0;
         numLabel.text = curFileSize.ToString() + "/" + allFileSize.ToString();
-        slider.value = (float)curFileSize / (float)allFileSize;
+        slider.value = allFileSize > 0 ? (float)curFileSize / (float)allFileSize : 1f;
         slider.gameObject.SetActive(true);
 
         for (int i = 0; i < list.Count; i++)
@@ -300,15 +308,19 @@ public class S2 : MonoBehaviour
             }
             curIndex++;
             numLabel.text = ((float)curFileSize / 1024 / 1024).ToString("0.00M") + " / " + ((float)allFileSize / 1024 / 1024).ToString("0.00M");
-            slider.value = (float)curFileSize / (float)allFileSize;
+            slider.value = allFileSize > 0 ? (float)curFileSize / (float)allFileSize : 1f;
             Dabuger.Dabug.Log("curFileSize = " + curFileSize + ", allFileSize = " + allFileSize);
         }
 
         Dabuger.Dabug.Log("更新全部完成 共更新 " + list.Count + " 个文件。");
         Dabuger.Dabug.Log("curFileSize = " + curFileSize + ", allFileSize = " + allFileSize);
 
-        userConf.svnInfo.version = newVersion;
-        userConf.Save();
+        // A file that failed to download keeps the old version, so the next launch fetches it again.
+        if (!isDownloadFailed)
+        {
+            userConf.svnInfo.version = newVersion;
+            userConf.Save();
+        }
 
         slider.gameObject.SetActive(false);
 
@@ -335,6 +347,7 @@ public class S2 : MonoBehaviour
             if (www.error != null)
             {
                 Dabuger.Dabug.LogError("Download " + fileUrl + " failure!!! error:" + www.error);
+                isDownloadFailed = true;
             }
             else
             {
@@ -382,6 +395,7 @@ public class S2 : MonoBehaviour
             if (www.error != null)
             {
                 Dabuger.Dabug.LogError("Download " + url + " failure!!! Info:" + www.error);
+                isDownloadFailed = true;
             }
             else
             {

@@ -37,6 +37,23 @@ public class FlowTests : IDisposable
     }
 
     [Fact]
+    public void AFailedDownloadOrSizeListKeepsTheOldVersionAndGoesOnToS3()
+    {
+        server = World.StartServer("101 A sub/arts_extra\n", "arts_extra");
+        Cons.isDownLoad = true;
+        string data = World.Boot(server);
+        Assert.Contains("Version=\"100\"", File.ReadAllText(Path.Combine(data, "UserConfig.xml")));
+
+        MainTick.Destroy();
+        data = World.Start("S1");
+        World.RunUntil(() => World.Scene == "S2");
+        string config = Path.Combine(data, "GameConfig.xml");
+        File.WriteAllText(config, File.ReadAllText(config).Replace("8765/update/", "8765/none/").Replace("http://127.0.0.1:8765/", System.Linq.Enumerable.Single(server.Prefixes)));
+        Assert.True(World.Wait(() => World.Scene == "S3"), World.Output.ToString());
+        Assert.Contains("Version=\"100\"", File.ReadAllText(Path.Combine(data, "UserConfig.xml")));
+    }
+
+    [Fact]
     public void ForcedUpdateShowsThePanelWhoseButtonOpensTheUrl()
     {
         server = World.StartServer("101 F http://127.0.0.1/store\n");
