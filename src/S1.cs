@@ -35,6 +35,10 @@ public class S1 : MonoBehaviour
     /// </summary>
     private int curIndex;
     /// <summary>
+    /// 是否有文件解压失败
+    /// </summary>
+    private bool isCopyFailed;
+    /// <summary>
     /// Constants are initialised before initScene writes the fitted screen size into Cons.
     /// </summary>
     void Awake()
@@ -189,10 +193,20 @@ public class S1 : MonoBehaviour
                 string name = Path.GetFileName(path);
                 // Only the file name is kept, so every file lands directly in persistentDataPath.
                 string targetpath = Application.persistentDataPath + "/" + name;
-                IOMgr.CreateFile(targetpath, bt, FileMode.Create);
+                if (www.error != null)
+                {
+                    // A file that failed to load is not written; the unpack is then not finished.
+                    Dabuger.Dabug.LogError("解压失败：" + path + " " + www.error);
+                    isCopyFailed = true;
+                }
+                else
+                {
+                    IOMgr.CreateFile(targetpath, bt, FileMode.Create);
+                }
                 bt = null;//释放内存。
-                // Counts finished copies. The copy that brings the count to the list size,
-                // whichever finishes last, saves the version and moves to S2.
+                // Counts finished loads. The one that brings the count to the list size, whichever
+                // finishes last, saves the version and moves to S2, or, after a failed load,
+                // removes the unpacked GameConfig.xml so the next launch copies the package again.
                 curIndex += 1;
                 Dabuger.Dabug.Log("已解压：" + curIndex + ":" + path);
 
@@ -201,6 +215,11 @@ public class S1 : MonoBehaviour
                 slider.value = numPercent;
                 if (curIndex >= streamingRes.Count)
                 {
+                    if (isCopyFailed)
+                    {
+                        IOMgr.DeleteFile(Application.persistentDataPath + "/" + GameConfig.PATH);
+                        yield break;
+                    }
                     Dabuger.Dabug.Log("展包结束");
                     UserConfig userConfig = new UserConfig();
                     // gmConfig1's version is saved only after every file is written.

@@ -37,6 +37,25 @@ public class S1Tests
         Assert.Contains("Version=\"100\"", File.ReadAllText(config));
     }
 
+    [Fact]
+    public void AFileThatFailsToLoadStopsTheUnpackAndTheNextLaunchCopiesAgain()
+    {
+        string home = System.AppContext.BaseDirectory, streaming = World.NewDataFolder();
+        Directory.CreateDirectory(Path.Combine(streaming, "Pkgs/Android"));
+        foreach (string f in package.Where(f => f != "audio_sound"))
+            File.Copy(Path.Combine(home, "StreamingAssets/Pkgs/Android", f), Path.Combine(streaming, "Pkgs/Android", f));
+        string data = World.NewDataFolder();
+        PlayerLoop.Setup(Path.Combine(home, "Assets"), streaming, data);
+        PlayerLoop.LoadFirstScene("S1");
+        World.RunUntil(() => World.Scene == "S2", 300);
+        Assert.Equal("S1", World.Scene);
+        Assert.False(File.Exists(Path.Combine(data, "audio_sound")));
+
+        World.Start("S1", data);
+        Assert.True(World.RunUntil(() => World.Scene == "S2"));
+        Assert.NotEqual(0, new FileInfo(Path.Combine(data, "audio_sound")).Length);
+    }
+
     [Theory]
     [InlineData(2340, 1080, 1386, 640)]
     [InlineData(1024, 768, 1136, 852)]
