@@ -146,6 +146,8 @@ public class AudioPlayer : MonoBehaviour
             {
                 AudioSource source = mListener.GetComponent<AudioSource>();
                 if (source == null) source = mListener.gameObject.AddComponent<AudioSource>();
+                // Applies the stored mute state, since a newly created source would not have it.
+                source.mute = isAudioMute;
                 // Every sound shares the listener's single source, so changing pitch changes it
                 // for music on that source as well.
                 source.priority = 50;

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Each call creates a new AndroidJavaClass for fullClassName and invokes a static method on it, so
-/// the method names used here must match the Java side.
+/// Each call creates a new AndroidJavaClass for fullClassName, invokes a static method on it and
+/// disposes it, so the method names used here must match the Java side.
 /// </summary>
 public class ChinaSDK : MonoBehaviour {
 
@@ -14,6 +14,7 @@ public class ChinaSDK : MonoBehaviour {
 		AndroidJavaClass jc = new AndroidJavaClass(fullClassName);
 		if (jc != null) {
 			jc.CallStatic("unityInit", new object[]{appId, appKey});
+			jc.Dispose();
 		}
 	}
 
@@ -21,6 +22,7 @@ public class ChinaSDK : MonoBehaviour {
 		AndroidJavaClass jc = new AndroidJavaClass(fullClassName);
 		if (jc != null) {
 			jc.CallStatic("unityLogin", new object[]{loginStr});
+			jc.Dispose();
 		}
 	}
 
@@ -31,6 +33,7 @@ public class ChinaSDK : MonoBehaviour {
 			// the Java signature that is looked up; changing an order or a type here needs the
 			// same change in Java.
 			jc.CallStatic("unitySubmitInfo", new object[]{userExtraDataType, userId, roleId, roleName, roleLevel, roleCTime, payLevel, serverId, serverName, userName, extension});
+			jc.Dispose();
 		}
 	}
 
@@ -38,6 +41,7 @@ public class ChinaSDK : MonoBehaviour {
 		AndroidJavaClass jc = new AndroidJavaClass(fullClassName);
 		if (jc != null) {
 			jc.CallStatic("unityLogout", new object[]{});
+			jc.Dispose();
 		}
 	}
 
@@ -45,6 +49,7 @@ public class ChinaSDK : MonoBehaviour {
 		AndroidJavaClass jc = new AndroidJavaClass(fullClassName);
 		if (jc != null) {
 			jc.CallStatic("unityExit", new object[]{});
+			jc.Dispose();
 		}
 	}
 
@@ -53,6 +58,7 @@ public class ChinaSDK : MonoBehaviour {
 		if (jc != null) {
 			// payPrice goes over as a float, not a double, so the Java method must take float.
 			jc.CallStatic("unityPay", new object[]{coinNum, ratio, productId, productName, productDesc, payPrice, buyNum, roleId, roleName, roleLevel, serverId, serverName, vip, payOrderId, payNotifyUrl, extension});
+			jc.Dispose();
 		}
 	}
 
@@ -60,6 +66,7 @@ public class ChinaSDK : MonoBehaviour {
 		AndroidJavaClass jc = new AndroidJavaClass(fullClassName);
 		if (jc != null) {
 			jc.CallStatic("unityOrder", new object[]{userID, rechargeID, productId, productName, payPrice, buyNum, roleId, roleName, serverId, serverName, payNotifyUrl});
+			jc.Dispose();
 
 		}
 	}
@@ -69,6 +76,7 @@ public class ChinaSDK : MonoBehaviour {
 		AndroidJavaClass jc = new AndroidJavaClass(fullClassName);
 		if(jc != null){
 			jc.CallStatic("UnityCall",new object[]{str});
+			jc.Dispose();
 		}
 	}
 }

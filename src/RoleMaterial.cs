@@ -106,12 +106,12 @@ public class RoleMaterial : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Restarting while a flash is running snaps it back to full strength instead of stacking.
+	/// Restarting while a flash is running starts it again from zero instead of stacking.
 	/// </summary>
 	public void startHurtFlash()
 	{
 		 isHurtFlash = true;
-         hurtFlashFactor = 1.0f;
+         hurtFlashFactor = 0.0f;
          hurtFlashDirection = 1;
 	}
 

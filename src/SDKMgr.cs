@@ -64,11 +64,13 @@ public class SDKMgr : MonoBehaviour
         }
         else if (result.Equals("-1"))
         {
-            mLoingListener.OnCancel();
+            if (mLoingListener != null)
+                mLoingListener.OnCancel();
         }
         else
         {
-            mLoingListener.OnSuccess(result);
+            if (mLoingListener != null)
+                mLoingListener.OnSuccess(result);
         }
     }
 
@@ -81,11 +83,13 @@ public class SDKMgr : MonoBehaviour
         }
         else if (result.Equals("-1"))
         {
-            mPayListener.OnCancel();
+            if (mPayListener != null)
+                mPayListener.OnCancel();
         }
         else
         {
-            mPayListener.OnSuccess(result);
+            if (mPayListener != null)
+                mPayListener.OnSuccess(result);
         }
     }
 
