@@ -1029,7 +1029,15 @@ namespace Battle
             {
                 team1[i].indexInFormation = i;
 
-                team1[i].myTrans.position = new Vector3(playePointX[0] + formation1[i, 0], 0, battleZ + formation1[i, 1]);
+                // Roles past the five formation slots stand at offset 0, as in creatRole.
+                float px = 0;
+                float pz = 0;
+                if (i < formation1.Length / 2)
+                {
+                    px = formation1[i, 0];
+                    pz = formation1[i, 1];
+                }
+                team1[i].myTrans.position = new Vector3(playePointX[0] + px, 0, battleZ + pz);
             }
 
             for (int i = 0; i < this.team2.Length; i++)
@@ -1043,9 +1051,16 @@ namespace Battle
                 {
                     team2[i][j].indexInFormation = j;
 
+                    float px = 0;
+                    float pz = 0;
+                    if (j < formation2.Length / 2)
+                    {
+                        px = formation2[j, 0];
+                        pz = formation2[j, 1];
+                    }
                     // Each wave is placed at its own field: point X plus 12, so later waves wait
                     // off to the right.
-                    team2[i][j].myTrans.position = new Vector3(playePointX[i] + distanceOfBattle + formation2[j, 0], 0, battleZ + formation2[j, 1]);
+                    team2[i][j].myTrans.position = new Vector3(playePointX[i] + distanceOfBattle + px, 0, battleZ + pz);
 
 
                 }
@@ -1097,6 +1112,11 @@ namespace Battle
                     r1.moveTo = new Vector3(getCurLeft() + pointX, 0, battleZ + pointZ);
 
                 }
+                else
+                {
+                    // Roles past the five formation slots line up at offset 0.
+                    r1.moveTo = new Vector3(getCurLeft(), 0, battleZ);
+                }
 
                 if (isClose(r1.myTrans.position, r1.moveTo))
                 {
@@ -1135,6 +1155,10 @@ namespace Battle
                         // 1 from the left edge, 12 units apart.
                         r2.moveTo = new Vector3(getCurRight() + pointX, 0, battleZ + pointZ);
                     }
+                }
+                else
+                {
+                    r2.moveTo = new Vector3(getCurRight(), 0, battleZ);
                 }
 
                 if (isClose(r2.myTrans.position, r2.moveTo))

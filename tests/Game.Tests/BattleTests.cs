@@ -88,4 +88,27 @@ public class BattleTests
         strike.effect();
         Assert.Equal(thunder.getEffectValue(enemy, 0), hp - enemy.curHP);
     }
+
+    [Fact]
+    public void TeamsOfAHeroAndFiveSoldiersTakeTheirPlacesAndFight()
+    {
+        string[] team1 = BattleDebugData.team1;
+        string[][] waves = BattleDebugData.waves;
+        BattleDebugData.team1 = new[] { "H1001", "S1001", "S1002", "S1001", "S1002", "S1001" };
+        BattleDebugData.waves = new[] { new[] { "H2001", "S2001", "S2002", "S2001", "S2002", "S2001" } };
+        try
+        {
+            BattleManager bm = StartDebugBattle();
+            Assert.Equal(6, bm.team1.Count);
+            Assert.Equal(6, bm.curTeam2.Count);
+            // The sixth of each side lines up at its field's edge, not at the world origin.
+            Assert.True(bm.team1[5].moveTo == new Vector3(bm.getCurLeft(), 0, bm.battleZ));
+            Assert.True(bm.curTeam2[5].moveTo == new Vector3(bm.getCurRight(), 0, bm.battleZ));
+        }
+        finally
+        {
+            BattleDebugData.team1 = team1;
+            BattleDebugData.waves = waves;
+        }
+    }
 }
