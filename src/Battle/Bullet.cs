@@ -33,7 +33,7 @@ namespace Battle
 
 		/// <summary>
 		/// Returns null when the skill has no bullet effect ("" or "0"); the overloads below then
-		/// fail on the null bullet.
+		/// return null too.
 		/// </summary>
 		public static Bullet creatBullet (SkillActive skill)
 		{
@@ -61,6 +61,9 @@ namespace Battle
 				return null;
 			}
 			Bullet bullet = creatBullet (skill);
+			if (bullet == null) {
+				return null;
+			}
 			if (skill.releaseType == SkillActive.RELEASE_TYPE.BULLET_BACK) {
 				bullet.myTrans.position = role.point2.position;
 				bullet.myTargetPos = skill.myRole.getPoint (skill.myData.bulletPos).position;
@@ -75,6 +78,9 @@ namespace Battle
 		public static Bullet creatBullet (SkillActive skill, Vector3 pos)
 		{
 			Bullet bullet = creatBullet (skill);
+			if (bullet == null) {
+				return null;
+			}
 			if (skill.releaseType == SkillActive.RELEASE_TYPE.BULLET_BACK) {
 				bullet.myTrans.position = pos;
 				bullet.myTargetPos = skill.myRole.getPoint (skill.myData.bulletPos).position;

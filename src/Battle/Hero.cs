@@ -860,6 +860,11 @@ namespace Battle
         public void creatTmpBulletBig(SkillActiveHero skill)
         {
             tmpBulletBig = BulletBig.creatBulletBig(skill);
+            // A skill without a bullet effect builds no bullet.
+            if (tmpBulletBig == null)
+            {
+                return;
+            }
             tmpBulletBig.init();
             // The first inherited skill, if there is one, becomes the bullet's teleport skill;
             // otherwise the bullet has no teleport skill or hero.

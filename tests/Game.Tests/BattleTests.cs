@@ -111,4 +111,14 @@ public class BattleTests
             BattleDebugData.waves = waves;
         }
     }
+
+    [Fact]
+    public void ABulletSkillWithoutBulletArtFiresNothing()
+    {
+        BattleManager bm = StartDebugBattle();
+        SkillActive skill = bm.hero1.skillActiveArray[0];
+        skill.myData.bulletEffect = "0";
+        Assert.Null(Bullet.creatBullet(skill, bm.curTeam2[0]));
+        Assert.Null(Bullet.creatBullet(skill, Vector3.zero));
+    }
 }
