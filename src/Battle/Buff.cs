@@ -224,18 +224,22 @@ namespace Battle
                 perNum = getPerNum(HurtNum);
                 break;
                 case TYPE.SHIELD:
-                // Shields stack additively on refresh. exit() subtracts ShieldNum only once, so
-                // any extra added here stays until the clamp at zero or until it is consumed.
-                myRole.curAllShield+=ShieldNum;
+                // Shields stack additively on refresh. ShieldNum keeps the whole amount added, so
+                // exit() takes it all back.
+                myRole.curAllShield+=buff.ShieldNum;
+                ShieldNum+=buff.ShieldNum;
                 break;
                 case TYPE.SHIELD_BLOOD:
-                myRole.curAllShieldHP+=ShieldNum;
+                myRole.curAllShieldHP+=buff.ShieldNum;
+                ShieldNum+=buff.ShieldNum;
                 break;
                 case TYPE.SHIELD_MAGIC:
-                myRole.curMagicalShield+=ShieldNum;
+                myRole.curMagicalShield+=buff.ShieldNum;
+                ShieldNum+=buff.ShieldNum;
                 break;
                 case TYPE.SHIELD_PHYSICAL:
-                myRole.curPhysicalShield+=ShieldNum;
+                myRole.curPhysicalShield+=buff.ShieldNum;
+                ShieldNum+=buff.ShieldNum;
                 break;
         	}
         }

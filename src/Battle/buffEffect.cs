@@ -62,8 +62,8 @@ namespace Battle
                 c.art0.transform.parent = point0;
                 c.art0.transform.localPosition = new Vector3(0f, 0f, 0f);
                 c.art0.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-                // An intro or outro prefab without an Animator leaves animator0 or animator1 null,
-                // which the end checks would then dereference.
+                // An intro or outro prefab without an Animator leaves animator0 or animator1 null;
+                // the end checks then count that stage as ended.
                 c.animator0 = go0.GetComponent<Animator>();
             }
             if (!string.IsNullOrEmpty(prefName1) && prefName1 != "0")
@@ -86,6 +86,10 @@ namespace Battle
 
         bool isAnimatorEnd0()
         {
+            if (animator0 == null)
+            {
+                return true;
+            }
             curAnimatorState0 = animator0.GetCurrentAnimatorStateInfo(0);
             if (curAnimatorState0.normalizedTime > 1f)
             {
@@ -97,6 +101,10 @@ namespace Battle
 
         bool isAnimatorEnd1()
         {
+            if (animator1 == null)
+            {
+                return true;
+            }
             curAnimatorState1 = animator1.GetCurrentAnimatorStateInfo(0);
             if (curAnimatorState1.normalizedTime > 1f)
             {

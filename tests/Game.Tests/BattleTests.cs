@@ -121,4 +121,38 @@ public class BattleTests
         Assert.Null(Bullet.creatBullet(skill, bm.curTeam2[0]));
         Assert.Null(Bullet.creatBullet(skill, Vector3.zero));
     }
+
+    [Fact]
+    public void BuffArtWithoutAnimatorIntroAndOutroShowsThenGoes()
+    {
+        BattleManager bm = StartDebugBattle();
+        Transform point = bm.hero1.myTrans;
+        // eff_arrow has no Animator; eff_hit has one.
+        buffEffect eff = buffEffect.creatbuffEff("eff_hit", bm.hero1, point, "eff_arrow", point, "eff_arrow", point);
+        GameObject art = null;
+        foreach (Transform t in eff.transform)
+        {
+            art = t.gameObject;
+        }
+        eff.enter();
+        Assert.True(World.RunUntil(() => art.activeSelf, 10));
+        eff.exit();
+        Assert.True(World.RunUntil(() => eff == null, 10));
+        Assert.DoesNotContain("[exception]", World.Output.ToString());
+    }
+
+    [Fact]
+    public void ARefreshedShieldIsTakenBackWholeWhenItEnds()
+    {
+        BattleManager bm = StartDebugBattle();
+        // A shield of BF001's 40 (its effectValue, with no source role).
+        LitJson.JsonData buffs = JsonReader.Instance.getData("buff");
+        buffs["BF_SHIELD"] = LitJson.JsonMapper.ToObject(buffs["BF001"].ToJson());
+        buffs["BF_SHIELD"]["type"] = "SHIELD";
+        bm.hero1.addBuff("BF_SHIELD", null, 0);
+        bm.hero1.addBuff("BF_SHIELD", null, 0);
+        Assert.Equal(80, (int)bm.hero1.curAllShield);
+        bm.hero1.delBuff("BF_SHIELD");
+        Assert.Equal(0, (int)bm.hero1.curAllShield);
+    }
 }
