@@ -66,7 +66,7 @@ namespace Battle
 
       private AnimatorStateInfo curAnimatorState;
 
-      private Dictionary<string, STATE_ID> stateDic;
+      private Dictionary<string, STATE_ID> stateDic = new Dictionary<string, STATE_ID>();
 
       //get Transition integer value
       //PS:  Anitor setting first step is  Any->Idle->other state->transition rule
@@ -144,6 +144,7 @@ namespace Battle
       protected void Awake()
       {
         animator = GetComponent<Animator>();
+        initStateDic();
       }
 
         protected void Start()
@@ -153,7 +154,7 @@ namespace Battle
 
         protected void Update()
         {
-
+          UpdateCurState();
         }
     }
 }

@@ -392,6 +392,7 @@ namespace Battle
 
             FixUpdateFSM();
             myFixUpdate();
+            BlowFeeling();
         }
 
         public virtual void createFSM()
@@ -1103,6 +1104,10 @@ namespace Battle
 
         public void delVertigoEffect()
         {
+            if (vertigoEffect == null)
+            {
+                return;
+            }
             Destroy(vertigoEffect.gameObject);
             vertigoEffect = null;
         }

@@ -155,4 +155,31 @@ public class BattleTests
         bm.hero1.delBuff("BF_SHIELD");
         Assert.Equal(0, (int)bm.hero1.curAllShield);
     }
+
+    [Fact]
+    public void AHitStopLetsTheRoleMoveAgainAndAMissingStunArtIsNoFault()
+    {
+        BattleManager bm = StartDebugBattle();
+        Animator animator = bm.hero1.myTempTrans.GetComponent<Animator>();
+        bm.hero1.startBlowFeeling();
+        Assert.Equal(0f, animator.speed);
+        Assert.True(World.RunUntil(() => animator.speed == 1f, 30));
+        bm.hero1.delVertigoEffect();
+    }
+
+    [Fact]
+    public void AnActorFollowsItsAnimatorStateAndRestartsTheSameState()
+    {
+        World.Start("S1");
+        GameObject go = new GameObject("actor");
+        Animator animator = go.AddComponent<Animator>();
+        animator.states.Add(new AnimatorState { name = "idle" });
+        animator.states.Add(new AnimatorState { name = "run" });
+        BaseActor actor = go.AddComponent<BaseActor>();
+        World.RunUntil(() => false, 5);
+        Assert.Equal(BaseActor.STATE_ID.idle, actor.curState);
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0);
+        actor.changeAnimatorState(BaseActor.STATE_ID.idle);
+        Assert.Equal(0f, animator.GetCurrentAnimatorStateInfo(0).normalizedTime);
+    }
 }
