@@ -144,4 +144,98 @@ public class BattleTests
             CultureInfo.CurrentCulture = culture;
         }
     }
+
+    [Fact]
+    public void TeamsOfAHeroAndFiveSoldiersTakeTheirPlacesAndFight()
+    {
+        string[] team1 = BattleDebugData.team1;
+        string[][] waves = BattleDebugData.waves;
+        BattleDebugData.team1 = new[] { "H1001", "S1001", "S1002", "S1001", "S1002", "S1001" };
+        BattleDebugData.waves = new[] { new[] { "H2001", "S2001", "S2002", "S2001", "S2002", "S2001" } };
+        try
+        {
+            BattleManager bm = StartDebugBattle();
+            Assert.Equal(6, bm.team1.Count);
+            Assert.Equal(6, bm.curTeam2.Count);
+            // The sixth of each side lines up at its field's edge, not at the world origin.
+            Assert.True(bm.team1[5].moveTo == new Vector3(bm.getCurLeft(), 0, bm.battleZ));
+            Assert.True(bm.curTeam2[5].moveTo == new Vector3(bm.getCurRight(), 0, bm.battleZ));
+        }
+        finally
+        {
+            BattleDebugData.team1 = team1;
+            BattleDebugData.waves = waves;
+        }
+    }
+
+    [Fact]
+    public void ABulletSkillWithoutBulletArtFiresNothing()
+    {
+        BattleManager bm = StartDebugBattle();
+        SkillActive skill = bm.hero1.skillActiveArray[0];
+        skill.myData.bulletEffect = "0";
+        Assert.Null(Bullet.creatBullet(skill, bm.curTeam2[0]));
+        Assert.Null(Bullet.creatBullet(skill, Vector3.zero));
+    }
+
+    [Fact]
+    public void BuffArtWithoutAnimatorIntroAndOutroShowsThenGoes()
+    {
+        BattleManager bm = StartDebugBattle();
+        Transform point = bm.hero1.myTrans;
+        // eff_arrow has no Animator; eff_hit has one.
+        buffEffect eff = buffEffect.creatbuffEff("eff_hit", bm.hero1, point, "eff_arrow", point, "eff_arrow", point);
+        GameObject art = null;
+        foreach (Transform t in eff.transform)
+        {
+            art = t.gameObject;
+        }
+        eff.enter();
+        Assert.True(World.RunUntil(() => art.activeSelf, 10));
+        eff.exit();
+        Assert.True(World.RunUntil(() => eff == null, 10));
+        Assert.DoesNotContain("[exception]", World.Output.ToString());
+    }
+
+    [Fact]
+    public void ARefreshedShieldIsTakenBackWholeWhenItEnds()
+    {
+        BattleManager bm = StartDebugBattle();
+        // A shield of BF001's 40 (its effectValue, with no source role).
+        LitJson.JsonData buffs = JsonReader.Instance.getData("buff");
+        buffs["BF_SHIELD"] = LitJson.JsonMapper.ToObject(buffs["BF001"].ToJson());
+        buffs["BF_SHIELD"]["type"] = "SHIELD";
+        bm.hero1.addBuff("BF_SHIELD", null, 0);
+        bm.hero1.addBuff("BF_SHIELD", null, 0);
+        Assert.Equal(80, (int)bm.hero1.curAllShield);
+        bm.hero1.delBuff("BF_SHIELD");
+        Assert.Equal(0, (int)bm.hero1.curAllShield);
+    }
+
+    [Fact]
+    public void AHitStopLetsTheRoleMoveAgainAndAMissingStunArtIsNoFault()
+    {
+        BattleManager bm = StartDebugBattle();
+        Animator animator = bm.hero1.myTempTrans.GetComponent<Animator>();
+        bm.hero1.startBlowFeeling();
+        Assert.Equal(0f, animator.speed);
+        Assert.True(World.RunUntil(() => animator.speed == 1f, 30));
+        bm.hero1.delVertigoEffect();
+    }
+
+    [Fact]
+    public void AnActorFollowsItsAnimatorStateAndRestartsTheSameState()
+    {
+        World.Start("S1");
+        GameObject go = new GameObject("actor");
+        Animator animator = go.AddComponent<Animator>();
+        animator.states.Add(new AnimatorState { name = "idle" });
+        animator.states.Add(new AnimatorState { name = "run" });
+        BaseActor actor = go.AddComponent<BaseActor>();
+        World.RunUntil(() => false, 5);
+        Assert.Equal(BaseActor.STATE_ID.idle, actor.curState);
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0);
+        actor.changeAnimatorState(BaseActor.STATE_ID.idle);
+        Assert.Equal(0f, animator.GetCurrentAnimatorStateInfo(0).normalizedTime);
+    }
 }
