@@ -947,6 +947,11 @@ namespace Battle
                 case RELEASE_TYPE.BIGBULLET:
                     // The big bullet picks its own path from bulletType. No target is passed in.
                     BulletBig bullet = BulletBig.creatBulletBig(this);
+                    // A skill without a bullet effect builds no bullet.
+                    if (bullet == null)
+                    {
+                        break;
+                    }
                     bullet.init();
                     bullet.startMove(myData.bulletType);
                     break;
