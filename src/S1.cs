@@ -25,7 +25,7 @@ public class S1 : MonoBehaviour
     /// <summary>
     /// 配置数据
     /// </summary>
-    private GameConfig gmConfig1;
+    private GameConfig packageConfig;
     /// <summary>
     /// 需要解压文件列表
     /// </summary>
@@ -61,7 +61,7 @@ public class S1 : MonoBehaviour
     /// </summary>
     private void PlayOPMovie()
     {
-        int curVersion = PlayerPrefs.GetInt("FIRSH_LAUNCH", 0);
+        int curVersion = PlayerPrefs.GetInt(Cons.FIRST_LAUNCH_KEY, 0);
     }
     /// <summary>
     /// 初始化界面
@@ -113,8 +113,8 @@ public class S1 : MonoBehaviour
     IEnumerator unZip()
     {
         //加载S1代码下包带来的最新版本号
-        gmConfig1 = new GameConfig();
-        yield return StartCoroutine(gmConfig1.Load(LoadType.STREAMING));
+        packageConfig = new GameConfig();
+        yield return StartCoroutine(packageConfig.Load(LoadType.STREAMING));
 
         // Matching versions skip the copy and go straight to S2. A differing version or no local
         // config starts a full copy.
@@ -122,9 +122,9 @@ public class S1 : MonoBehaviour
         //有下载目录就比较版本号，相同则判断为没有解压，进行覆盖操作，否则新解压
         if (File.Exists(configPath))
         {
-            GameConfig gmConfig2 = new GameConfig();
-            yield return StartCoroutine(gmConfig2.Load(LoadType.TEMP));
-            if (gmConfig1.svnInfo.version == gmConfig2.svnInfo.version)
+            GameConfig localConfig = new GameConfig();
+            yield return StartCoroutine(localConfig.Load(LoadType.TEMP));
+            if (packageConfig.svnInfo.version == localConfig.svnInfo.version)
             {
                 Dabuger.Dabug.Log("没展包");
                 gotoS2();
@@ -222,8 +222,8 @@ public class S1 : MonoBehaviour
                     }
                     Dabuger.Dabug.Log("展包结束");
                     UserConfig userConfig = new UserConfig();
-                    // gmConfig1's version is saved only after every file is written.
-                    userConfig.svnInfo.version = gmConfig1.svnInfo.version;//记住当前最后一个解压文件的版本，以后可以根据版本判断是否要从S1下载重新解压。
+                    // packageConfig's version is saved only after every file is written.
+                    userConfig.svnInfo.version = packageConfig.svnInfo.version;//记住当前最后一个解压文件的版本，以后可以根据版本判断是否要从S1下载重新解压。
                     userConfig.Save();
                     gotoS2();
                 }
