@@ -101,8 +101,8 @@ public class SLoading : MonoBehaviour {
 			hideCityObjs ();
 		}
 
-		GameObject UIRoot1 = AssetLoader.Instance.loadAsset ("Arts/UIRoot/UIRoot.prefab") as GameObject;
-		GameObject go = (GameObject)GameObject.Instantiate (UIRoot1);
+		GameObject UIRootModel = AssetLoader.Instance.loadAsset ("Arts/UIRoot/UIRoot.prefab") as GameObject;
+		GameObject go = (GameObject)GameObject.Instantiate (UIRootModel);
 		go.name = "SloadingRoot";
 
 		//加载界面
@@ -295,10 +295,10 @@ public class SLoading : MonoBehaviour {
 	static public void hideCityObjs (){
 		
 		LuaState lua = Engine.LuaController.LuaMgr.lua;
-		LuaTable S2S3_lua_obj = lua ["call_lua_obj"] as LuaTable;
-		LuaFunction f_Start = S2S3_lua_obj ["hideCityObjs"] as LuaFunction;
-		if (f_Start != null) {
-			Engine.LuaController.Instance.callFunction (f_Start);
+		LuaTable call_lua_obj = lua ["call_lua_obj"] as LuaTable;
+		LuaFunction f_hideCityObjs = call_lua_obj ["hideCityObjs"] as LuaFunction;
+		if (f_hideCityObjs != null) {
+			Engine.LuaController.Instance.callFunction (f_hideCityObjs);
 		}
 	}
 

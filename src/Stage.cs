@@ -5,8 +5,8 @@ public class Stage : MonoBehaviour
 {
 	void Start(){
 		LuaInterface.LuaState lua = Engine.LuaController.LuaMgr.lua;
-		LuaInterface.LuaTable S4_lua_obj = lua ["stage_obj"] as LuaInterface.LuaTable;
-		LuaInterface.LuaFunction f_Start = S4_lua_obj ["Start"] as LuaInterface.LuaFunction;
+		LuaInterface.LuaTable stage_obj = lua ["stage_obj"] as LuaInterface.LuaTable;
+		LuaInterface.LuaFunction f_Start = stage_obj ["Start"] as LuaInterface.LuaFunction;
 		if (f_Start != null) {
 			Engine.LuaController.Instance.callFunction (f_Start);
 		}
