@@ -193,12 +193,12 @@ public class S2 : MonoBehaviour
         sendObj.channelType = gameConf.channelInfo.channel.ToString();
         sendObj.deviceMode = Cons.platform;
 
-        NetHttp.Instance.doDoorHttpConn(1001, JsonMapper.ToJson(sendObj), null, funcCallback);
+        NetHttp.Instance.doDoorHttpConn(1001, JsonMapper.ToJson(sendObj), null, onVersionAnswer);
     }
 
-    void funcCallback(UnityEngine.Object o, string callback)
+    void onVersionAnswer(UnityEngine.Object o, string response)
     {
-        JsonData jsonObj = JsonMapper.ToObject(callback);
+        JsonData jsonObj = JsonMapper.ToObject(response);
 
         forceHttpUrl = jsonObj["forceUpdataHttp"].ToString();
         if (gameConf.channelInfo.channel == "1")

@@ -10,7 +10,7 @@ public class MainTick : MonoBehaviour
     private int tickCount = 0;
     public static int tickMaxCount = 50;
 
-    string sendJason = string.Empty;
+    string sendJson = string.Empty;
 
     public static LuaInterface.LuaTable calLua;
     public static LuaInterface.LuaFunction callLuaFunc;
@@ -40,7 +40,7 @@ public class MainTick : MonoBehaviour
     {
         get { return isStart; }
         // Every assignment, true or false, sends a heartbeat at once. SID and TOKEN are captured
-        // into sendJason here, and later heartbeats reuse that text until the property is set
+        // into sendJson here, and later heartbeats reuse that text until the property is set
         // again.
         set
         {
@@ -48,16 +48,16 @@ public class MainTick : MonoBehaviour
             JsonSendData jsonSendData = new JsonSendData();
             jsonSendData.sid = NetHttp.SID;
             jsonSendData.token = NetHttp.TOKEN;
-            sendJason = LitJson.JsonMapper.ToJson(jsonSendData);
+            sendJson = LitJson.JsonMapper.ToJson(jsonSendData);
             Dabuger.Dabug.Log("sendJason sid == " + jsonSendData.sid);
-            S2.manHttp.doHttpConn(3001, sendJason, null, funcCallback);
+            S2.manHttp.doHttpConn(3001, sendJson, null, onHeartbeatAnswer);
 
             // Lua handles are looked up once and kept in statics; Destroy() clears them so the
             // next assignment resolves them again.
             if (calLua == null)
             {
-                var l = LuaMgr.lua;
-                calLua = l["call_lua_obj"] as LuaInterface.LuaTable;
+                var lua = LuaMgr.lua;
+                calLua = lua["call_lua_obj"] as LuaInterface.LuaTable;
                 callLuaFunc = calLua["callTick"] as LuaInterface.LuaFunction;
                 LuaController.Instance.callFunction(callLuaFunc);
 
@@ -95,16 +95,16 @@ public class MainTick : MonoBehaviour
             // started.
             if (count >= 60)
             {
-                S2.manHttp.doHttpConn(3001, sendJason, null, funcCallback);
+                S2.manHttp.doHttpConn(3001, sendJson, null, onHeartbeatAnswer);
                 count = 0;
             }
         }
     }
 
-    private void funcCallback(UnityEngine.Object o, string callback)
+    private void onHeartbeatAnswer(UnityEngine.Object o, string response)
     {
-        LitJson.JsonData jsonData = LitJson.JsonMapper.ToObject(callback);
-        Dabuger.Dabug.Log("tick:" + callback);
+        LitJson.JsonData jsonData = LitJson.JsonMapper.ToObject(response);
+        Dabuger.Dabug.Log("tick:" + response);
     }
 
     void OnApplicationPause(bool isPause)
