@@ -5,7 +5,7 @@ using Engine;
 
 public class LoginManager : MonoBehaviour {
 
-    LuaState l = null;
+    LuaState luaState = null;
     LuaTable luaObject = null;
 
     public enum AccountType
@@ -49,8 +49,8 @@ public class LoginManager : MonoBehaviour {
     {
         instance = this;
 
-        l = Engine.LuaController.LuaMgr.lua;
-        luaObject = l["call_lua_obj"] as LuaTable;
+        luaState = Engine.LuaController.LuaMgr.lua;
+        luaObject = luaState["call_lua_obj"] as LuaTable;
         // Only channel "2" starts the SDK; OnInitSuccess or OnInitFailed follows later.
         if (LuaConfigInfo.getChannel() == "2")
         {
@@ -63,8 +63,8 @@ public class LoginManager : MonoBehaviour {
         // Resolves again only when either reference is missing.
         if (!IsLuaInitialized()) 
         {
-            l = Engine.LuaController.LuaMgr.lua;
-            luaObject = l["call_lua_obj"] as LuaTable;
+            luaState = Engine.LuaController.LuaMgr.lua;
+            luaObject = luaState["call_lua_obj"] as LuaTable;
         }
     }
 
@@ -177,9 +177,9 @@ public class LoginManager : MonoBehaviour {
     private void SendDebugMsgToDoor(string msg, string userName, string userId)
     {
 
-        // Sends only when the flag converts to 1. JsonUtility uses the field names of LoginErrInfo
+        // Sends only when the flag is 1. JsonUtility uses the field names of LoginErrInfo
         // as the JSON keys.
-        if ((int)Cons.isSendDebugToDoor == 1)
+        if (Cons.isSendDebugToDoor == 1)
         {
             LoginErrInfo loginErrInfo = new LoginErrInfo();
             loginErrInfo.googleId = userId;
@@ -192,7 +192,7 @@ public class LoginManager : MonoBehaviour {
 
     private bool IsLuaInitialized()
     {
-        return l != null && luaObject != null;
+        return luaState != null && luaObject != null;
     }
 
 }
