@@ -156,7 +156,7 @@ public class BLoading : MonoBehaviour
     /// <param name="id"></param>
     void addBundle(string id)
     {
-        getBundleName(id);
+        addRoleBundles(id);
     }
     /** 开始协程载入数据 ***/
     IEnumerator Start()
@@ -288,7 +288,7 @@ public class BLoading : MonoBehaviour
     /// 获取资源名
     /// </summary>
     /// <param name="id"></param>
-    void getBundleName(string id)
+    void addRoleBundles(string id)
     {
         // Role data is read from the table named for this id. model gives the bundle, and summons
         // lists further models joined by '&'.
