@@ -10,7 +10,7 @@ public class RoleMaterial : MonoBehaviour
 	private Material[]  materials;
 	
 	//受击闪光Color相同
-	private	const float hurtFlashWigth = 1.2f;
+	private	const float hurtFlashWidth = 1.2f;
 	private bool isHurtFlash;
 	private float hurtFlashFactor;
 	private float hurtFlashTime = 0.3f;
@@ -141,7 +141,7 @@ public class RoleMaterial : MonoBehaviour
 			// At factor 0 this leaves white colour and zero rim width, the resting look after a
 			// flash.
 			setColor(Color.Lerp(Color.white, hurtFlashColor, hurtFlashFactor));
-			setRimWidth( Mathf.Lerp(0f,hurtFlashWigth,hurtFlashFactor));
+			setRimWidth( Mathf.Lerp(0f,hurtFlashWidth,hurtFlashFactor));
         }
 	}
 }
