@@ -122,10 +122,10 @@ public class CheckDataTool : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		GameObject can = GameObject.Find("CDRoot");
+		GameObject cdRoot = GameObject.Find("CDRoot");
 
-		Transform uiBoard = can.transform.FindChild("UI_Jjc_rule/all_board");
-		uiSliderRoot = can.transform.FindChild("UI_Jjc_rule/all_board/Slider");
+		Transform uiBoard = cdRoot.transform.FindChild("UI_Jjc_rule/all_board");
+		uiSliderRoot = cdRoot.transform.FindChild("UI_Jjc_rule/all_board/Slider");
 	
 		labTitle = uiBoard.transform.FindChild("name_lable").GetComponent<UILabel>();
 		// The child name here ends in a space and must match the hierarchy name exactly, or
@@ -269,9 +269,9 @@ public class CheckDataTool : MonoBehaviour {
 	//得到签到数据的下一期是哪一天
 	string getSignLastDate() {
 		JsonData tabData = getTabelArrayData ("sign");
-		int ttLength = tabData.Count - 1;
-		string signMonth = tabData [ttLength] ["signMonth"].ToString ();//年月
-		string signDay = tabData [ttLength] ["signDay"].ToString ();//日
+		int lastIndex = tabData.Count - 1;
+		string signMonth = tabData [lastIndex] ["signMonth"].ToString ();//年月
+		string signDay = tabData [lastIndex] ["signDay"].ToString ();//日
 		string year = signMonth.Substring (0, 4) + "年 ";
 		string month = signMonth.Substring (4, 2) + "月 ";
 		string day = signDay + "号";
@@ -593,7 +593,7 @@ public class CheckDataTool : MonoBehaviour {
 	}
 
 	//检查士兵在soldier表中是否有配置，并且判断光明混沌是不是符合对应，返回值为0则是没有找到对应的id，返回值为2则是找到了对应id但是光明混沌不符合，返回值为1，则都找到、光明混沌也正确
-	int checkHeroHaveTrainData(string sid , int country) {
+	int checkSoldierCountry(string sid , int country) {
 		int result = 0;
 		JsonData sData = getTabelArrayData ("soldier");
 		foreach(string sStr in sData.Keys){
@@ -668,7 +668,7 @@ public class CheckDataTool : MonoBehaviour {
 		try {
 		if (tableName == "building") {
 			JsonData tableData = getTabelArrayData (tableName);
-			JsonData tableData2 = getTabelArrayData ("technology");//主要为了建筑关联科技组id
+			JsonData technologyData = getTabelArrayData ("technology");//主要为了建筑关联科技组id
 
 			foreach (string strID in tableData.Keys) {
 				//先检查一个简单的数据类型，就是requireBuilding这个需求建筑字段
@@ -715,7 +715,7 @@ public class CheckDataTool : MonoBehaviour {
 					if (isNullData (curLineData) == false) {
 						temp = curLineData.Split (',');
 						for (int i = 0; i < temp.Length; i++) {								
-							isFindKeyID = checkConsistInTable (temp [i], tableData2);
+							isFindKeyID = checkConsistInTable (temp [i], technologyData);
 							if (isFindKeyID == false) {
 								isHaveErrResult = true;
 								addResultInfo (tableName, dataTitle, strID, "升级需求科技id不存在，错误id：" + temp [i]);
@@ -1615,11 +1615,11 @@ public class CheckDataTool : MonoBehaviour {
 											if (i == 0) {
 												//检查光明士兵
 												for (int m = 0; m < temp2.Length; m++) {
-													int tPD = checkHeroHaveTrainData (temp2 [m], 1);
-													if (tPD == 0) {
+													int soldierCheck = checkSoldierCountry (temp2 [m], 1);
+													if (soldierCheck == 0) {
 														isHaveErrResult = true;
 														addResultInfo (tableName, dataTitle2, mStrID, "试炼任务完成条件填写的士兵id不存在，错误id：" + temp2 [m]);
-													} else if (tPD == 2) {
+													} else if (soldierCheck == 2) {
 														isHaveErrResult = true;
 														addResultInfo (tableName, dataTitle2, mStrID, "试炼任务完成条件填写的光明士兵id不正确，错误id：" + temp2 [m]);
 													}
@@ -1627,11 +1627,11 @@ public class CheckDataTool : MonoBehaviour {
 											} else {
 												//检查混沌士兵
 												for (int m = 0; m < temp2.Length; m++) {
-													int tPD = checkHeroHaveTrainData (temp2 [m], 2);
-													if (tPD == 0) {
+													int soldierCheck = checkSoldierCountry (temp2 [m], 2);
+													if (soldierCheck == 0) {
 														isHaveErrResult = true;
 														addResultInfo (tableName, dataTitle2, mStrID, "试炼任务完成条件填写的士兵id不存在，错误id：" + temp2 [m]);
-													} else if (tPD == 2) {
+													} else if (soldierCheck == 2) {
 														isHaveErrResult = true;
 														addResultInfo (tableName, dataTitle2, mStrID, "试炼任务完成条件填写的混沌士兵id不正确，错误id：" + temp2 [m]);
 													}
