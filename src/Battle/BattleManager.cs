@@ -1083,7 +1083,7 @@ namespace Battle
             return string.Compare(role1.myData.ID, role2.myData.ID);
         }
 
-        private void statrMove()
+        private void startMove()
         {
             bState = BattleState.Move;
             moveCount = 0;
@@ -1244,7 +1244,7 @@ namespace Battle
             }
         }
 
-        private void shwoBattleResults()
+        private void showBattleResults()
         {
             if (!isDebug)
             {
@@ -1286,7 +1286,7 @@ namespace Battle
             isWin = true;
             isHaveBattleResult = true;
 
-            shwoBattleResults();
+            showBattleResults();
         }
 
         public void loseBattle()
@@ -1311,7 +1311,7 @@ namespace Battle
             }
 
             isHaveBattleResult = true;
-            shwoBattleResults();
+            showBattleResults();
         }
 
         public void newBattle()
@@ -1432,7 +1432,7 @@ namespace Battle
                     curHero2.creatAttendant();
                 }
 
-                statrMove();
+                startMove();
                 if (bossTxs != null)
                 {
                     for (int i = 0; i < bossTxs.Count; i++)

@@ -26,7 +26,7 @@ namespace Battle
 		{
 
 			if(isPlay&&isAnimatorEnd()){
-				platNext();
+				playNext();
 			}
 
 		}
@@ -41,7 +41,7 @@ namespace Battle
 			}
 		}
 
-		void platNext(){
+		void playNext(){
 			curIndex++;
 			curAniName = curIndex.ToString();
 			// Stops at the first gap in numbering, so "0","1","3" plays only "0" and "1".

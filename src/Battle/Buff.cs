@@ -805,14 +805,14 @@ namespace Battle
         /// Builds a debug description but never outputs it. The only effect is the log when
         /// targetRole is null.
         /// </summary>
-        public static void print(RoleBase souseRole,RoleBase targetRole,string buffId)
+        public static void print(RoleBase sourceRole,RoleBase targetRole,string buffId)
         {
             if(targetRole == null)
             {
                 Dabug.Log("<color=#008000ff>err：没有buff目标</color>");
                 return;
             }
-            string str = "buff来源:" + (souseRole!=null?souseRole.name+"("+ souseRole.myData.ID+")" : "null")
+            string str = "buff来源:" + (sourceRole!=null?sourceRole.name+"("+ sourceRole.myData.ID+")" : "null")
                         + " buff目标:" +targetRole.name + "("+ targetRole.myData.ID + ") buffID:"+buffId;
         }
     }

@@ -1524,12 +1524,12 @@ namespace Battle
         }
 
         //当剩余血量超过某个值的时候就会用的技能
-        public int releaseSpecialSkill(SkillActive.TRIGGER_TYPE triggerTyep)
+        public int releaseSpecialSkill(SkillActive.TRIGGER_TYPE triggerType)
         {
             int len = 0;
             for (int i = 0; i < skillActiveArray.Count; i++)
             {
-                if (skillActiveArray[i].triggerType == triggerTyep)
+                if (skillActiveArray[i].triggerType == triggerType)
                 {
                     SkillActive tmpSkill = skillActiveArray[i];
                     // A releaseOnce skill that has already fired is skipped. The count goes up
@@ -1546,10 +1546,10 @@ namespace Battle
                     //如果这个技能有skillAction
                     if (tmpSkill.myData.skillAction.Length > 0 && !string.IsNullOrEmpty(tmpSkill.myData.skillAction[0]) && tmpSkill.myData.skillAction[0] != "0")
                     {
-                        Debug.Log(triggerTyep + " " + i);
+                        Debug.Log(triggerType + " " + i);
                         // HP threshold skills with an action only call ready(). Other triggers
                         // need a target before switching to the skill state.
-                        if (triggerTyep == SkillActive.TRIGGER_TYPE.HP30PERCENT || triggerTyep == SkillActive.TRIGGER_TYPE.HP50PERCENT)
+                        if (triggerType == SkillActive.TRIGGER_TYPE.HP30PERCENT || triggerType == SkillActive.TRIGGER_TYPE.HP50PERCENT)
                         {
                             tmpSkill.ready();
                         }
@@ -1613,11 +1613,11 @@ namespace Battle
         //所以可能是当前技能数组者使用技能释放 也可能是技能CD到了直接使用
 
         //1、角色没在战斗状态中 ，角色的技能在固定时间里调用一次这个方法，则固定时间里使用几次技能就是看cd了
-        public void useSpecialSkill(SkillActive.TRIGGER_TYPE triggerTyep)
+        public void useSpecialSkill(SkillActive.TRIGGER_TYPE triggerType)
         {
             for (int i = 0; i < skillActiveArray.Count; i++)
             {
-                if (skillActiveArray[i].triggerType == triggerTyep)
+                if (skillActiveArray[i].triggerType == triggerType)
                 {
                     SkillActive tmpSkill = skillActiveArray[i];
                     {
