@@ -201,7 +201,7 @@ namespace Battle
         public bool is2X = false;
         public bool isPauseAll = false;
 
-        private int ccc = 0;
+        private int readyBattleCount = 0;
         private bool isReadyBattle = false;
 		private Transform bossPoint;
         private Transform cameraPoint;
@@ -734,11 +734,11 @@ namespace Battle
             // 0.02 s fixed step that is about 0.4 s of scaled game time.
             if (isReadyBattle)
             {
-                ccc++;
-                if (ccc >= 20)
+                readyBattleCount++;
+                if (readyBattleCount >= 20)
                 {
                     startBattle();
-                    ccc = 0;
+                    readyBattleCount = 0;
                     isReadyBattle = false;
                 }
             }
@@ -783,10 +783,10 @@ namespace Battle
 
             if (!string.IsNullOrEmpty(battleData.stagePath))
             {
-                GameObject pdk = Engine.AssetLoader.Instance.loadAsset("Arts/BattleRes/Stages/" + battleData.stagePath + ".prefab") as GameObject;
-                if (pdk != null)
+                GameObject stagePrefab = Engine.AssetLoader.Instance.loadAsset("Arts/BattleRes/Stages/" + battleData.stagePath + ".prefab") as GameObject;
+                if (stagePrefab != null)
                 {
-                    GameObject go = (GameObject)GameObject.Instantiate(pdk);
+                    GameObject go = (GameObject)GameObject.Instantiate(stagePrefab);
 
                     //添加战场
                     for (int i = 0; i < playePointX.Length; i++)
@@ -807,10 +807,10 @@ namespace Battle
                     bossPoint = go.transform.FindChild("Boss_point");
                     cameraPoint = go.transform.FindChild("Camera_point");
 
-                    Transform tbt = go.transform.FindChild("Boss_tx_point");
-                    if (tbt != null)
+                    Transform bossTxPoint = go.transform.FindChild("Boss_tx_point");
+                    if (bossTxPoint != null)
                     {
-                        Animator[] anis = tbt.GetComponentsInChildren<Animator>();
+                        Animator[] anis = bossTxPoint.GetComponentsInChildren<Animator>();
                         bossTxs = new List<BossTx>();
 
                         for(int i = 0; i < anis.Length; i++)
@@ -1488,9 +1488,9 @@ namespace Battle
         {
             // The list is copied first because the death reactions may add or remove roles from
             // allRoleList while it is walked.
-            List<RoleBase> temp = new List<RoleBase>();
-            temp.AddRange(RoleBase.allRoleList);
-            foreach (RoleBase r in temp)
+            List<RoleBase> roleListCopy = new List<RoleBase>();
+            roleListCopy.AddRange(RoleBase.allRoleList);
+            foreach (RoleBase r in roleListCopy)
             {
                 r.releaseSpecialSkill_somebodyDie(dieRole);
             }

@@ -149,11 +149,11 @@ namespace Battle
                 isControl = int.Parse(curBuildInfo["isControl"].ToString());
                 // "fromId_toId" holds two skill ids joined by '&'. With fewer than two parts,
                 // fromId and toId stay empty.
-                string[] cemeteryArr = curBuildInfo["fromId_toId"].ToString().Split('&');
-                if (cemeteryArr.Length >= 2)
+                string[] fromToIds = curBuildInfo["fromId_toId"].ToString().Split('&');
+                if (fromToIds.Length >= 2)
                 {
-                    fromId = cemeteryArr[0];
-                    toId = cemeteryArr[1];
+                    fromId = fromToIds[0];
+                    toId = fromToIds[1];
                 }
 
                 // With a source role, the amounts scale with its attack stats; without one, every

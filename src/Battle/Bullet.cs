@@ -254,7 +254,7 @@ namespace Battle
 
 		private RoleBase findNextTarget (string battleId)
 		{
-			RoleBase newObj = null;
+			RoleBase nextTarget = null;
 			List<RoleBase> list = null;
 			switch (mySkill.targetType) {
 			case SkillActive.TARGET_TYPE.NONE:
@@ -275,14 +275,14 @@ namespace Battle
 				break;
 			}
 			if (list != null) {
-				newObj = findMoveTarget (list, battleId);
+				nextTarget = findMoveTarget (list, battleId);
 			}
-			return newObj;	
+			return nextTarget;	
 		}
 
 		public RoleBase findMoveTarget (List<RoleBase> list, string battleId)
 		{
-			RoleBase newObj = null;
+			RoleBase nearest = null;
 			if (list.Count > 0) {
 				// Only roles closer than 10 units on the xz plane qualify; null when none do.
 				float maxDis = 10f;
@@ -300,11 +300,11 @@ namespace Battle
 					float newDis = BattleUtils.v3Distance_xz (role.myTrans.position, myTrans.position);
 					if (newDis < maxDis) {
 						maxDis = newDis;
-						newObj = role;
+						nearest = role;
 					}
 				}
 			}
-			return newObj;
+			return nearest;
 		}
 	}
 

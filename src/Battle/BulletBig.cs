@@ -103,20 +103,20 @@ namespace Battle
 		{
 			if (isForward ()) {
 				for (int i = 0; i < myEffectList.Count; i++) {
-					float curA = myEffectList [i].myTrans.position.x - myTrans.position.x;
-					float curC = myEffectList [i].myTrans.position.z - myTrans.position.z;
+					float aheadX = myEffectList [i].myTrans.position.x - myTrans.position.x;
+					float offsetZ = myEffectList [i].myTrans.position.z - myTrans.position.z;
 					// A role is hit on the tick the bullet front passes it: ahead by less than one
 					// step along x and within moveWide along z. Each role is crossed once, so it
 					// is hit once.
-					if (curA > 0 && curA < moveStep && Mathf.Abs (curC) < moveWide) {
+					if (aheadX > 0 && aheadX < moveStep && Mathf.Abs (offsetZ) < moveWide) {
 						mySkill.effectRole (myEffectList [i], releaseIndex, myTrans.position);
 					}
 				}	
 			} else {
 				for (int i = 0; i < myEffectList.Count; i++) {
-					float curA =  myTrans.position.x-myEffectList [i].myTrans.position.x;
-					float curC = myEffectList [i].myTrans.position.z - myTrans.position.z;
-					if (curA > 0 && curA < moveStep && Mathf.Abs (curC) < moveWide) {
+					float aheadX =  myTrans.position.x-myEffectList [i].myTrans.position.x;
+					float offsetZ = myEffectList [i].myTrans.position.z - myTrans.position.z;
+					if (aheadX > 0 && aheadX < moveStep && Mathf.Abs (offsetZ) < moveWide) {
 						mySkill.effectRole (myEffectList [i], releaseIndex, myTrans.position);
 					}
 				}	

@@ -2176,14 +2176,14 @@ namespace Battle
                 //由于伤害依然可以暴击，所以要在buff加成之前修改真实收到的伤害  最终计算真实受到的伤害
                 num = (int)((int)num * (int)HitedValue / _5weiNNN);
 
-                // n1 keeps the damage before any shield. Rebound is based on it, and comparing
+                // damageBeforeShield keeps the damage before any shield. Rebound is based on it, and comparing
                 // against it shows the absorb text when a shield took any part.
-                int n1 = num;
+                int damageBeforeShield = num;
 
                 //除了自己的神瘟能体检反弹神制法伤害的buff之外，会给BOSS神体反弹的情况。其他的buff都不能给boss反伤
                 if (isMelee && effType == SkillActive.EFFECT_TYPE.PHYSICAL_DAMAGE)
                 {
-                    checkReboundHurt(n1, sourceRole);
+                    checkReboundHurt(damageBeforeShield, sourceRole);
                 }
 
                 //先把shieldMagic 和 shieldPhysical 扣完，实现智能护盾
@@ -2204,7 +2204,7 @@ namespace Battle
                 {
                     num = checkShield(Buff.TYPE.SHIELD, num);
                 }
-                if (num < n1)
+                if (num < damageBeforeShield)
                 {
                     startShowXishouUI();
                 }

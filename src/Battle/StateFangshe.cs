@@ -37,13 +37,13 @@ namespace Battle
 				{
 					myHero.shadowAttendant.shadowSnakeTrans.parent = null;
 					myHero.shadowAttendant.shadowSnake.SetActive(false);
-					int flag = 1;
+					int sign = 1;
 					// Team 1 offsets the attendant by +1.65 and any other team by -1.65.
 					if (myHero.myTeam != 1)
 					{
-						flag = -flag;
+						sign = -sign;
 					}
-					Vector3 v3 = new Vector3(myHero.shadowAttendant.shadowSnakeTrans.position.x + flag * 1.65f, 0, myHero.shadowAttendant.shadowSnakeTrans.position.z);
+					Vector3 v3 = new Vector3(myHero.shadowAttendant.shadowSnakeTrans.position.x + sign * 1.65f, 0, myHero.shadowAttendant.shadowSnakeTrans.position.z);
 					myHero.shadowAttendant.transform.position = v3;
 					myHero.shadowAttendant.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
 					myHero.shadowAttendant.moveTo = myHero.shadowAttendant.transform.position;

@@ -48,10 +48,10 @@ namespace Battle
 		/// </summary>
 		public void initData()
 		{
-			LitJson.JsonData jd1 = JsonReader.Instance.getData("hero_talent");
+			LitJson.JsonData talentTable = JsonReader.Instance.getData("hero_talent");
 			try
 			{
-				LitJson.JsonData jd = jd1[Id];
+				LitJson.JsonData jd = talentTable[Id];
 				targetType = (TARGET_TYPE)Enum.Parse(typeof(TARGET_TYPE), jd["targetType"].ToString());
 				buffGroupIds = jd["buffGroupIds"].ToString().Split('&');
 				oldId = jd["oldId"].ToString();

@@ -21,7 +21,7 @@ namespace Battle
         AnimatorStateInfo curAnimatorState;
         Transform myTrans;
 
-        ParticleSystem[] arr;
+        ParticleSystem[] particles;
 
         /// <summary>
         /// Live effects register here so pauseAllTeleport can reach them; only the target and
@@ -163,7 +163,7 @@ namespace Battle
             }
 
             //特效播放控制时间轴
-            arr = gameObject.GetComponentsInChildren<ParticleSystem>();
+            particles = gameObject.GetComponentsInChildren<ParticleSystem>();
 
 
             // Root motion lets the effect clip move the object itself.
@@ -183,20 +183,20 @@ namespace Battle
         {
             if(animator!=null)
                 animator.speed = s;
-            if (arr != null)
+            if (particles != null)
             {
                 // Zero pauses particles; any other speed resumes them, and a failing Play is
                 // logged so the remaining systems still resume.
                 if (s == 0)
                 {
-                    foreach (ParticleSystem p in arr)
+                    foreach (ParticleSystem p in particles)
                     {
                         p.Pause();
                     }
                 }
                 else
                 {
-                    foreach (ParticleSystem p in arr)
+                    foreach (ParticleSystem p in particles)
                     {
                         try
                         {

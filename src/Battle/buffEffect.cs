@@ -42,20 +42,20 @@ namespace Battle
             go.transform.localPosition = new Vector3(0f, 0f, 0f);
             go.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 
-            GameObject go1 = (GameObject)GameObject.Instantiate(art);
+            GameObject mainArt = (GameObject)GameObject.Instantiate(art);
             // All arts start inactive; enter() and exit() turn on the right stage.
-            go1.SetActive(false);
-            go1.transform.parent = go.transform;
-            go1.transform.localPosition = new Vector3(0f, 0f, 0f);
-            go1.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+            mainArt.SetActive(false);
+            mainArt.transform.parent = go.transform;
+            mainArt.transform.localPosition = new Vector3(0f, 0f, 0f);
+            mainArt.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
             buffEffect c = go.AddComponent<buffEffect>();
-            c.art = go1;
+            c.art = mainArt;
 
             if (!string.IsNullOrEmpty(prefName0) && prefName0 != "0")
             {
                 GameObject art0 = AssetLoader.Instance.loadAsset("Arts/BattleRes/Effs/Prefabs/" + prefName0 + ".prefab") as GameObject;
-                GameObject go0 = (GameObject)GameObject.Instantiate(art0);
-                c.art0 = go0;
+                GameObject introArt = (GameObject)GameObject.Instantiate(art0);
+                c.art0 = introArt;
                 c.art0.SetActive(false);
                 // Intro and outro are parented to their own points, not to the holder, so they
                 // must be destroyed separately.
@@ -64,18 +64,18 @@ namespace Battle
                 c.art0.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
                 // An intro or outro prefab without an Animator leaves animator0 or animator1 null;
                 // the end checks then count that stage as ended.
-                c.animator0 = go0.GetComponent<Animator>();
+                c.animator0 = introArt.GetComponent<Animator>();
             }
             if (!string.IsNullOrEmpty(prefName1) && prefName1 != "0")
             {
                 GameObject art1 = AssetLoader.Instance.loadAsset("Arts/BattleRes/Effs/Prefabs/" + prefName1 + ".prefab") as GameObject;
-                GameObject go2 = (GameObject)GameObject.Instantiate(art1);
-                c.art1 = go2;
+                GameObject outroArt = (GameObject)GameObject.Instantiate(art1);
+                c.art1 = outroArt;
                 c.art1.SetActive(false);
                 c.art1.transform.parent = point1;
                 c.art1.transform.localPosition = new Vector3(0f, 0f, 0f);
                 c.art1.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-                c.animator1 = go2.GetComponent<Animator>();
+                c.animator1 = outroArt.GetComponent<Animator>();
             }
 
             return c;
