@@ -25,26 +25,26 @@ namespace Battle
             try
             {
                 Dabug.Log("<color=red>装载一个英雄数据！id ==== " + id + "</color>");
-                string PathName = BattleManager.getRoleTableNameById(id);
-                JsonData roleList = JsonReader.Instance.getData(PathName);
+                string tableName = BattleManager.getRoleTableNameById(id);
+                JsonData roleList = JsonReader.Instance.getData(tableName);
                 JsonData roleData = roleList["" + id];
                 string model = roleData["model"].ToString();
 
-                GameObject man = AssetLoader.Instance.loadAsset((string)("Arts/BattleRes/Roles/" + model + "/" + model + ".prefab")) as GameObject;
-                GameObject man2 = GameObject.Instantiate(man) as GameObject;
-                man2.name = model;
-                if (man2.GetComponent<SkillEvent>() == null)
+                GameObject modelPrefab = AssetLoader.Instance.loadAsset((string)("Arts/BattleRes/Roles/" + model + "/" + model + ".prefab")) as GameObject;
+                GameObject modelObj = GameObject.Instantiate(modelPrefab) as GameObject;
+                modelObj.name = model;
+                if (modelObj.GetComponent<SkillEvent>() == null)
                 {
-                    man2.AddComponent<SkillEvent>();
+                    modelObj.AddComponent<SkillEvent>();
                 }
                 // The model stays inactive while the Hero and data components are set up, then is
                 // activated before RoleMaterial.init.
-                man2.SetActive(false);
+                modelObj.SetActive(false);
 
                 GameObject go = new GameObject();
-                man2.transform.parent = go.transform;
-                man2.transform.localPosition = Vector3.zero;
-                man2.transform.localRotation = Quaternion.identity;
+                modelObj.transform.parent = go.transform;
+                modelObj.transform.localPosition = Vector3.zero;
+                modelObj.transform.localRotation = Quaternion.identity;
 
                 
                 Hero _hero = go.AddComponent<Hero>();
@@ -53,7 +53,7 @@ namespace Battle
                 _hero.myData.initHeroData(id);
                 _hero.init();
                 
-                man2.SetActive(true);
+                modelObj.SetActive(true);
                 _hero.myMaterial.init();
 
                 // Big bosses start with isStartAct set, sending them through the start-act state
@@ -62,30 +62,30 @@ namespace Battle
                 {
                     _hero.isStartAct = true;
                 }
-                List<string> talentSkilltemp;
-                List<string> specialSkillTemp;
-                _hero.talentSkillJob(talents, out talentSkilltemp, out specialSkillTemp);
+                List<string> talentNormalSkills;
+                List<string> talentSpecialSkills;
+                _hero.talentSkillJob(talents, out talentNormalSkills, out talentSpecialSkills);
                 for (int j = 0; j < _hero.myData.normalSkills.Length; j++)
                 {
                     _hero.addSkill(_hero.myData.normalSkills[j]);
                 }
 
-                if (talentSkilltemp != null)
+                if (talentNormalSkills != null)
                 {
-                    for (int k = 0; k < talentSkilltemp.Count; k++)
+                    for (int k = 0; k < talentNormalSkills.Count; k++)
                     {
-                        _hero.addSkill(talentSkilltemp[k]);
+                        _hero.addSkill(talentNormalSkills[k]);
                     }
                 }
                 for (int j = 0; j < _hero.myData.specialSkills.Length; j++)
                 {
                     _hero.addSpecialSkill(_hero.myData.specialSkills[j]);
                 }
-                if (specialSkillTemp != null)
+                if (talentSpecialSkills != null)
                 {
-                    for (int k = 0; k < specialSkillTemp.Count; k++)
+                    for (int k = 0; k < talentSpecialSkills.Count; k++)
                     {
-                        _hero.addSpecialSkill(specialSkillTemp[k]);
+                        _hero.addSpecialSkill(talentSpecialSkills[k]);
                     }
                 }
 
@@ -121,50 +121,50 @@ namespace Battle
         /// myData's skill arrays in place. Runs before skills are added so replaced ids get loaded.
         /// A talent whose old id matches nothing changes nothing.
         /// </summary>
-        private void talentSkillJob(List<string> talents, out List<string> normalSkills, out List<string> spesialSkills)
+        private void talentSkillJob(List<string> talents, out List<string> normalSkills, out List<string> specialSkills)
         {
             normalSkills = new List<string>();
-            spesialSkills = new List<string>();
+            specialSkills = new List<string>();
             if (talents == null)
             {
                 return;
             }
             for (int i = 0; i < talents.Count; i++)
             {
-                string tmp = talents[i];
-                if (!string.IsNullOrEmpty(tmp))
+                string talentId = talents[i];
+                if (!string.IsNullOrEmpty(talentId))
                 {
-                    Talent talentTemp = new Talent(tmp, this);
-                    talentTemp.initData();
+                    Talent talent = new Talent(talentId, this);
+                    talent.initData();
                     // Talents are stored before any skill is built because addSkill and
                     // addSpecialSkill pass myTalentArray to addInheritSkills.
-                    myTalentArray.Add(talentTemp);
-                    if (talentTemp.oldId == "0")
+                    myTalentArray.Add(talent);
+                    if (talent.oldId == "0")
                     {
-                        normalSkills.Add(talentTemp.newId);
+                        normalSkills.Add(talent.newId);
                     }
                     else
                     {
                         for (int j = 0; j < this.myData.normalSkills.Length; j++)
                         {
-                            if (myData.normalSkills[j] == talentTemp.oldId)
+                            if (myData.normalSkills[j] == talent.oldId)
                             {
-                                myData.normalSkills[j] = talentTemp.newId;
+                                myData.normalSkills[j] = talent.newId;
                                 break;
                             }
                         }
                     }
-                    if (talentTemp.specialOldId == "0")
+                    if (talent.specialOldId == "0")
                     {
-                        spesialSkills.Add(talentTemp.specialNewId);
+                        specialSkills.Add(talent.specialNewId);
                     }
                     else
                     {
                         for (int j = 0; j < this.myData.specialSkills.Length; j++)
                         {
-                            if (myData.specialSkills[j] == talentTemp.specialOldId)
+                            if (myData.specialSkills[j] == talent.specialOldId)
                             {
-                                myData.specialSkills[j] = talentTemp.specialNewId;
+                                myData.specialSkills[j] = talent.specialNewId;
                                 break;
                             }
                         }
@@ -205,8 +205,8 @@ namespace Battle
                 string path = myData.prefName + "/Skill_camera/battle_skill_camera";
 
 
-                GameObject man = AssetLoader.Instance.loadAsset((string)("Arts/BattleRes/Roles/" + path + ".prefab"), typeof(GameObject)) as GameObject;
-                myCamera = GameObject.Instantiate(man) as GameObject;
+                GameObject cameraPrefab = AssetLoader.Instance.loadAsset((string)("Arts/BattleRes/Roles/" + path + ".prefab"), typeof(GameObject)) as GameObject;
+                myCamera = GameObject.Instantiate(cameraPrefab) as GameObject;
                 // Int32.MinValue has only bit 31 set, so the skill camera renders only layer 31,
                 // the cameraLayer the hero is moved onto below.
                 myCamera.transform.FindChild("GameObject/Camera").GetComponent<Camera>().cullingMask = Int32.MinValue;
@@ -222,9 +222,9 @@ namespace Battle
             // buff effects are then put back on the hero's original layer to keep them out of that
             // shot.
             KGFUtility.SetLayerRecursively(this.gameObject, cameraLayer);
-            foreach(buffEffect _tmp in buffEffectDic.Values)
+            foreach(buffEffect effect in buffEffectDic.Values)
             {
-                KGFUtility.SetLayerRecursively(_tmp.gameObject, preLayer);
+                KGFUtility.SetLayerRecursively(effect.gameObject, preLayer);
             }
              
             if(myCircle != null)
@@ -713,22 +713,22 @@ namespace Battle
 			{
 				return;
 			}
-            SkillActive _tmp = new SkillActive(skillId, this);
+            SkillActive skill = new SkillActive(skillId, this);
 
-            _tmp.initData("hero_skill");
+            skill.initData("hero_skill");
 
-            _tmp.addInheritSkills(myTalentArray);
+            skill.addInheritSkills(myTalentArray);
 
-            addSkill(_tmp);
+            addSkill(skill);
             // A skill that triggers on the hero's own death is kept separately and left out of
             // skillActiveArray, so it gets no cooldown ticks or auto use.
-            if (_tmp.triggerType == SkillActive.TRIGGER_TYPE.SELF_DIE)
+            if (skill.triggerType == SkillActive.TRIGGER_TYPE.SELF_DIE)
             {
-                deadActiveSkill = _tmp;
+                deadActiveSkill = skill;
             }
             else
             {
-                skillActiveArray.Add(_tmp);
+                skillActiveArray.Add(skill);
             }
             
 
