@@ -1124,22 +1124,22 @@ namespace Battle
         }
 
         //设置小兵  五围
-        public void setPet5wei(int n0, int masterHP, int masterAtk, int masterDef, int masterMAtk, int masterMDef,SkillActive.EFFECT_TYPE eType,float attrRate)
+        public void setPet5wei(int num, int masterHP, int masterAtk, int masterDef, int masterMAtk, int masterMDef,SkillActive.EFFECT_TYPE eType,float attrRate)
         {
-            number = n0;
-            // n0 below 100 is clamped to rate 1, so the table values are a floor. Example: n0 250
+            number = num;
+            // num below 100 is clamped to rate 1, so the table values are a floor. Example: num 250
             // gives rate 2.5.
-            float rate = (float)n0 / (float)_5weiNNN;//n0 增加到1的时候 数据变化大  可调换
+            float rate = (float)num / (float)_5weiNNN;//num 增加到1的时候 数据变化大  可调换
 
             if (rate < 1)
             {
                 rate = 1;
             }
 
-            LitJson.JsonData ld = JsonReader.Instance.getData("soldier");
-            LitJson.JsonData ldd = ld[myData.ID];
+            LitJson.JsonData soldierTable = JsonReader.Instance.getData("soldier");
+            LitJson.JsonData soldierRow = soldierTable[myData.ID];
 
-            perHP = int.Parse(ldd["hpMax"].ToString());
+            perHP = int.Parse(soldierRow["hpMax"].ToString());
             if (eType == SkillActive.EFFECT_TYPE.PET_SELF)
             {
                 hpMax = perHP;
@@ -1150,10 +1150,10 @@ namespace Battle
                 // PET_SELF pets ignore the master and use perHP as they stand.
                 hpMax = (int)((float)masterHP * attrRate + rate * perHP);
             }
-            physicalAtk = (int)(masterAtk * attrRate + rate * int.Parse(ldd["physicalAttack"].ToString()));
-            physicalDef = (int)(masterDef * attrRate + rate * int.Parse(ldd["physicalDefence"].ToString()));
-            magicalAtk = (int)(masterMAtk * attrRate + rate * int.Parse(ldd["magicalAttack"].ToString()));
-            magicalDef = (int)(masterMDef * attrRate + rate * int.Parse(ldd["magicalDefence"].ToString()));
+            physicalAtk = (int)(masterAtk * attrRate + rate * int.Parse(soldierRow["physicalAttack"].ToString()));
+            physicalDef = (int)(masterDef * attrRate + rate * int.Parse(soldierRow["physicalDefence"].ToString()));
+            magicalAtk = (int)(masterMAtk * attrRate + rate * int.Parse(soldierRow["magicalAttack"].ToString()));
+            magicalDef = (int)(masterMDef * attrRate + rate * int.Parse(soldierRow["magicalDefence"].ToString()));
 
             // myData.HP and curHP are both set to the new max, so a rescaled fighter starts at
             // full health.
@@ -1161,21 +1161,21 @@ namespace Battle
             curHP = hpMax;
         }
         //这个是皮肤_战斗上的数据
-        public void set5wei(int n0, int n1, int n2, int n3, int n4, int n5)
+        public void set5wei(int num, int hp, int atk, int def, int mAtk, int mDef)
         {
-            number = n0;
-            float rate = (float)n0 / (float)_5weiNNN;//n0 增加到1的时候 数据变化大  可调换
+            number = num;
+            float rate = (float)num / (float)_5weiNNN;//num 增加到1的时候 数据变化大  可调换
 
             if (rate < 1)
             {
                 rate = 1;
             }
-            perHP = n1;
-            hpMax = (int)(rate * n1);
-            physicalAtk = (int)(rate * n2);
-            physicalDef = (int)(rate * n3);
-            magicalAtk = (int)(rate * n4);
-            magicalDef = (int)(rate * n5);
+            perHP = hp;
+            hpMax = (int)(rate * hp);
+            physicalAtk = (int)(rate * atk);
+            physicalDef = (int)(rate * def);
+            magicalAtk = (int)(rate * mAtk);
+            magicalDef = (int)(rate * mDef);
 
             myData.HP = hpMax;
             curHP = hpMax;
