@@ -290,7 +290,7 @@ namespace Battle
             }
 
             // timeCount is 2 at half speed and 1 at normal speed.
-            timeCount = (int)((float)(1.0f / timeScale));
+            timeCount = (int)(1.0f / timeScale);
             isSlow = b;
         }
 

@@ -30,7 +30,7 @@ namespace Battle
                 JsonData roleData = roleList["" + id];
                 string model = roleData["model"].ToString();
 
-                GameObject modelPrefab = AssetLoader.Instance.loadAsset((string)("Arts/BattleRes/Roles/" + model + "/" + model + ".prefab")) as GameObject;
+                GameObject modelPrefab = AssetLoader.Instance.loadAsset("Arts/BattleRes/Roles/" + model + "/" + model + ".prefab") as GameObject;
                 GameObject modelObj = GameObject.Instantiate(modelPrefab) as GameObject;
                 modelObj.name = model;
                 if (modelObj.GetComponent<SkillEvent>() == null)
@@ -205,7 +205,7 @@ namespace Battle
                 string path = myData.prefName + "/Skill_camera/battle_skill_camera";
 
 
-                GameObject cameraPrefab = AssetLoader.Instance.loadAsset((string)("Arts/BattleRes/Roles/" + path + ".prefab"), typeof(GameObject)) as GameObject;
+                GameObject cameraPrefab = AssetLoader.Instance.loadAsset("Arts/BattleRes/Roles/" + path + ".prefab", typeof(GameObject)) as GameObject;
                 myCamera = GameObject.Instantiate(cameraPrefab) as GameObject;
                 // Int32.MinValue has only bit 31 set, so the skill camera renders only layer 31,
                 // the cameraLayer the hero is moved onto below.
@@ -369,7 +369,7 @@ namespace Battle
                     // is discarded rather than kept. Example: pool 150, cost 100, the pool is set
                     // to 100 and then reduced to 0.
                     BattleManager.Instance.nuqi[myTeam - 1][skill.powerType] = skill.powerNum;
-                    BattleManager.Instance.addNuqi(myTeam, skill.powerType, -(int)skill.powerNum);
+                    BattleManager.Instance.addNuqi(myTeam, skill.powerType, -skill.powerNum);
                 }
                 curHeroActiveSkill = skill;
             }
@@ -588,7 +588,7 @@ namespace Battle
             {
                 // Auto release happens only from Standby, so it never cuts into a move, attack or
                 // running skill.
-                if ((StateID)fsm.CurrentStateID != StateID.Standby)
+                if (fsm.CurrentStateID != StateID.Standby)
                 {
                     return;
                 }

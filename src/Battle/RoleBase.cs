@@ -1129,7 +1129,7 @@ namespace Battle
             number = num;
             // num below 100 is clamped to rate 1, so the table values are a floor. Example: num 250
             // gives rate 2.5.
-            float rate = (float)num / (float)_5weiNNN;//num 增加到1的时候 数据变化大  可调换
+            float rate = (float)num / _5weiNNN;//num 增加到1的时候 数据变化大  可调换
 
             if (rate < 1)
             {
@@ -1148,7 +1148,7 @@ namespace Battle
             {
                 // Example: masterHP 1000, attrRate 0.5, rate 1, perHP 200 gives 500 + 200 = 700.
                 // PET_SELF pets ignore the master and use perHP as they stand.
-                hpMax = (int)((float)masterHP * attrRate + rate * perHP);
+                hpMax = (int)(masterHP * attrRate + rate * perHP);
             }
             physicalAtk = (int)(masterAtk * attrRate + rate * int.Parse(soldierRow["physicalAttack"].ToString()));
             physicalDef = (int)(masterDef * attrRate + rate * int.Parse(soldierRow["physicalDefence"].ToString()));
@@ -1164,7 +1164,7 @@ namespace Battle
         public void set5wei(int num, int hp, int atk, int def, int mAtk, int mDef)
         {
             number = num;
-            float rate = (float)num / (float)_5weiNNN;//num 增加到1的时候 数据变化大  可调换
+            float rate = (float)num / _5weiNNN;//num 增加到1的时候 数据变化大  可调换
 
             if (rate < 1)
             {
