@@ -158,18 +158,15 @@ namespace Battle
         public float getCurLeft()
         {
             // playePointX has 3 entries, so these field getters only work for waves 0 to 2.
-            float p = playePointX[battleIndex];
-            return p;
+            return playePointX[battleIndex];
         }
         public float getCurRight()
         {
-            float p = playePointX[battleIndex] + distanceOfBattle;
-            return p;
+            return playePointX[battleIndex] + distanceOfBattle;
         }
         public float getCurMiddle()
         {
-            float p = playePointX[battleIndex] + halfDistanceOfBattle;
-            return p;
+            return playePointX[battleIndex] + halfDistanceOfBattle;
         }
         public Vector3 getStageCenter()
         {

@@ -20,8 +20,7 @@ namespace Battle
         {
             Vector3 v = BattleCamera.MyCamera.WorldToScreenPoint(v3);
             v.z = 0;
-            Vector3 vRet = BattleManager.battleUICamera.ScreenToWorldPoint(v);
-            return vRet;
+            return BattleManager.battleUICamera.ScreenToWorldPoint(v);
         }
 
 

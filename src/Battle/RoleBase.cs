@@ -550,8 +550,7 @@ namespace Battle
             {
                 Vector3 v3 = BattleCamera.MyCamera.WorldToScreenPoint(point1.position);
                 v3.z = 0;
-                Vector3 uiPos = BattleManager.battleUICamera.ScreenToWorldPoint(v3);
-                return uiPos;
+                return BattleManager.battleUICamera.ScreenToWorldPoint(v3);
             }
         }
 
