@@ -123,8 +123,8 @@ namespace Battle
 
             try
             {
-                JsonData curBuildInfo = jsonData[Id];
-                type = (TYPE)System.Enum.Parse(typeof(TYPE), curBuildInfo["type"].ToString());
+                JsonData buffInfo = jsonData[Id];
+                type = (TYPE)System.Enum.Parse(typeof(TYPE), buffInfo["type"].ToString());
                 // Type values below 100 are stat modifiers (PROPERTY); values from 100 up are
                 // effects. New property types must stay below 100 and new effects at or above it,
                 // or ownType and the effectOddsA growth in update() will be wrong.
@@ -138,18 +138,18 @@ namespace Battle
                 }
 
                 // effectOdds is stored in hundredths, so a table value of 150 becomes 1.5.
-                effectOdds = int.Parse(curBuildInfo["effectOdds"].ToString()) / 100.0f;
+                effectOdds = int.Parse(buffInfo["effectOdds"].ToString()) / 100.0f;
                 // effectOddsA is stored in thousandths, so 20 becomes 0.02; it is added to
                 // effectOdds every dotRound ticks for property buffs.
-                effectOddsA = int.Parse(curBuildInfo["effectOddsA"].ToString()) / 1000.0f;
-                effectValue = int.Parse(curBuildInfo["effectValue"].ToString());
-                lastedRound = int.Parse(curBuildInfo["lastedRound"].ToString());
-                isCanDispel = int.Parse(curBuildInfo["isCanDispel"].ToString());
-                isDebuff = int.Parse(curBuildInfo["isDebuff"].ToString());
-                isControl = int.Parse(curBuildInfo["isControl"].ToString());
+                effectOddsA = int.Parse(buffInfo["effectOddsA"].ToString()) / 1000.0f;
+                effectValue = int.Parse(buffInfo["effectValue"].ToString());
+                lastedRound = int.Parse(buffInfo["lastedRound"].ToString());
+                isCanDispel = int.Parse(buffInfo["isCanDispel"].ToString());
+                isDebuff = int.Parse(buffInfo["isDebuff"].ToString());
+                isControl = int.Parse(buffInfo["isControl"].ToString());
                 // "fromId_toId" holds two skill ids joined by '&'. With fewer than two parts,
                 // fromId and toId stay empty.
-                string[] fromToIds = curBuildInfo["fromId_toId"].ToString().Split('&');
+                string[] fromToIds = buffInfo["fromId_toId"].ToString().Split('&');
                 if (fromToIds.Length >= 2)
                 {
                     fromId = fromToIds[0];
@@ -177,13 +177,13 @@ namespace Battle
                 // hpReduceNum.
                 tmpBuffValue = v;
 
-                artPos = curBuildInfo["artPos"].ToString();
-                artName = curBuildInfo["artName"].ToString();
-                releaseArtPos  =curBuildInfo["releaseArtPos"].ToString();
-                releaseArtName  =curBuildInfo["releaseArtName"].ToString();
-                overArtPos = curBuildInfo["overArtPos"].ToString();
-                overArtName = curBuildInfo["overArtName"].ToString();
-                replaceModel = curBuildInfo["replaceModel"].ToString(); //把自己替换为哪个怪物模型	
+                artPos = buffInfo["artPos"].ToString();
+                artName = buffInfo["artName"].ToString();
+                releaseArtPos  =buffInfo["releaseArtPos"].ToString();
+                releaseArtName  =buffInfo["releaseArtName"].ToString();
+                overArtPos = buffInfo["overArtPos"].ToString();
+                overArtName = buffInfo["overArtName"].ToString();
+                replaceModel = buffInfo["replaceModel"].ToString(); //把自己替换为哪个怪物模型	
 
 
             }
