@@ -51,7 +51,7 @@ namespace Battle
         private float distanceOfBattle = 12.0f;                     //放置队伍的两点间距
         private float halfDistanceOfBattle = 6.0f;                  //放置队伍的两点间距一半的值
 
-        private float[] playePointX = new float[3];                 //放置队伍的两点的X轴坐标
+        private float[] placePointX = new float[3];                 //放置队伍的两点的X轴坐标
 
         public bool isWin = true;          //胜利失败
 
@@ -157,20 +157,20 @@ namespace Battle
 
         public float getCurLeft()
         {
-            // playePointX has 3 entries, so these field getters only work for waves 0 to 2.
-            return playePointX[battleIndex];
+            // placePointX has 3 entries, so these field getters only work for waves 0 to 2.
+            return placePointX[battleIndex];
         }
         public float getCurRight()
         {
-            return playePointX[battleIndex] + distanceOfBattle;
+            return placePointX[battleIndex] + distanceOfBattle;
         }
         public float getCurMiddle()
         {
-            return playePointX[battleIndex] + halfDistanceOfBattle;
+            return placePointX[battleIndex] + halfDistanceOfBattle;
         }
         public Vector3 getStageCenter()
         {
-            return new Vector3(playePointX[battleIndex] + halfDistanceOfBattle, 0, battleZ);
+            return new Vector3(placePointX[battleIndex] + halfDistanceOfBattle, 0, battleZ);
         }
 
         public void setAutoPlayer(bool b)
@@ -786,18 +786,18 @@ namespace Battle
                     GameObject go = (GameObject)GameObject.Instantiate(stagePrefab);
 
                     //添加战场
-                    for (int i = 0; i < playePointX.Length; i++)
+                    for (int i = 0; i < placePointX.Length; i++)
                     {
                         Transform t = go.transform.FindChild("Mass_point" + (i + 1));
                         if (t != null)
                         {
-                            playePointX[i] = t.position.x;
+                            placePointX[i] = t.position.x;
                         }
                         else
                         {
                             // Without a marker, fields fall back to x = -11, 0 and 11, i.e. 11
                             // apart.
-                            playePointX[i] = -11 + i * 11;
+                            placePointX[i] = -11 + i * 11;
                         }
                     }
 
@@ -827,7 +827,7 @@ namespace Battle
                             Vector3 camV3 = BattleCamera.Instance.transform.position;
                             // Without a camera marker, the camera is centred on the first field:
                             // left point plus 6.
-                            camV3.x = playePointX[0] + halfDistanceOfBattle;
+                            camV3.x = placePointX[0] + halfDistanceOfBattle;
                             BattleCamera.Instance.transform.position = camV3;
                         }
                     }
@@ -1034,7 +1034,7 @@ namespace Battle
                     px = formation1[i, 0];
                     pz = formation1[i, 1];
                 }
-                team1[i].myTrans.position = new Vector3(playePointX[0] + px, 0, battleZ + pz);
+                team1[i].myTrans.position = new Vector3(placePointX[0] + px, 0, battleZ + pz);
             }
 
             for (int i = 0; i < this.team2.Length; i++)
@@ -1057,7 +1057,7 @@ namespace Battle
                     }
                     // Each wave is placed at its own field: point X plus 12, so later waves wait
                     // off to the right.
-                    team2[i][j].myTrans.position = new Vector3(playePointX[i] + distanceOfBattle + px, 0, battleZ + pz);
+                    team2[i][j].myTrans.position = new Vector3(placePointX[i] + distanceOfBattle + px, 0, battleZ + pz);
 
 
                 }
