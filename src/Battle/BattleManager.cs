@@ -82,10 +82,10 @@ namespace Battle
         /// Averages only the x of living members, at height 0 and battleZ depth; if all are dead it
         /// returns (0, 0, battleZ).
         /// </summary>
-        public Vector3 getMiddleOfCrowd(int t)
+        public Vector3 getMiddleOfCrowd(int team)
         {
             List<RoleBase> list;
-            if (t == 1)
+            if (team == 1)
                 list = team1;
             else
                 list = curTeam2;
@@ -117,10 +117,10 @@ namespace Battle
         /// Like getMiddleOfCrowd but averaging all three axes. When nobody is alive the result is
         /// (0, 0, battleZ).
         /// </summary>
-        public Vector3 getCenterOfCrowd(int t)
+        public Vector3 getCenterOfCrowd(int team)
         {
             List<RoleBase> list;
-            if (t == 1)
+            if (team == 1)
                 list = team1;
             else
                 list = curTeam2;
@@ -257,7 +257,7 @@ namespace Battle
         }
 
         //---向量相等---//
-        public static bool isEqulV3Zero(Vector3 v)
+        public static bool isEqualV3Zero(Vector3 v)
         {
             return v.sqrMagnitude < 0.05f;
         }
