@@ -51,7 +51,7 @@ namespace Battle
         private float distanceOfBattle = 12.0f;                     //放置队伍的两点间距
         private float halfDistanceOfBattle = 6.0f;                  //放置队伍的两点间距一半的值
 
-        private float[] playePointX = new float[3];                 //放置队伍的两点的X轴坐标
+        private float[] placePointX = new float[3];                 //放置队伍的两点的X轴坐标
 
         public bool isWin = true;          //胜利失败
 
@@ -82,10 +82,10 @@ namespace Battle
         /// Averages only the x of living members, at height 0 and battleZ depth; if all are dead it
         /// returns (0, 0, battleZ).
         /// </summary>
-        public Vector3 getMiddleOfCrowd(int t)
+        public Vector3 getMiddleOfCrowd(int team)
         {
             List<RoleBase> list;
-            if (t == 1)
+            if (team == 1)
                 list = team1;
             else
                 list = curTeam2;
@@ -117,10 +117,10 @@ namespace Battle
         /// Like getMiddleOfCrowd but averaging all three axes. When nobody is alive the result is
         /// (0, 0, battleZ).
         /// </summary>
-        public Vector3 getCenterOfCrowd(int t)
+        public Vector3 getCenterOfCrowd(int team)
         {
             List<RoleBase> list;
-            if (t == 1)
+            if (team == 1)
                 list = team1;
             else
                 list = curTeam2;
@@ -157,23 +157,20 @@ namespace Battle
 
         public float getCurLeft()
         {
-            // playePointX has 3 entries, so these field getters only work for waves 0 to 2.
-            float p = playePointX[battleIndex];
-            return p;
+            // placePointX has 3 entries, so these field getters only work for waves 0 to 2.
+            return placePointX[battleIndex];
         }
         public float getCurRight()
         {
-            float p = playePointX[battleIndex] + distanceOfBattle;
-            return p;
+            return placePointX[battleIndex] + distanceOfBattle;
         }
         public float getCurMiddle()
         {
-            float p = playePointX[battleIndex] + halfDistanceOfBattle;
-            return p;
+            return placePointX[battleIndex] + halfDistanceOfBattle;
         }
         public Vector3 getStageCenter()
         {
-            return new Vector3(playePointX[battleIndex] + halfDistanceOfBattle, 0, battleZ);
+            return new Vector3(placePointX[battleIndex] + halfDistanceOfBattle, 0, battleZ);
         }
 
         public void setAutoPlayer(bool b)
@@ -201,7 +198,7 @@ namespace Battle
         public bool is2X = false;
         public bool isPauseAll = false;
 
-        private int ccc = 0;
+        private int readyBattleCount = 0;
         private bool isReadyBattle = false;
 		private Transform bossPoint;
         private Transform cameraPoint;
@@ -260,7 +257,7 @@ namespace Battle
         }
 
         //---向量相等---//
-        public static bool isEqulV3Zero(Vector3 v)
+        public static bool isEqualV3Zero(Vector3 v)
         {
             return v.sqrMagnitude < 0.05f;
         }
@@ -290,7 +287,7 @@ namespace Battle
             }
 
             // timeCount is 2 at half speed and 1 at normal speed.
-            timeCount = (int)((float)(1.0f / timeScale));
+            timeCount = (int)(1.0f / timeScale);
             isSlow = b;
         }
 
@@ -734,11 +731,11 @@ namespace Battle
             // 0.02 s fixed step that is about 0.4 s of scaled game time.
             if (isReadyBattle)
             {
-                ccc++;
-                if (ccc >= 20)
+                readyBattleCount++;
+                if (readyBattleCount >= 20)
                 {
                     startBattle();
-                    ccc = 0;
+                    readyBattleCount = 0;
                     isReadyBattle = false;
                 }
             }
@@ -783,34 +780,34 @@ namespace Battle
 
             if (!string.IsNullOrEmpty(battleData.stagePath))
             {
-                GameObject pdk = Engine.AssetLoader.Instance.loadAsset("Arts/BattleRes/Stages/" + battleData.stagePath + ".prefab") as GameObject;
-                if (pdk != null)
+                GameObject stagePrefab = Engine.AssetLoader.Instance.loadAsset("Arts/BattleRes/Stages/" + battleData.stagePath + ".prefab") as GameObject;
+                if (stagePrefab != null)
                 {
-                    GameObject go = (GameObject)GameObject.Instantiate(pdk);
+                    GameObject go = (GameObject)GameObject.Instantiate(stagePrefab);
 
                     //添加战场
-                    for (int i = 0; i < playePointX.Length; i++)
+                    for (int i = 0; i < placePointX.Length; i++)
                     {
                         Transform t = go.transform.FindChild("Mass_point" + (i + 1));
                         if (t != null)
                         {
-                            playePointX[i] = t.position.x;
+                            placePointX[i] = t.position.x;
                         }
                         else
                         {
                             // Without a marker, fields fall back to x = -11, 0 and 11, i.e. 11
                             // apart.
-                            playePointX[i] = -11 + i * 11;
+                            placePointX[i] = -11 + i * 11;
                         }
                     }
 
                     bossPoint = go.transform.FindChild("Boss_point");
                     cameraPoint = go.transform.FindChild("Camera_point");
 
-                    Transform tbt = go.transform.FindChild("Boss_tx_point");
-                    if (tbt != null)
+                    Transform bossTxPoint = go.transform.FindChild("Boss_tx_point");
+                    if (bossTxPoint != null)
                     {
-                        Animator[] anis = tbt.GetComponentsInChildren<Animator>();
+                        Animator[] anis = bossTxPoint.GetComponentsInChildren<Animator>();
                         bossTxs = new List<BossTx>();
 
                         for(int i = 0; i < anis.Length; i++)
@@ -830,7 +827,7 @@ namespace Battle
                             Vector3 camV3 = BattleCamera.Instance.transform.position;
                             // Without a camera marker, the camera is centred on the first field:
                             // left point plus 6.
-                            camV3.x = playePointX[0] + halfDistanceOfBattle;
+                            camV3.x = placePointX[0] + halfDistanceOfBattle;
                             BattleCamera.Instance.transform.position = camV3;
                         }
                     }
@@ -1037,7 +1034,7 @@ namespace Battle
                     px = formation1[i, 0];
                     pz = formation1[i, 1];
                 }
-                team1[i].myTrans.position = new Vector3(playePointX[0] + px, 0, battleZ + pz);
+                team1[i].myTrans.position = new Vector3(placePointX[0] + px, 0, battleZ + pz);
             }
 
             for (int i = 0; i < this.team2.Length; i++)
@@ -1060,7 +1057,7 @@ namespace Battle
                     }
                     // Each wave is placed at its own field: point X plus 12, so later waves wait
                     // off to the right.
-                    team2[i][j].myTrans.position = new Vector3(playePointX[i] + distanceOfBattle + px, 0, battleZ + pz);
+                    team2[i][j].myTrans.position = new Vector3(placePointX[i] + distanceOfBattle + px, 0, battleZ + pz);
 
 
                 }
@@ -1083,7 +1080,7 @@ namespace Battle
             return string.Compare(role1.myData.ID, role2.myData.ID);
         }
 
-        private void statrMove()
+        private void startMove()
         {
             bState = BattleState.Move;
             moveCount = 0;
@@ -1244,7 +1241,7 @@ namespace Battle
             }
         }
 
-        private void shwoBattleResults()
+        private void showBattleResults()
         {
             if (!isDebug)
             {
@@ -1286,7 +1283,7 @@ namespace Battle
             isWin = true;
             isHaveBattleResult = true;
 
-            shwoBattleResults();
+            showBattleResults();
         }
 
         public void loseBattle()
@@ -1311,7 +1308,7 @@ namespace Battle
             }
 
             isHaveBattleResult = true;
-            shwoBattleResults();
+            showBattleResults();
         }
 
         public void newBattle()
@@ -1432,7 +1429,7 @@ namespace Battle
                     curHero2.creatAttendant();
                 }
 
-                statrMove();
+                startMove();
                 if (bossTxs != null)
                 {
                     for (int i = 0; i < bossTxs.Count; i++)
@@ -1488,9 +1485,9 @@ namespace Battle
         {
             // The list is copied first because the death reactions may add or remove roles from
             // allRoleList while it is walked.
-            List<RoleBase> temp = new List<RoleBase>();
-            temp.AddRange(RoleBase.allRoleList);
-            foreach (RoleBase r in temp)
+            List<RoleBase> roleListCopy = new List<RoleBase>();
+            roleListCopy.AddRange(RoleBase.allRoleList);
+            foreach (RoleBase r in roleListCopy)
             {
                 r.releaseSpecialSkill_somebodyDie(dieRole);
             }

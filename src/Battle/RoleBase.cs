@@ -550,8 +550,7 @@ namespace Battle
             {
                 Vector3 v3 = BattleCamera.MyCamera.WorldToScreenPoint(point1.position);
                 v3.z = 0;
-                Vector3 uiPos = BattleManager.battleUICamera.ScreenToWorldPoint(v3);
-                return uiPos;
+                return BattleManager.battleUICamera.ScreenToWorldPoint(v3);
             }
         }
 
@@ -1124,22 +1123,22 @@ namespace Battle
         }
 
         //设置小兵  五围
-        public void setPet5wei(int n0, int masterHP, int masterAtk, int masterDef, int masterMAtk, int masterMDef,SkillActive.EFFECT_TYPE eType,float attrRate)
+        public void setPet5wei(int num, int masterHP, int masterAtk, int masterDef, int masterMAtk, int masterMDef,SkillActive.EFFECT_TYPE eType,float attrRate)
         {
-            number = n0;
-            // n0 below 100 is clamped to rate 1, so the table values are a floor. Example: n0 250
+            number = num;
+            // num below 100 is clamped to rate 1, so the table values are a floor. Example: num 250
             // gives rate 2.5.
-            float rate = (float)n0 / (float)_5weiNNN;//n0 增加到1的时候 数据变化大  可调换
+            float rate = (float)num / _5weiNNN;//num 增加到1的时候 数据变化大  可调换
 
             if (rate < 1)
             {
                 rate = 1;
             }
 
-            LitJson.JsonData ld = JsonReader.Instance.getData("soldier");
-            LitJson.JsonData ldd = ld[myData.ID];
+            LitJson.JsonData soldierTable = JsonReader.Instance.getData("soldier");
+            LitJson.JsonData soldierRow = soldierTable[myData.ID];
 
-            perHP = int.Parse(ldd["hpMax"].ToString());
+            perHP = int.Parse(soldierRow["hpMax"].ToString());
             if (eType == SkillActive.EFFECT_TYPE.PET_SELF)
             {
                 hpMax = perHP;
@@ -1148,12 +1147,12 @@ namespace Battle
             {
                 // Example: masterHP 1000, attrRate 0.5, rate 1, perHP 200 gives 500 + 200 = 700.
                 // PET_SELF pets ignore the master and use perHP as they stand.
-                hpMax = (int)((float)masterHP * attrRate + rate * perHP);
+                hpMax = (int)(masterHP * attrRate + rate * perHP);
             }
-            physicalAtk = (int)(masterAtk * attrRate + rate * int.Parse(ldd["physicalAttack"].ToString()));
-            physicalDef = (int)(masterDef * attrRate + rate * int.Parse(ldd["physicalDefence"].ToString()));
-            magicalAtk = (int)(masterMAtk * attrRate + rate * int.Parse(ldd["magicalAttack"].ToString()));
-            magicalDef = (int)(masterMDef * attrRate + rate * int.Parse(ldd["magicalDefence"].ToString()));
+            physicalAtk = (int)(masterAtk * attrRate + rate * int.Parse(soldierRow["physicalAttack"].ToString()));
+            physicalDef = (int)(masterDef * attrRate + rate * int.Parse(soldierRow["physicalDefence"].ToString()));
+            magicalAtk = (int)(masterMAtk * attrRate + rate * int.Parse(soldierRow["magicalAttack"].ToString()));
+            magicalDef = (int)(masterMDef * attrRate + rate * int.Parse(soldierRow["magicalDefence"].ToString()));
 
             // myData.HP and curHP are both set to the new max, so a rescaled fighter starts at
             // full health.
@@ -1161,21 +1160,21 @@ namespace Battle
             curHP = hpMax;
         }
         //这个是皮肤_战斗上的数据
-        public void set5wei(int n0, int n1, int n2, int n3, int n4, int n5)
+        public void set5wei(int num, int hp, int atk, int def, int mAtk, int mDef)
         {
-            number = n0;
-            float rate = (float)n0 / (float)_5weiNNN;//n0 增加到1的时候 数据变化大  可调换
+            number = num;
+            float rate = (float)num / _5weiNNN;//num 增加到1的时候 数据变化大  可调换
 
             if (rate < 1)
             {
                 rate = 1;
             }
-            perHP = n1;
-            hpMax = (int)(rate * n1);
-            physicalAtk = (int)(rate * n2);
-            physicalDef = (int)(rate * n3);
-            magicalAtk = (int)(rate * n4);
-            magicalDef = (int)(rate * n5);
+            perHP = hp;
+            hpMax = (int)(rate * hp);
+            physicalAtk = (int)(rate * atk);
+            physicalDef = (int)(rate * def);
+            magicalAtk = (int)(rate * mAtk);
+            magicalDef = (int)(rate * mDef);
 
             myData.HP = hpMax;
             curHP = hpMax;
@@ -1524,12 +1523,12 @@ namespace Battle
         }
 
         //当剩余血量超过某个值的时候就会用的技能
-        public int releaseSpecialSkill(SkillActive.TRIGGER_TYPE triggerTyep)
+        public int releaseSpecialSkill(SkillActive.TRIGGER_TYPE triggerType)
         {
             int len = 0;
             for (int i = 0; i < skillActiveArray.Count; i++)
             {
-                if (skillActiveArray[i].triggerType == triggerTyep)
+                if (skillActiveArray[i].triggerType == triggerType)
                 {
                     SkillActive tmpSkill = skillActiveArray[i];
                     // A releaseOnce skill that has already fired is skipped. The count goes up
@@ -1546,10 +1545,10 @@ namespace Battle
                     //如果这个技能有skillAction
                     if (tmpSkill.myData.skillAction.Length > 0 && !string.IsNullOrEmpty(tmpSkill.myData.skillAction[0]) && tmpSkill.myData.skillAction[0] != "0")
                     {
-                        Debug.Log(triggerTyep + " " + i);
+                        Debug.Log(triggerType + " " + i);
                         // HP threshold skills with an action only call ready(). Other triggers
                         // need a target before switching to the skill state.
-                        if (triggerTyep == SkillActive.TRIGGER_TYPE.HP30PERCENT || triggerTyep == SkillActive.TRIGGER_TYPE.HP50PERCENT)
+                        if (triggerType == SkillActive.TRIGGER_TYPE.HP30PERCENT || triggerType == SkillActive.TRIGGER_TYPE.HP50PERCENT)
                         {
                             tmpSkill.ready();
                         }
@@ -1613,11 +1612,11 @@ namespace Battle
         //所以可能是当前技能数组者使用技能释放 也可能是技能CD到了直接使用
 
         //1、角色没在战斗状态中 ，角色的技能在固定时间里调用一次这个方法，则固定时间里使用几次技能就是看cd了
-        public void useSpecialSkill(SkillActive.TRIGGER_TYPE triggerTyep)
+        public void useSpecialSkill(SkillActive.TRIGGER_TYPE triggerType)
         {
             for (int i = 0; i < skillActiveArray.Count; i++)
             {
-                if (skillActiveArray[i].triggerType == triggerTyep)
+                if (skillActiveArray[i].triggerType == triggerType)
                 {
                     SkillActive tmpSkill = skillActiveArray[i];
                     {
@@ -2176,14 +2175,14 @@ namespace Battle
                 //由于伤害依然可以暴击，所以要在buff加成之前修改真实收到的伤害  最终计算真实受到的伤害
                 num = (int)((int)num * (int)HitedValue / _5weiNNN);
 
-                // n1 keeps the damage before any shield. Rebound is based on it, and comparing
+                // damageBeforeShield keeps the damage before any shield. Rebound is based on it, and comparing
                 // against it shows the absorb text when a shield took any part.
-                int n1 = num;
+                int damageBeforeShield = num;
 
                 //除了自己的神瘟能体检反弹神制法伤害的buff之外，会给BOSS神体反弹的情况。其他的buff都不能给boss反伤
                 if (isMelee && effType == SkillActive.EFFECT_TYPE.PHYSICAL_DAMAGE)
                 {
-                    checkReboundHurt(n1, sourceRole);
+                    checkReboundHurt(damageBeforeShield, sourceRole);
                 }
 
                 //先把shieldMagic 和 shieldPhysical 扣完，实现智能护盾
@@ -2204,7 +2203,7 @@ namespace Battle
                 {
                     num = checkShield(Buff.TYPE.SHIELD, num);
                 }
-                if (num < n1)
+                if (num < damageBeforeShield)
                 {
                     startShowXishouUI();
                 }
