@@ -176,33 +176,33 @@ namespace Battle
         public void initData(string tableName)
         {
             this.tableName = tableName;
-            JsonData itemList = JsonReader.Instance.getData(tableName);
+            JsonData table = JsonReader.Instance.getData(tableName);
             myData = new SkillData();
             try
             {
-                JsonData temp = itemList[this.Id];
+                JsonData row = table[this.Id];
                 myData.id = this.Id;
-                myData.name = temp["name"].ToString();
+                myData.name = row["name"].ToString();
                 // Enum.Parse also accepts the numeric form, so the table may hold either the name
                 // or the number.
-                releaseType = (RELEASE_TYPE)(int)Enum.Parse(typeof(RELEASE_TYPE), temp["releaseType"].ToString());
-                triggerType = (TRIGGER_TYPE)(int)Enum.Parse(typeof(TRIGGER_TYPE), temp["triggerType"].ToString());
-                targetType = (TARGET_TYPE)(int)Enum.Parse(typeof(TARGET_TYPE), temp["targetType"].ToString());
-                scopeType = (SCOPE_TYPE)(int)Enum.Parse(typeof(SCOPE_TYPE), temp["scopeType"].ToString());
-                myData.targetNum = int.Parse(temp["targetNum"].ToString());
-                myData.distance = float.Parse(temp["distance"].ToString(), CultureInfo.InvariantCulture);
-                myData.releaseNum = int.Parse(temp["releaseNum"].ToString());
-                effectType = (EFFECT_TYPE)(int)Enum.Parse(typeof(EFFECT_TYPE), temp["effectType"].ToString());
-                effectAreaType = (EFFECT_AREA_TYPE)(int)Enum.Parse(typeof(EFFECT_AREA_TYPE), temp["effectAreaType"].ToString());
+                releaseType = (RELEASE_TYPE)Enum.Parse(typeof(RELEASE_TYPE), row["releaseType"].ToString());
+                triggerType = (TRIGGER_TYPE)Enum.Parse(typeof(TRIGGER_TYPE), row["triggerType"].ToString());
+                targetType = (TARGET_TYPE)Enum.Parse(typeof(TARGET_TYPE), row["targetType"].ToString());
+                scopeType = (SCOPE_TYPE)Enum.Parse(typeof(SCOPE_TYPE), row["scopeType"].ToString());
+                myData.targetNum = int.Parse(row["targetNum"].ToString());
+                myData.distance = float.Parse(row["distance"].ToString(), CultureInfo.InvariantCulture);
+                myData.releaseNum = int.Parse(row["releaseNum"].ToString());
+                effectType = (EFFECT_TYPE)Enum.Parse(typeof(EFFECT_TYPE), row["effectType"].ToString());
+                effectAreaType = (EFFECT_AREA_TYPE)Enum.Parse(typeof(EFFECT_AREA_TYPE), row["effectAreaType"].ToString());
 
-                myData.preCD = int.Parse(temp["preCD"].ToString());
+                myData.preCD = int.Parse(row["preCD"].ToString());
                 // A zero preCD is raised to 1. updateCurCD only fires ready() when curCD drops
                 // from above 0 to 0, so a start value of 0 would never fire.
                 if (myData.preCD == 0)
                 {
                     myData.preCD = 1;
                 }
-                myData.CD = int.Parse(temp["CD"].ToString());
+                myData.CD = int.Parse(row["CD"].ToString());
                 // A zero CD is raised to 1 for the same reason: the cooldown must tick at least
                 // once before the next ready().
                 if (myData.CD == 0)
@@ -210,73 +210,73 @@ namespace Battle
                     myData.CD = 1;
                 }
                 // The table stores a percent. For example, 150 becomes a multiplier of 1.5.
-                myData.effectOdds = int.Parse(temp["effectOdds"].ToString()) / 100f;
-                myData.effectValue = int.Parse(temp["effectValue"].ToString());
-                hitType = (HIT_TYPE)(int)Enum.Parse(typeof(HIT_TYPE), temp["hitType"].ToString());
-                myData.hitOdds = int.Parse(temp["hitOdds"].ToString());
-                myData.mpSelfAdd = int.Parse(temp["mpSelfAdd"].ToString());
-                myData.mpKillAdd = int.Parse(temp["mpKillAdd"].ToString());
+                myData.effectOdds = int.Parse(row["effectOdds"].ToString()) / 100f;
+                myData.effectValue = int.Parse(row["effectValue"].ToString());
+                hitType = (HIT_TYPE)Enum.Parse(typeof(HIT_TYPE), row["hitType"].ToString());
+                myData.hitOdds = int.Parse(row["hitOdds"].ToString());
+                myData.mpSelfAdd = int.Parse(row["mpSelfAdd"].ToString());
+                myData.mpKillAdd = int.Parse(row["mpKillAdd"].ToString());
 
                 // The drift field reads "x&y". If it has only one part, driftY keeps its default.
-                string[] arrTemp = temp["drift"].ToString().Split('&');
-                if (arrTemp.Length > 0)
+                string[] parts = row["drift"].ToString().Split('&');
+                if (parts.Length > 0)
                 {
-                    myData.driftX = float.Parse(arrTemp[0], CultureInfo.InvariantCulture);
-                    if (arrTemp.Length > 1)
+                    myData.driftX = float.Parse(parts[0], CultureInfo.InvariantCulture);
+                    if (parts.Length > 1)
                     {
-                        myData.driftY = float.Parse(arrTemp[1], CultureInfo.InvariantCulture);
+                        myData.driftY = float.Parse(parts[1], CultureInfo.InvariantCulture);
                     }
                 }
 
-                myData.skillAction = temp["skillAction"].ToString().Split('&');//技能动作
-                arrTemp = temp["effectAreaNum"].ToString().Split('&');
-                myData.effectAreaNum=new float[arrTemp.Length];
-                for (int i = 0; i < arrTemp.Length; i++)//范围参数 .0
+                myData.skillAction = row["skillAction"].ToString().Split('&');//技能动作
+                parts = row["effectAreaNum"].ToString().Split('&');
+                myData.effectAreaNum=new float[parts.Length];
+                for (int i = 0; i < parts.Length; i++)//范围参数 .0
                 {
-                    myData.effectAreaNum[i] = float.Parse(arrTemp[i], CultureInfo.InvariantCulture);
+                    myData.effectAreaNum[i] = float.Parse(parts[i], CultureInfo.InvariantCulture);
                 }
-                arrTemp = temp["actionOdds"].ToString().Split('&');
-                myData.effectPercent=new int[arrTemp.Length];
+                parts = row["actionOdds"].ToString().Split('&');
+                myData.effectPercent=new int[parts.Length];
                 // Each entry is the damage percent for one release stage, indexed by releaseIndex
                 // in getEffectValue.
-                for (int i = 0; i < arrTemp.Length; i++)//各个段的伤害比
+                for (int i = 0; i < parts.Length; i++)//各个段的伤害比
                 {
-                    myData.effectPercent[i] = int.Parse(arrTemp[i]);
+                    myData.effectPercent[i] = int.Parse(parts[i]);
                 }
-                arrTemp = temp["buffGroups"].ToString().Split('&');
-                myData.buffGroups = new string[arrTemp.Length];
-                for (int i = 0; i < arrTemp.Length; i++)//关联的buff
+                parts = row["buffGroups"].ToString().Split('&');
+                myData.buffGroups = new string[parts.Length];
+                for (int i = 0; i < parts.Length; i++)//关联的buff
                 {
-                    myData.buffGroups[i] = arrTemp[i];
+                    myData.buffGroups[i] = parts[i];
                 }
-                arrTemp = temp["inheritSkill"].ToString().Split('&');
-                myData.inheritSkill = new string[arrTemp.Length];
-                for (int i = 0; i < arrTemp.Length; i++)//继承的技能
+                parts = row["inheritSkill"].ToString().Split('&');
+                myData.inheritSkill = new string[parts.Length];
+                for (int i = 0; i < parts.Length; i++)//继承的技能
                 {
-                    myData.inheritSkill[i] = arrTemp[i];
+                    myData.inheritSkill[i] = parts[i];
                 }
-                myData.cTriggerType = int.Parse(temp["cTriggerType"].ToString());//继承的技能触发时间
-                myData.isInheritData = int.Parse(temp["isInheritData"].ToString());//继承父技能的参数
-                myData.isInheritTarget = int.Parse(temp["isInheritTarget"].ToString());//子技能和父技能目标必须相同
+                myData.cTriggerType = int.Parse(row["cTriggerType"].ToString());//继承的技能触发时间
+                myData.isInheritData = int.Parse(row["isInheritData"].ToString());//继承父技能的参数
+                myData.isInheritTarget = int.Parse(row["isInheritTarget"].ToString());//子技能和父技能目标必须相同
 
-                myData.summon = temp["summon"].ToString();//召唤生物
+                myData.summon = row["summon"].ToString();//召唤生物
 
-                myData.isSmallShake = int.Parse(temp["isSmallShake"].ToString());//是否震动
-                myData.attachEffect1 = temp["attachEffect1"].ToString().Split('&');//攻方释放特效
-                myData.attachPos1 = temp["attachPos1"].ToString().Split('&');//攻方释放特效位置
-                myData.attachEffect2 = temp["attachEffect2"].ToString().Split('&');//攻方2释放特效
-                myData.attachPos2 = temp["attachPos2"].ToString().Split('&');//攻方2释放特效位置
-                myData.hurtEffect = temp["hurtEffect"].ToString().Split('&');//受击特效
-                myData.bulletEffect = temp["bulletEffect"].ToString();//子弹特效
-                myData.bulletPos = temp["bulletPos"].ToString();//子弹特效绑点
-                myData.bulletType = int.Parse(temp["bulletType"].ToString());//子弹类型
-                myData.bulletSpeed = float.Parse(temp["bulletSpeed"].ToString(), CultureInfo.InvariantCulture);//子弹速度
-                myData.teleportEffect = temp["teleportEffect"].ToString();//闪现特效
-                myData.teleportPos = temp["teleportPos"].ToString();//闪现特效绑点
+                myData.isSmallShake = int.Parse(row["isSmallShake"].ToString());//是否震动
+                myData.attachEffect1 = row["attachEffect1"].ToString().Split('&');//攻方释放特效
+                myData.attachPos1 = row["attachPos1"].ToString().Split('&');//攻方释放特效位置
+                myData.attachEffect2 = row["attachEffect2"].ToString().Split('&');//攻方2释放特效
+                myData.attachPos2 = row["attachPos2"].ToString().Split('&');//攻方2释放特效位置
+                myData.hurtEffect = row["hurtEffect"].ToString().Split('&');//受击特效
+                myData.bulletEffect = row["bulletEffect"].ToString();//子弹特效
+                myData.bulletPos = row["bulletPos"].ToString();//子弹特效绑点
+                myData.bulletType = int.Parse(row["bulletType"].ToString());//子弹类型
+                myData.bulletSpeed = float.Parse(row["bulletSpeed"].ToString(), CultureInfo.InvariantCulture);//子弹速度
+                myData.teleportEffect = row["teleportEffect"].ToString();//闪现特效
+                myData.teleportPos = row["teleportPos"].ToString();//闪现特效绑点
 
-                myData.skillAudio = temp["skillAudio"].ToString().Split('&');//释放语音列表
-                myData.hurtAudio = temp["hurtAudio"].ToString().Split('&');//受击语音列表
-                myData.teleportAudio = temp["teleportAudio"].ToString();//闪现音效
+                myData.skillAudio = row["skillAudio"].ToString().Split('&');//释放语音列表
+                myData.hurtAudio = row["hurtAudio"].ToString().Split('&');//受击语音列表
+                myData.teleportAudio = row["teleportAudio"].ToString();//闪现音效
                 // The first cast waits preCD ticks. Later casts use the cooldown set elsewhere.
                 curCD = myData.preCD;
 
