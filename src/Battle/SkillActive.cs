@@ -333,11 +333,11 @@ namespace Battle
             // cTriggerType 1 children fire at the start of every release stage. Type 2 children
             // fire after each target is affected. All other values go to the public list 0, which
             // this class never fires itself.
-            if (skill.myData.cTriggerType == 1)
+            if (skill.myData.cTriggerType == SkillData.cTriggerType_1)
             {
                 inheritSkillList1.Add(skill);
             }
-            else if (skill.myData.cTriggerType == 2)
+            else if (skill.myData.cTriggerType == SkillData.cTriggerType_2)
             {
                 inheritSkillList2.Add(skill);
             }
@@ -351,10 +351,10 @@ namespace Battle
         {
             if (myData == null)
                 return;
-            // ATK has value 0, so both ATK and AUTOMATED count down and queue the ability when the
+            // Both ATK and AUTOMATED count down and queue the ability when the
             // count reaches zero. Both branches call ready(); readyIndex only records that it has
             // been queued before.
-            if (triggerType == TRIGGER_TYPE.AUTOMATED || (int)triggerType == 0)
+            if (triggerType == TRIGGER_TYPE.AUTOMATED || triggerType == TRIGGER_TYPE.ATK)
             {//自动触发
                 if (curCD > 0)
                 {
@@ -786,7 +786,7 @@ namespace Battle
                 case RELEASE_TYPE.MELEE://近战
                     // Area type 0 hits the single target. Any other area type hits all released
                     // targets that fall inside the shape in front of the caster.
-                    if ((int)effectAreaType == 0)
+                    if (effectAreaType == EFFECT_AREA_TYPE.NO)
                     {
                         effectRole(tmpRole, releaseIndex, myRole.myTrans.position);
                     }
@@ -983,7 +983,7 @@ namespace Battle
                         }
                         else if (releaseIndex == 1)
                         {
-                            if ((int)effectAreaType == 0)
+                            if (effectAreaType == EFFECT_AREA_TYPE.NO)
                             {
                                 effectRole(tmpRole, releaseIndex, myRole.myTrans.position);
                             }
@@ -1259,7 +1259,7 @@ namespace Battle
                 role.useSpecialSkill(TRIGGER_TYPE.MISS);
                 return;
             }
-            if (mainSkill != null && myData.isInheritData == 1)
+            if (mainSkill != null && myData.isInheritData == SkillData.isInheritData_yes)
             {
                 // A child with isInheritData 1 reuses the amount its parent computed last, not its
                 // own formula.
@@ -1374,8 +1374,8 @@ namespace Battle
         //生小恶魔
         public Soldier effectPet(EFFECT_TYPE etype, TRIGGER_TYPE tType, int lastTime, float attrRate)
         {
-            // Allowed in the Battle state and in the state with value 0.
-            if (BattleManager.Instance.bState != BattleManager.BattleState.Battle && (int)BattleManager.Instance.bState != 0)
+            // Allowed in the Start and Battle states.
+            if (BattleManager.Instance.bState != BattleManager.BattleState.Battle && BattleManager.Instance.bState != BattleManager.BattleState.Start)
             {
                 return null;
             }
@@ -1564,7 +1564,7 @@ namespace Battle
         private void realReleaseChild(RoleBase targetRole)
         {
             BattleManager.Instance.addNuqi(myRole.myTeam, myRole.myData.profession, myData.mpSelfAdd);
-            if (releaseType == RELEASE_TYPE.NONE || (int)releaseType == 0)
+            if (releaseType == RELEASE_TYPE.NONE || releaseType == RELEASE_TYPE.MELEE)
             {//直接效果，不用飞行道具
                 effectRole(targetRole, 0, myRole.myTrans.position);
             }
@@ -1589,7 +1589,7 @@ namespace Battle
         {
             // isInheritTarget 1 reuses the given target as it is. Type 1 children pass null, and
             // effectRole then fires only that child's own type 2 children on the caster.
-            if (myData.isInheritTarget == 1)
+            if (myData.isInheritTarget == SkillData.isInheritTarget_yes)
             {//一样的目标
                 realReleaseChild(targetRole);
             }
