@@ -119,26 +119,26 @@ namespace Battle
         {
             get
             {
-                float march = 1.0f;
+                float cdMultiplier = 1.0f;
                 for (int i = 0; i < myRole.propertyBuffArray.Count; i++)
                 {
                     if (myRole.propertyBuffArray[i].type == Buff.TYPE.SKILL_CD && myRole.propertyBuffArray[i].effectOdds > 0)
                     {
-                        march *= myRole.propertyBuffArray[i].effectOdds;
+                        cdMultiplier *= myRole.propertyBuffArray[i].effectOdds;
                     }
                 }
 
                 // The cooldown is divided by the product of every positive SKILL_CD buff
                 // multiplier, then truncated. For example, CD 10 with multipliers 2 and 1.25 gives
                 // 10 / 2.5 = 4 ticks.
-                return (int)(myData.CD / march);
+                return (int)(myData.CD / cdMultiplier);
             }
         }
         List<SkillActive> inheritSkillList1;
         List<SkillActive> inheritSkillList2;
         public List<SkillActive> inheritSkillList0;
         public int releaseIndex=0;
-        int tempValue = 0;
+        int curEffectValue = 0;
         public SkillActive mainSkill;
         public static int UsingDeadReliveCount = 0;//有多少复活技能的影响中
         public SkillActive() { Id = string.Empty; myRole = null; }
@@ -436,14 +436,14 @@ namespace Battle
                         // Starts at a random index and walks round the list, wrapping past the
                         // end. The first valid role from there wins, so each valid role has a
                         // chance without a full shuffle.
-                        int randomB = BattleManager.battleRandom.Next(0, list.Count);
+                        int index = BattleManager.battleRandom.Next(0, list.Count);
                         for (int i = 0; i < list.Count; i++)
                         {
-                            RoleBase roleTmp = list[randomB];
-                            randomB++;
-                            if (randomB >= list.Count)
+                            RoleBase roleTmp = list[index];
+                            index++;
+                            if (index >= list.Count)
                             {
-                                randomB = randomB - list.Count;
+                                index = index - list.Count;
                             }
                             if (roleTmp.isDead)
                             {
@@ -597,14 +597,14 @@ namespace Battle
                 default:
                     if (list.Count > 0)
                     {
-                        int randomB = BattleManager.battleRandom.Next(0, list.Count);
+                        int index = BattleManager.battleRandom.Next(0, list.Count);
                         for (int i = 0; i < list.Count; i++)
                         {
-                            RoleBase roleTmp = list[randomB];
-                            randomB++;
-                            if (randomB >= list.Count)
+                            RoleBase roleTmp = list[index];
+                            index++;
+                            if (index >= list.Count)
                             {
-                                randomB = randomB - list.Count;
+                                index = index - list.Count;
                             }
                             if (roleTmp.isDead)
                             {
@@ -773,8 +773,8 @@ namespace Battle
                         // ordinary pet is summoned instead.
                         if (BattleManager.battleData.teamData1.Count > 0)
                         {
-                            int rInt = BattleManager.battleRandom.Next(0, BattleManager.battleData.teamData1.Count);
-                            BattleData.BattleRoleData roleData = BattleManager.battleData.teamData1[rInt];
+                            int dataIndex = BattleManager.battleRandom.Next(0, BattleManager.battleData.teamData1.Count);
+                            BattleData.BattleRoleData roleData = BattleManager.battleData.teamData1[dataIndex];
                             copySoldier(roleData, effectType, triggerType, myData.effectValue);
                         }
                         else
@@ -849,13 +849,13 @@ namespace Battle
                             else
                             {//群攻
                                 List<RoleBase> newList = sortReleaseTarget(list);
-                                int tmpT = 0;
+                                int targetCount = 0;
                                 for (int i = 0; i < newList.Count; i++)
                                 {
                                     // Dead and noPointTo roles are skipped without using up a
                                     // slot, so up to targetNum valid roles are hit in sorted
                                     // order.
-                                    if (tmpT < myData.targetNum)
+                                    if (targetCount < myData.targetNum)
                                     {
                                         if (newList[i].isDead)
                                         {
@@ -866,7 +866,7 @@ namespace Battle
                                             continue;
                                         }
                                         Bullet.creatBullet(this, newList[i]);
-                                        tmpT++;
+                                        targetCount++;
                                     }
                                 }
 
@@ -922,10 +922,10 @@ namespace Battle
                             else
                             {//群攻
                                 List<RoleBase> newList = sortReleaseTarget(list);
-                                int tmpT = 0;
+                                int targetCount = 0;
                                 for (int i = 0; i < newList.Count; i++)
                                 {
-                                    if (tmpT < myData.targetNum)
+                                    if (targetCount < myData.targetNum)
                                     {
                                         if (newList[i].isDead)
                                         {
@@ -936,7 +936,7 @@ namespace Battle
                                             continue;
                                         }
                                         Teleport.creatTeleport(this, newList[i]);
-                                        tmpT++;
+                                        targetCount++;
                                     }
                                 }
 
@@ -1003,8 +1003,8 @@ namespace Battle
                     list = findReleaseTarget();
                     if (list != null)
                     {
-                        RoleBase role0 = null;
-                        float xxx = 0;
+                        RoleBase farthestRole = null;
+                        float maxDistanceX = 0;
                         // Hits every role in a band of ±2 on z that lies ahead on x in the facing
                         // direction. It then moves the caster past the farthest role hit, or stops
                         // short of it if that role is a big boss.
@@ -1022,27 +1022,27 @@ namespace Battle
                                         {
                                             effectRole(target, releaseIndex, myRole.myTrans.position);
                                             float x = (target.myTrans.position.x - myRole.myTrans.position.x);
-                                            if (x > xxx)
+                                            if (x > maxDistanceX)
                                             {
-                                                xxx = x;
-                                                role0 = target;
+                                                maxDistanceX = x;
+                                                farthestRole = target;
                                             }
                                         }
                                     }
                                 }
 
                             }
-                            if (role0 != null)
+                            if (farthestRole != null)
                             {//瞬移到最前面的目标前面
                                 Vector3 pos = myRole.myTrans.position;
                                 myRole.stopSmallShake();
-                                if (role0.isBigBoss() == false)
+                                if (farthestRole.isBigBoss() == false)
                                 {
-                                    pos.x = role0.myTrans.position.x + 1.5f;
+                                    pos.x = farthestRole.myTrans.position.x + 1.5f;
                                 }
                                 else
                                 {
-                                    pos.x = role0.myTrans.position.x - 1.5f;
+                                    pos.x = farthestRole.myTrans.position.x - 1.5f;
                                 }
                                 myRole.myTrans.position = pos;
                             }
@@ -1060,27 +1060,27 @@ namespace Battle
                                         {
                                             effectRole(target, releaseIndex, myRole.myTrans.position);
                                             float x = (myRole.myTrans.position.x - target.myTrans.position.x);
-                                            if (x > xxx)
+                                            if (x > maxDistanceX)
                                             {
-                                                xxx = x;
-                                                role0 = target;
+                                                maxDistanceX = x;
+                                                farthestRole = target;
                                             }
                                         }
                                     }
                                 }
 
                             }
-                            if (role0 != null)
+                            if (farthestRole != null)
                             {//瞬移到最前面的目标前面
                                 Vector3 pos = myRole.myTrans.position;
                                 myRole.stopSmallShake();
-                                if (role0.isBigBoss() == false)
+                                if (farthestRole.isBigBoss() == false)
                                 {
-                                    pos.x = role0.myTrans.position.x - 1.5f;
+                                    pos.x = farthestRole.myTrans.position.x - 1.5f;
                                 }
                                 else
                                 {
-                                    pos.x = role0.myTrans.position.x + 1.5f;
+                                    pos.x = farthestRole.myTrans.position.x + 1.5f;
                                 }
                                 myRole.myTrans.position = pos;
                             }
@@ -1137,7 +1137,7 @@ namespace Battle
         {
             if (role == null)
                 return 0;
-            float temp = 0;
+            float value = 0;
             switch (effectType)
             {
                 case EFFECT_TYPE.NONE:
@@ -1146,27 +1146,27 @@ namespace Battle
                     // Example: PhysicalAtk 200 with effectOdds 1.5 and effectValue 50 gives 350. A
                     // stage percent of 60 makes it 210. Defense 100 with penetration 0.2 then
                     // removes 80 × defWeightCoefficient.
-                    temp = myRole.PhysicalAtk * myData.effectOdds + myData.effectValue;
+                    value = myRole.PhysicalAtk * myData.effectOdds + myData.effectValue;
                     // Stages beyond the percent list use the full amount.
                     if (releaseI < myData.effectPercent.Length)
                     {
-                        temp = temp * myData.effectPercent[releaseI] / 100;
+                        value = value * myData.effectPercent[releaseI] / 100;
                     }
-                    temp -= role.PhysicalDef * (1.0f - myRole.PhysicalPenetration) * BattleData.defWeightCoefficient;
+                    value -= role.PhysicalDef * (1.0f - myRole.PhysicalPenetration) * BattleData.defWeightCoefficient;
                     break;
                 case EFFECT_TYPE.MAGICAL_DAMAGE://魔法伤害
-                    temp = myRole.MagicalAtk * myData.effectOdds + myData.effectValue;
+                    value = myRole.MagicalAtk * myData.effectOdds + myData.effectValue;
                     if (releaseI < myData.effectPercent.Length)
                     {
-                        temp = temp * myData.effectPercent[releaseI] / 100;
+                        value = value * myData.effectPercent[releaseI] / 100;
                     }
-                    temp -= role.MagicalDef * (1.0f - myRole.MagicalPenetration) * BattleData.defWeightCoefficient;
+                    value -= role.MagicalDef * (1.0f - myRole.MagicalPenetration) * BattleData.defWeightCoefficient;
                     break;
                 case EFFECT_TYPE.CURE://治疗
-                    temp = myRole.MagicalAtk * myData.effectOdds + myData.effectValue;
+                    value = myRole.MagicalAtk * myData.effectOdds + myData.effectValue;
                     if (releaseI < myData.effectPercent.Length)
                     {
-                        temp = temp * myData.effectPercent[releaseI] / 100;
+                        value = value * myData.effectPercent[releaseI] / 100;
                     }
                     break;
                 case EFFECT_TYPE.RELIVE:
@@ -1176,33 +1176,33 @@ namespace Battle
                 case EFFECT_TYPE.PET_SELF:
                 case EFFECT_TYPE.COPY_SOLDIER:
                     // Summon types return the flat table value, not a stat-scaled amount.
-                    temp = myData.effectValue;//召唤小兵，属性收外部影响
+                    value = myData.effectValue;//召唤小兵，属性收外部影响
                     break;
             }
-            return (int)temp;
+            return (int)value;
         }
         //获得技能的作用效果 
         public int getEffectValue2(RoleBase role)
         {
             if (role == null)
                 return 0;
-            float temp = 0;
+            float value = 0;
             switch (effectType)
             {
                 case EFFECT_TYPE.NONE:
                     break;
                 case EFFECT_TYPE.PHYSICAL_DAMAGE://物理伤害
-                    temp = role.PhysicalDef*(1.0f - myRole.PhysicalPenetration);
+                    value = role.PhysicalDef*(1.0f - myRole.PhysicalPenetration);
                     break;
                 case EFFECT_TYPE.MAGICAL_DAMAGE://魔法伤害
-                    temp = role.MagicalDef*(1.0f - myRole.MagicalPenetration);
+                    value = role.MagicalDef*(1.0f - myRole.MagicalPenetration);
                     break;
                 case EFFECT_TYPE.CURE://治疗
                     break;
                 case EFFECT_TYPE.RELIVE:
                     break;
             }
-            return (int)temp;
+            return (int)value;
         }
         //作用范围生效。一般人群类的才用 
         public void effectArea(Vector3 pos, Vector3 forward, List<RoleBase> list, int releaseIndex)
@@ -1263,11 +1263,11 @@ namespace Battle
             {
                 // A child with isInheritData 1 reuses the amount its parent computed last, not its
                 // own formula.
-                tempValue = mainSkill.tempValue;
+                curEffectValue = mainSkill.curEffectValue;
             }
             else
             {
-                tempValue = getEffectValue(role, releaseIndex);
+                curEffectValue = getEffectValue(role, releaseIndex);
             }
 
             switch (effectType)
@@ -1280,14 +1280,14 @@ namespace Battle
                         role.releaseSpecialSkill(TRIGGER_TYPE.SELF_HURT);
                         // If the target's zero-damage reaction returns above 0, no damage is
                         // dealt. Shake, drift and hurt visuals still play.
-                        if (role.releaseSpecialSkill_SELF_HURT_0(tempValue) <= 0)
+                        if (role.releaseSpecialSkill_SELF_HURT_0(curEffectValue) <= 0)
                         {
-                            int curHPTmp = (int)role.curHP;
-                            role.getHurt(tempValue, isCrit(), (int)myRole.CritMultiple, EFFECT_TYPE.PHYSICAL_DAMAGE, myRole, (releaseType == RELEASE_TYPE.MELEE));
-                            int curHPTmp2 = (int)role.curHP;
+                            int hpBefore = (int)role.curHP;
+                            role.getHurt(curEffectValue, isCrit(), (int)myRole.CritMultiple, EFFECT_TYPE.PHYSICAL_DAMAGE, myRole, (releaseType == RELEASE_TYPE.MELEE));
+                            int hpAfter = (int)role.curHP;
                             // A kill is counted only when this hit takes the HP from above 0 to 0
                             // or below, so a hit on a role already at 0 adds no rage.
-                            if (curHPTmp > 0 && curHPTmp2 <= 0)
+                            if (hpBefore > 0 && hpAfter <= 0)
                             {//杀了一个人nuqi增加
                                 BattleManager.Instance.addNuqi(myRole.myTeam, myRole.myData.profession, myData.mpKillAdd);
                             }
@@ -1314,12 +1314,12 @@ namespace Battle
                     if (isHit)
                     {
                         role.releaseSpecialSkill(TRIGGER_TYPE.SELF_HURT);
-                        if (role.releaseSpecialSkill_SELF_HURT_0(tempValue) <= 0)
+                        if (role.releaseSpecialSkill_SELF_HURT_0(curEffectValue) <= 0)
                         {
-                            int curHPTmp = (int)role.curHP;
-                            role.getHurt(tempValue, isCrit(), (int)myRole.CritMultiple, EFFECT_TYPE.MAGICAL_DAMAGE, myRole, (releaseType == RELEASE_TYPE.MELEE));
-                            int curHPTmp2 = (int)role.curHP;
-                            if (curHPTmp > 0 && curHPTmp2 <= 0)
+                            int hpBefore = (int)role.curHP;
+                            role.getHurt(curEffectValue, isCrit(), (int)myRole.CritMultiple, EFFECT_TYPE.MAGICAL_DAMAGE, myRole, (releaseType == RELEASE_TYPE.MELEE));
+                            int hpAfter = (int)role.curHP;
+                            if (hpBefore > 0 && hpAfter <= 0)
                             {//杀了一个人nuqi增加
                                 BattleManager.Instance.addNuqi(myRole.myTeam, myRole.myData.profession, myData.mpKillAdd);
                             }
@@ -1341,7 +1341,7 @@ namespace Battle
                     }
                     break;
                 case EFFECT_TYPE.CURE://治疗
-                    role.getCure(tempValue, isCrit(), (int)myRole.CritMultiple);
+                    role.getCure(curEffectValue, isCrit(), (int)myRole.CritMultiple);
                     break;
                 case EFFECT_TYPE.RELIVE://复活
                     role.getRelive();
@@ -1657,10 +1657,10 @@ namespace Battle
                     else
                     {
                         List<RoleBase> newList = sortReleaseTarget(list);
-                        int tmpT = 0;
+                        int targetCount = 0;
                         for (int i = 0; i < newList.Count; i++)
                         {
-                            if (tmpT < myData.targetNum)
+                            if (targetCount < myData.targetNum)
                             {
                                 if (newList[i].isDead)
                                 {
@@ -1671,7 +1671,7 @@ namespace Battle
                                     continue;
                                 }
                                 realReleaseChild(newList[i]);
-                                tmpT++;
+                                targetCount++;
                             }
                         }
 
