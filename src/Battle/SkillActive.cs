@@ -565,7 +565,7 @@ namespace Battle
                 case SCOPE_TYPE.HERO_FIRST:
                     if (list.Count > 0)
                     {
-                        float distance = (float)Int32.MaxValue;
+                        float distance = Int32.MaxValue;
                         for (int i = 0; i < list.Count; i++)
                         {
                             RoleBase roleTmp = list[i];
@@ -1129,8 +1129,7 @@ namespace Battle
 
         public Vector3 getForward()
         {
-            Vector3 forward = myRole.myTrans.forward;
-            return forward;
+            return myRole.myTrans.forward;
         }
         //获得技能的作用效果 
         public int getEffectValue(RoleBase role, int releaseI)
