@@ -32,7 +32,7 @@ namespace Battle
 		//y轴 飞行高度
 		private float flyHigh = 10;
 		
-		private Vector3 tmpV3 = new Vector3(0,0,0);
+		private Vector3 flyStep = new Vector3(0,0,0);
 		
 		public static ShadowAttendant creatShadowAttendant()
 		{
@@ -308,8 +308,8 @@ namespace Battle
 				{
 					// At 20 units/s and a 0.02 s frame the snake climbs 0.4 per frame, so about 25
 					// frames to pass height 10.
-					tmpV3.y = UnityEngine.Time.deltaTime * flyUpSpeed;
-					shadowSnakeTrans.position += tmpV3;
+					flyStep.y = UnityEngine.Time.deltaTime * flyUpSpeed;
+					shadowSnakeTrans.position += flyStep;
 					
 					if (shadowSnakeTrans.position.y > flyHigh)
 					{
@@ -330,9 +330,9 @@ namespace Battle
 				
 				case 4:
 				{
-					tmpV3.y = -UnityEngine.Time.deltaTime * flyDownSpeed;
+					flyStep.y = -UnityEngine.Time.deltaTime * flyDownSpeed;
 					
-					shadowSnakeTrans.position += tmpV3;		
+					shadowSnakeTrans.position += flyStep;		
 					
 					// Landing is detected below y 0, so the snake may overshoot slightly before it
 					// is hidden.
@@ -344,8 +344,8 @@ namespace Battle
 						shadowSnakeAni.speed = 1;
 						shadowSnake.gameObject.SetActive(false);
 						curHeroSkill.creatTmpPosTeleport();
-						Vector3 my = new Vector3(curHeroSkill.tmpPos.x,0,curHeroSkill.tmpPos.z);
-						myTrans.position = my;
+						Vector3 landPos = new Vector3(curHeroSkill.tmpPos.x,0,curHeroSkill.tmpPos.z);
+						myTrans.position = landPos;
 					}
 				}
 				break;
@@ -443,32 +443,32 @@ namespace Battle
 				{
 					if(isAnimatorEnd())
 					{						
-						List<RoleBase> tList = getTeamAnemy();
-						RoleBase r = null;
-						if(tList != null && tList.Count>0)
+						List<RoleBase> enemies = getTeamAnemy();
+						RoleBase nearest = null;
+						if(enemies != null && enemies.Count>0)
 						{
 							float distanceMin = 100;
-							for(int i=0;i<tList.Count;i++)
+							for(int i=0;i<enemies.Count;i++)
 							{
-								RoleBase player = tList[i];
+								RoleBase player = enemies[i];
 								if( player.isDead) {
 									continue;
 								}
 								if ( player.noPointTo) {
 									continue;
 								}
-								float d = BattleUtils.v3Distance_xz(player.myTrans.position, myTrans.position);
+								float distance = BattleUtils.v3Distance_xz(player.myTrans.position, myTrans.position);
 								
-								if(d < distanceMin)
+								if(distance < distanceMin)
 								{
-									distanceMin = d;
-									r = player;
+									distanceMin = distance;
+									nearest = player;
 								}
 							}
 						}
-						if(r!=null)
+						if(nearest!=null)
 						{
-							r.addBuffs(curHeroSkill.myData.buffGroups,myMaster,this);
+							nearest.addBuffs(curHeroSkill.myData.buffGroups,myMaster,this);
 						}
 
 						curSkillIndexStep++;
