@@ -63,11 +63,11 @@ namespace Battle
 			this.tableName = tableName;
 			// Every field is read inside one try block, so the first missing key or bad value
 			// leaves all later fields at their defaults; the error is only logged.
-			LitJson.JsonData jd1 = JsonReader.Instance.getData(tableName);
+			LitJson.JsonData table = JsonReader.Instance.getData(tableName);
 			myData = new SkillData();
 			try
 			{
-				LitJson.JsonData jd = jd1[Id];
+				LitJson.JsonData jd = table[Id];
 				// Enum.Parse accepts either the member name or its numeric text, so the table may
 				// hold "AN_SKILL1" or "21".
 				specialType = (SPECIAL_TYPE)Enum.Parse(typeof(SPECIAL_TYPE), jd["specialType"].ToString());
@@ -242,8 +242,8 @@ namespace Battle
 		public Teleport creatTmpPosTeleport()
 		{
             // The y value is dropped so the teleport lands on the ground plane.
-            Vector3 v3 = new Vector3(tmpPos.x, 0, tmpPos.z);
-            return Teleport.creatTeleport(this, v3);
+            Vector3 groundPos = new Vector3(tmpPos.x, 0, tmpPos.z);
+            return Teleport.creatTeleport(this, groundPos);
 		}
 		/// <summary>
 		/// Called when the teleport ends; it also clears isInRealease so the hero can act again.

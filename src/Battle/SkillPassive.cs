@@ -71,10 +71,10 @@ namespace Battle
         /// </summary>
         public void initData()
         {
-            LitJson.JsonData jd1 = JsonReader.Instance.getData("skill_passive");
+            LitJson.JsonData table = JsonReader.Instance.getData("skill_passive");
             try
             {
-                LitJson.JsonData jd = jd1[Id];
+                LitJson.JsonData jd = table[Id];
                 targetType = (TARGET_TYPE)Enum.Parse(typeof(TARGET_TYPE), jd["targetType"].ToString());
                 scopeType = (SCOPE_TYPE)Enum.Parse(typeof(SCOPE_TYPE), jd["scopeType"].ToString());
                 targetNum = int.Parse(jd["targetNum"].ToString());
