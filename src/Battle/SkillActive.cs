@@ -119,26 +119,26 @@ namespace Battle
         {
             get
             {
-                float march = 1.0f;
+                float cdMultiplier = 1.0f;
                 for (int i = 0; i < myRole.propertyBuffArray.Count; i++)
                 {
                     if (myRole.propertyBuffArray[i].type == Buff.TYPE.SKILL_CD && myRole.propertyBuffArray[i].effectOdds > 0)
                     {
-                        march *= myRole.propertyBuffArray[i].effectOdds;
+                        cdMultiplier *= myRole.propertyBuffArray[i].effectOdds;
                     }
                 }
 
                 // The cooldown is divided by the product of every positive SKILL_CD buff
                 // multiplier, then truncated. For example, CD 10 with multipliers 2 and 1.25 gives
                 // 10 / 2.5 = 4 ticks.
-                return (int)(myData.CD / march);
+                return (int)(myData.CD / cdMultiplier);
             }
         }
         List<SkillActive> inheritSkillList1;
         List<SkillActive> inheritSkillList2;
         public List<SkillActive> inheritSkillList0;
         public int releaseIndex=0;
-        int tempValue = 0;
+        int curEffectValue = 0;
         public SkillActive mainSkill;
         public static int UsingDeadReliveCount = 0;//有多少复活技能的影响中
         public SkillActive() { Id = string.Empty; myRole = null; }
@@ -176,33 +176,33 @@ namespace Battle
         public void initData(string tableName)
         {
             this.tableName = tableName;
-            JsonData itemList = JsonReader.Instance.getData(tableName);
+            JsonData table = JsonReader.Instance.getData(tableName);
             myData = new SkillData();
             try
             {
-                JsonData temp = itemList[this.Id];
+                JsonData row = table[this.Id];
                 myData.id = this.Id;
-                myData.name = temp["name"].ToString();
+                myData.name = row["name"].ToString();
                 // Enum.Parse also accepts the numeric form, so the table may hold either the name
                 // or the number.
-                releaseType = (RELEASE_TYPE)(int)Enum.Parse(typeof(RELEASE_TYPE), temp["releaseType"].ToString());
-                triggerType = (TRIGGER_TYPE)(int)Enum.Parse(typeof(TRIGGER_TYPE), temp["triggerType"].ToString());
-                targetType = (TARGET_TYPE)(int)Enum.Parse(typeof(TARGET_TYPE), temp["targetType"].ToString());
-                scopeType = (SCOPE_TYPE)(int)Enum.Parse(typeof(SCOPE_TYPE), temp["scopeType"].ToString());
-                myData.targetNum = int.Parse(temp["targetNum"].ToString());
-                myData.distance = float.Parse(temp["distance"].ToString(), CultureInfo.InvariantCulture);
-                myData.releaseNum = int.Parse(temp["releaseNum"].ToString());
-                effectType = (EFFECT_TYPE)(int)Enum.Parse(typeof(EFFECT_TYPE), temp["effectType"].ToString());
-                effectAreaType = (EFFECT_AREA_TYPE)(int)Enum.Parse(typeof(EFFECT_AREA_TYPE), temp["effectAreaType"].ToString());
+                releaseType = (RELEASE_TYPE)Enum.Parse(typeof(RELEASE_TYPE), row["releaseType"].ToString());
+                triggerType = (TRIGGER_TYPE)Enum.Parse(typeof(TRIGGER_TYPE), row["triggerType"].ToString());
+                targetType = (TARGET_TYPE)Enum.Parse(typeof(TARGET_TYPE), row["targetType"].ToString());
+                scopeType = (SCOPE_TYPE)Enum.Parse(typeof(SCOPE_TYPE), row["scopeType"].ToString());
+                myData.targetNum = int.Parse(row["targetNum"].ToString());
+                myData.distance = float.Parse(row["distance"].ToString(), CultureInfo.InvariantCulture);
+                myData.releaseNum = int.Parse(row["releaseNum"].ToString());
+                effectType = (EFFECT_TYPE)Enum.Parse(typeof(EFFECT_TYPE), row["effectType"].ToString());
+                effectAreaType = (EFFECT_AREA_TYPE)Enum.Parse(typeof(EFFECT_AREA_TYPE), row["effectAreaType"].ToString());
 
-                myData.preCD = int.Parse(temp["preCD"].ToString());
+                myData.preCD = int.Parse(row["preCD"].ToString());
                 // A zero preCD is raised to 1. updateCurCD only fires ready() when curCD drops
                 // from above 0 to 0, so a start value of 0 would never fire.
                 if (myData.preCD == 0)
                 {
                     myData.preCD = 1;
                 }
-                myData.CD = int.Parse(temp["CD"].ToString());
+                myData.CD = int.Parse(row["CD"].ToString());
                 // A zero CD is raised to 1 for the same reason: the cooldown must tick at least
                 // once before the next ready().
                 if (myData.CD == 0)
@@ -210,73 +210,73 @@ namespace Battle
                     myData.CD = 1;
                 }
                 // The table stores a percent. For example, 150 becomes a multiplier of 1.5.
-                myData.effectOdds = int.Parse(temp["effectOdds"].ToString()) / 100f;
-                myData.effectValue = int.Parse(temp["effectValue"].ToString());
-                hitType = (HIT_TYPE)(int)Enum.Parse(typeof(HIT_TYPE), temp["hitType"].ToString());
-                myData.hitOdds = int.Parse(temp["hitOdds"].ToString());
-                myData.mpSelfAdd = int.Parse(temp["mpSelfAdd"].ToString());
-                myData.mpKillAdd = int.Parse(temp["mpKillAdd"].ToString());
+                myData.effectOdds = int.Parse(row["effectOdds"].ToString()) / 100f;
+                myData.effectValue = int.Parse(row["effectValue"].ToString());
+                hitType = (HIT_TYPE)Enum.Parse(typeof(HIT_TYPE), row["hitType"].ToString());
+                myData.hitOdds = int.Parse(row["hitOdds"].ToString());
+                myData.mpSelfAdd = int.Parse(row["mpSelfAdd"].ToString());
+                myData.mpKillAdd = int.Parse(row["mpKillAdd"].ToString());
 
                 // The drift field reads "x&y". If it has only one part, driftY keeps its default.
-                string[] arrTemp = temp["drift"].ToString().Split('&');
-                if (arrTemp.Length > 0)
+                string[] parts = row["drift"].ToString().Split('&');
+                if (parts.Length > 0)
                 {
-                    myData.driftX = float.Parse(arrTemp[0], CultureInfo.InvariantCulture);
-                    if (arrTemp.Length > 1)
+                    myData.driftX = float.Parse(parts[0], CultureInfo.InvariantCulture);
+                    if (parts.Length > 1)
                     {
-                        myData.driftY = float.Parse(arrTemp[1], CultureInfo.InvariantCulture);
+                        myData.driftY = float.Parse(parts[1], CultureInfo.InvariantCulture);
                     }
                 }
 
-                myData.skillAction = temp["skillAction"].ToString().Split('&');//技能动作
-                arrTemp = temp["effectAreaNum"].ToString().Split('&');
-                myData.effectAreaNum=new float[arrTemp.Length];
-                for (int i = 0; i < arrTemp.Length; i++)//范围参数 .0
+                myData.skillAction = row["skillAction"].ToString().Split('&');//技能动作
+                parts = row["effectAreaNum"].ToString().Split('&');
+                myData.effectAreaNum=new float[parts.Length];
+                for (int i = 0; i < parts.Length; i++)//范围参数 .0
                 {
-                    myData.effectAreaNum[i] = float.Parse(arrTemp[i], CultureInfo.InvariantCulture);
+                    myData.effectAreaNum[i] = float.Parse(parts[i], CultureInfo.InvariantCulture);
                 }
-                arrTemp = temp["actionOdds"].ToString().Split('&');
-                myData.effectPercent=new int[arrTemp.Length];
+                parts = row["actionOdds"].ToString().Split('&');
+                myData.effectPercent=new int[parts.Length];
                 // Each entry is the damage percent for one release stage, indexed by releaseIndex
                 // in getEffectValue.
-                for (int i = 0; i < arrTemp.Length; i++)//各个段的伤害比
+                for (int i = 0; i < parts.Length; i++)//各个段的伤害比
                 {
-                    myData.effectPercent[i] = int.Parse(arrTemp[i]);
+                    myData.effectPercent[i] = int.Parse(parts[i]);
                 }
-                arrTemp = temp["buffGroups"].ToString().Split('&');
-                myData.buffGroups = new string[arrTemp.Length];
-                for (int i = 0; i < arrTemp.Length; i++)//关联的buff
+                parts = row["buffGroups"].ToString().Split('&');
+                myData.buffGroups = new string[parts.Length];
+                for (int i = 0; i < parts.Length; i++)//关联的buff
                 {
-                    myData.buffGroups[i] = arrTemp[i];
+                    myData.buffGroups[i] = parts[i];
                 }
-                arrTemp = temp["inheritSkill"].ToString().Split('&');
-                myData.inheritSkill = new string[arrTemp.Length];
-                for (int i = 0; i < arrTemp.Length; i++)//继承的技能
+                parts = row["inheritSkill"].ToString().Split('&');
+                myData.inheritSkill = new string[parts.Length];
+                for (int i = 0; i < parts.Length; i++)//继承的技能
                 {
-                    myData.inheritSkill[i] = arrTemp[i];
+                    myData.inheritSkill[i] = parts[i];
                 }
-                myData.cTriggerType = int.Parse(temp["cTriggerType"].ToString());//继承的技能触发时间
-                myData.isInheritData = int.Parse(temp["isInheritData"].ToString());//继承父技能的参数
-                myData.isInheritTarget = int.Parse(temp["isInheritTarget"].ToString());//子技能和父技能目标必须相同
+                myData.cTriggerType = int.Parse(row["cTriggerType"].ToString());//继承的技能触发时间
+                myData.isInheritData = int.Parse(row["isInheritData"].ToString());//继承父技能的参数
+                myData.isInheritTarget = int.Parse(row["isInheritTarget"].ToString());//子技能和父技能目标必须相同
 
-                myData.summon = temp["summon"].ToString();//召唤生物
+                myData.summon = row["summon"].ToString();//召唤生物
 
-                myData.isSmallShake = int.Parse(temp["isSmallShake"].ToString());//是否震动
-                myData.attachEffect1 = temp["attachEffect1"].ToString().Split('&');//攻方释放特效
-                myData.attachPos1 = temp["attachPos1"].ToString().Split('&');//攻方释放特效位置
-                myData.attachEffect2 = temp["attachEffect2"].ToString().Split('&');//攻方2释放特效
-                myData.attachPos2 = temp["attachPos2"].ToString().Split('&');//攻方2释放特效位置
-                myData.hurtEffect = temp["hurtEffect"].ToString().Split('&');//受击特效
-                myData.bulletEffect = temp["bulletEffect"].ToString();//子弹特效
-                myData.bulletPos = temp["bulletPos"].ToString();//子弹特效绑点
-                myData.bulletType = int.Parse(temp["bulletType"].ToString());//子弹类型
-                myData.bulletSpeed = float.Parse(temp["bulletSpeed"].ToString(), CultureInfo.InvariantCulture);//子弹速度
-                myData.teleportEffect = temp["teleportEffect"].ToString();//闪现特效
-                myData.teleportPos = temp["teleportPos"].ToString();//闪现特效绑点
+                myData.isSmallShake = int.Parse(row["isSmallShake"].ToString());//是否震动
+                myData.attachEffect1 = row["attachEffect1"].ToString().Split('&');//攻方释放特效
+                myData.attachPos1 = row["attachPos1"].ToString().Split('&');//攻方释放特效位置
+                myData.attachEffect2 = row["attachEffect2"].ToString().Split('&');//攻方2释放特效
+                myData.attachPos2 = row["attachPos2"].ToString().Split('&');//攻方2释放特效位置
+                myData.hurtEffect = row["hurtEffect"].ToString().Split('&');//受击特效
+                myData.bulletEffect = row["bulletEffect"].ToString();//子弹特效
+                myData.bulletPos = row["bulletPos"].ToString();//子弹特效绑点
+                myData.bulletType = int.Parse(row["bulletType"].ToString());//子弹类型
+                myData.bulletSpeed = float.Parse(row["bulletSpeed"].ToString(), CultureInfo.InvariantCulture);//子弹速度
+                myData.teleportEffect = row["teleportEffect"].ToString();//闪现特效
+                myData.teleportPos = row["teleportPos"].ToString();//闪现特效绑点
 
-                myData.skillAudio = temp["skillAudio"].ToString().Split('&');//释放语音列表
-                myData.hurtAudio = temp["hurtAudio"].ToString().Split('&');//受击语音列表
-                myData.teleportAudio = temp["teleportAudio"].ToString();//闪现音效
+                myData.skillAudio = row["skillAudio"].ToString().Split('&');//释放语音列表
+                myData.hurtAudio = row["hurtAudio"].ToString().Split('&');//受击语音列表
+                myData.teleportAudio = row["teleportAudio"].ToString();//闪现音效
                 // The first cast waits preCD ticks. Later casts use the cooldown set elsewhere.
                 curCD = myData.preCD;
 
@@ -333,11 +333,11 @@ namespace Battle
             // cTriggerType 1 children fire at the start of every release stage. Type 2 children
             // fire after each target is affected. All other values go to the public list 0, which
             // this class never fires itself.
-            if (skill.myData.cTriggerType == 1)
+            if (skill.myData.cTriggerType == SkillData.cTriggerType_1)
             {
                 inheritSkillList1.Add(skill);
             }
-            else if (skill.myData.cTriggerType == 2)
+            else if (skill.myData.cTriggerType == SkillData.cTriggerType_2)
             {
                 inheritSkillList2.Add(skill);
             }
@@ -351,10 +351,10 @@ namespace Battle
         {
             if (myData == null)
                 return;
-            // ATK has value 0, so both ATK and AUTOMATED count down and queue the ability when the
+            // Both ATK and AUTOMATED count down and queue the ability when the
             // count reaches zero. Both branches call ready(); readyIndex only records that it has
             // been queued before.
-            if (triggerType == TRIGGER_TYPE.AUTOMATED || (int)triggerType == 0)
+            if (triggerType == TRIGGER_TYPE.AUTOMATED || triggerType == TRIGGER_TYPE.ATK)
             {//自动触发
                 if (curCD > 0)
                 {
@@ -436,14 +436,14 @@ namespace Battle
                         // Starts at a random index and walks round the list, wrapping past the
                         // end. The first valid role from there wins, so each valid role has a
                         // chance without a full shuffle.
-                        int randomB = BattleManager.battleRandom.Next(0, list.Count);
+                        int index = BattleManager.battleRandom.Next(0, list.Count);
                         for (int i = 0; i < list.Count; i++)
                         {
-                            RoleBase roleTmp = list[randomB];
-                            randomB++;
-                            if (randomB >= list.Count)
+                            RoleBase roleTmp = list[index];
+                            index++;
+                            if (index >= list.Count)
                             {
-                                randomB = randomB - list.Count;
+                                index = index - list.Count;
                             }
                             if (roleTmp.isDead)
                             {
@@ -565,7 +565,7 @@ namespace Battle
                 case SCOPE_TYPE.HERO_FIRST:
                     if (list.Count > 0)
                     {
-                        float distance = (float)Int32.MaxValue;
+                        float distance = Int32.MaxValue;
                         for (int i = 0; i < list.Count; i++)
                         {
                             RoleBase roleTmp = list[i];
@@ -597,14 +597,14 @@ namespace Battle
                 default:
                     if (list.Count > 0)
                     {
-                        int randomB = BattleManager.battleRandom.Next(0, list.Count);
+                        int index = BattleManager.battleRandom.Next(0, list.Count);
                         for (int i = 0; i < list.Count; i++)
                         {
-                            RoleBase roleTmp = list[randomB];
-                            randomB++;
-                            if (randomB >= list.Count)
+                            RoleBase roleTmp = list[index];
+                            index++;
+                            if (index >= list.Count)
                             {
-                                randomB = randomB - list.Count;
+                                index = index - list.Count;
                             }
                             if (roleTmp.isDead)
                             {
@@ -773,8 +773,8 @@ namespace Battle
                         // ordinary pet is summoned instead.
                         if (BattleManager.battleData.teamData1.Count > 0)
                         {
-                            int rInt = BattleManager.battleRandom.Next(0, BattleManager.battleData.teamData1.Count);
-                            BattleData.BattleRoleData roleData = BattleManager.battleData.teamData1[rInt];
+                            int dataIndex = BattleManager.battleRandom.Next(0, BattleManager.battleData.teamData1.Count);
+                            BattleData.BattleRoleData roleData = BattleManager.battleData.teamData1[dataIndex];
                             copySoldier(roleData, effectType, triggerType, myData.effectValue);
                         }
                         else
@@ -786,7 +786,7 @@ namespace Battle
                 case RELEASE_TYPE.MELEE://近战
                     // Area type 0 hits the single target. Any other area type hits all released
                     // targets that fall inside the shape in front of the caster.
-                    if ((int)effectAreaType == 0)
+                    if (effectAreaType == EFFECT_AREA_TYPE.NO)
                     {
                         effectRole(tmpRole, releaseIndex, myRole.myTrans.position);
                     }
@@ -849,13 +849,13 @@ namespace Battle
                             else
                             {//群攻
                                 List<RoleBase> newList = sortReleaseTarget(list);
-                                int tmpT = 0;
+                                int targetCount = 0;
                                 for (int i = 0; i < newList.Count; i++)
                                 {
                                     // Dead and noPointTo roles are skipped without using up a
                                     // slot, so up to targetNum valid roles are hit in sorted
                                     // order.
-                                    if (tmpT < myData.targetNum)
+                                    if (targetCount < myData.targetNum)
                                     {
                                         if (newList[i].isDead)
                                         {
@@ -866,7 +866,7 @@ namespace Battle
                                             continue;
                                         }
                                         Bullet.creatBullet(this, newList[i]);
-                                        tmpT++;
+                                        targetCount++;
                                     }
                                 }
 
@@ -922,10 +922,10 @@ namespace Battle
                             else
                             {//群攻
                                 List<RoleBase> newList = sortReleaseTarget(list);
-                                int tmpT = 0;
+                                int targetCount = 0;
                                 for (int i = 0; i < newList.Count; i++)
                                 {
-                                    if (tmpT < myData.targetNum)
+                                    if (targetCount < myData.targetNum)
                                     {
                                         if (newList[i].isDead)
                                         {
@@ -936,7 +936,7 @@ namespace Battle
                                             continue;
                                         }
                                         Teleport.creatTeleport(this, newList[i]);
-                                        tmpT++;
+                                        targetCount++;
                                     }
                                 }
 
@@ -983,7 +983,7 @@ namespace Battle
                         }
                         else if (releaseIndex == 1)
                         {
-                            if ((int)effectAreaType == 0)
+                            if (effectAreaType == EFFECT_AREA_TYPE.NO)
                             {
                                 effectRole(tmpRole, releaseIndex, myRole.myTrans.position);
                             }
@@ -1003,8 +1003,8 @@ namespace Battle
                     list = findReleaseTarget();
                     if (list != null)
                     {
-                        RoleBase role0 = null;
-                        float xxx = 0;
+                        RoleBase farthestRole = null;
+                        float maxDistanceX = 0;
                         // Hits every role in a band of ±2 on z that lies ahead on x in the facing
                         // direction. It then moves the caster past the farthest role hit, or stops
                         // short of it if that role is a big boss.
@@ -1022,27 +1022,27 @@ namespace Battle
                                         {
                                             effectRole(target, releaseIndex, myRole.myTrans.position);
                                             float x = (target.myTrans.position.x - myRole.myTrans.position.x);
-                                            if (x > xxx)
+                                            if (x > maxDistanceX)
                                             {
-                                                xxx = x;
-                                                role0 = target;
+                                                maxDistanceX = x;
+                                                farthestRole = target;
                                             }
                                         }
                                     }
                                 }
 
                             }
-                            if (role0 != null)
+                            if (farthestRole != null)
                             {//瞬移到最前面的目标前面
                                 Vector3 pos = myRole.myTrans.position;
                                 myRole.stopSmallShake();
-                                if (role0.isBigBoss() == false)
+                                if (farthestRole.isBigBoss() == false)
                                 {
-                                    pos.x = role0.myTrans.position.x + 1.5f;
+                                    pos.x = farthestRole.myTrans.position.x + 1.5f;
                                 }
                                 else
                                 {
-                                    pos.x = role0.myTrans.position.x - 1.5f;
+                                    pos.x = farthestRole.myTrans.position.x - 1.5f;
                                 }
                                 myRole.myTrans.position = pos;
                             }
@@ -1060,27 +1060,27 @@ namespace Battle
                                         {
                                             effectRole(target, releaseIndex, myRole.myTrans.position);
                                             float x = (myRole.myTrans.position.x - target.myTrans.position.x);
-                                            if (x > xxx)
+                                            if (x > maxDistanceX)
                                             {
-                                                xxx = x;
-                                                role0 = target;
+                                                maxDistanceX = x;
+                                                farthestRole = target;
                                             }
                                         }
                                     }
                                 }
 
                             }
-                            if (role0 != null)
+                            if (farthestRole != null)
                             {//瞬移到最前面的目标前面
                                 Vector3 pos = myRole.myTrans.position;
                                 myRole.stopSmallShake();
-                                if (role0.isBigBoss() == false)
+                                if (farthestRole.isBigBoss() == false)
                                 {
-                                    pos.x = role0.myTrans.position.x - 1.5f;
+                                    pos.x = farthestRole.myTrans.position.x - 1.5f;
                                 }
                                 else
                                 {
-                                    pos.x = role0.myTrans.position.x + 1.5f;
+                                    pos.x = farthestRole.myTrans.position.x + 1.5f;
                                 }
                                 myRole.myTrans.position = pos;
                             }
@@ -1129,15 +1129,14 @@ namespace Battle
 
         public Vector3 getForward()
         {
-            Vector3 forward = myRole.myTrans.forward;
-            return forward;
+            return myRole.myTrans.forward;
         }
         //获得技能的作用效果 
         public int getEffectValue(RoleBase role, int releaseI)
         {
             if (role == null)
                 return 0;
-            float temp = 0;
+            float value = 0;
             switch (effectType)
             {
                 case EFFECT_TYPE.NONE:
@@ -1146,27 +1145,27 @@ namespace Battle
                     // Example: PhysicalAtk 200 with effectOdds 1.5 and effectValue 50 gives 350. A
                     // stage percent of 60 makes it 210. Defense 100 with penetration 0.2 then
                     // removes 80 × defWeightCoefficient.
-                    temp = myRole.PhysicalAtk * myData.effectOdds + myData.effectValue;
+                    value = myRole.PhysicalAtk * myData.effectOdds + myData.effectValue;
                     // Stages beyond the percent list use the full amount.
                     if (releaseI < myData.effectPercent.Length)
                     {
-                        temp = temp * myData.effectPercent[releaseI] / 100;
+                        value = value * myData.effectPercent[releaseI] / 100;
                     }
-                    temp -= role.PhysicalDef * (1.0f - myRole.PhysicalPenetration) * BattleData.defWeightCoefficient;
+                    value -= role.PhysicalDef * (1.0f - myRole.PhysicalPenetration) * BattleData.defWeightCoefficient;
                     break;
                 case EFFECT_TYPE.MAGICAL_DAMAGE://魔法伤害
-                    temp = myRole.MagicalAtk * myData.effectOdds + myData.effectValue;
+                    value = myRole.MagicalAtk * myData.effectOdds + myData.effectValue;
                     if (releaseI < myData.effectPercent.Length)
                     {
-                        temp = temp * myData.effectPercent[releaseI] / 100;
+                        value = value * myData.effectPercent[releaseI] / 100;
                     }
-                    temp -= role.MagicalDef * (1.0f - myRole.MagicalPenetration) * BattleData.defWeightCoefficient;
+                    value -= role.MagicalDef * (1.0f - myRole.MagicalPenetration) * BattleData.defWeightCoefficient;
                     break;
                 case EFFECT_TYPE.CURE://治疗
-                    temp = myRole.MagicalAtk * myData.effectOdds + myData.effectValue;
+                    value = myRole.MagicalAtk * myData.effectOdds + myData.effectValue;
                     if (releaseI < myData.effectPercent.Length)
                     {
-                        temp = temp * myData.effectPercent[releaseI] / 100;
+                        value = value * myData.effectPercent[releaseI] / 100;
                     }
                     break;
                 case EFFECT_TYPE.RELIVE:
@@ -1176,33 +1175,33 @@ namespace Battle
                 case EFFECT_TYPE.PET_SELF:
                 case EFFECT_TYPE.COPY_SOLDIER:
                     // Summon types return the flat table value, not a stat-scaled amount.
-                    temp = myData.effectValue;//召唤小兵，属性收外部影响
+                    value = myData.effectValue;//召唤小兵，属性收外部影响
                     break;
             }
-            return (int)temp;
+            return (int)value;
         }
         //获得技能的作用效果 
         public int getEffectValue2(RoleBase role)
         {
             if (role == null)
                 return 0;
-            float temp = 0;
+            float value = 0;
             switch (effectType)
             {
                 case EFFECT_TYPE.NONE:
                     break;
                 case EFFECT_TYPE.PHYSICAL_DAMAGE://物理伤害
-                    temp = role.PhysicalDef*(1.0f - myRole.PhysicalPenetration);
+                    value = role.PhysicalDef*(1.0f - myRole.PhysicalPenetration);
                     break;
                 case EFFECT_TYPE.MAGICAL_DAMAGE://魔法伤害
-                    temp = role.MagicalDef*(1.0f - myRole.MagicalPenetration);
+                    value = role.MagicalDef*(1.0f - myRole.MagicalPenetration);
                     break;
                 case EFFECT_TYPE.CURE://治疗
                     break;
                 case EFFECT_TYPE.RELIVE:
                     break;
             }
-            return (int)temp;
+            return (int)value;
         }
         //作用范围生效。一般人群类的才用 
         public void effectArea(Vector3 pos, Vector3 forward, List<RoleBase> list, int releaseIndex)
@@ -1259,15 +1258,15 @@ namespace Battle
                 role.useSpecialSkill(TRIGGER_TYPE.MISS);
                 return;
             }
-            if (mainSkill != null && myData.isInheritData == 1)
+            if (mainSkill != null && myData.isInheritData == SkillData.isInheritData_yes)
             {
                 // A child with isInheritData 1 reuses the amount its parent computed last, not its
                 // own formula.
-                tempValue = mainSkill.tempValue;
+                curEffectValue = mainSkill.curEffectValue;
             }
             else
             {
-                tempValue = getEffectValue(role, releaseIndex);
+                curEffectValue = getEffectValue(role, releaseIndex);
             }
 
             switch (effectType)
@@ -1280,14 +1279,14 @@ namespace Battle
                         role.releaseSpecialSkill(TRIGGER_TYPE.SELF_HURT);
                         // If the target's zero-damage reaction returns above 0, no damage is
                         // dealt. Shake, drift and hurt visuals still play.
-                        if (role.releaseSpecialSkill_SELF_HURT_0(tempValue) <= 0)
+                        if (role.releaseSpecialSkill_SELF_HURT_0(curEffectValue) <= 0)
                         {
-                            int curHPTmp = (int)role.curHP;
-                            role.getHurt(tempValue, isCrit(), (int)myRole.CritMultiple, EFFECT_TYPE.PHYSICAL_DAMAGE, myRole, (releaseType == RELEASE_TYPE.MELEE));
-                            int curHPTmp2 = (int)role.curHP;
+                            int hpBefore = (int)role.curHP;
+                            role.getHurt(curEffectValue, isCrit(), (int)myRole.CritMultiple, EFFECT_TYPE.PHYSICAL_DAMAGE, myRole, (releaseType == RELEASE_TYPE.MELEE));
+                            int hpAfter = (int)role.curHP;
                             // A kill is counted only when this hit takes the HP from above 0 to 0
                             // or below, so a hit on a role already at 0 adds no rage.
-                            if (curHPTmp > 0 && curHPTmp2 <= 0)
+                            if (hpBefore > 0 && hpAfter <= 0)
                             {//杀了一个人nuqi增加
                                 BattleManager.Instance.addNuqi(myRole.myTeam, myRole.myData.profession, myData.mpKillAdd);
                             }
@@ -1314,12 +1313,12 @@ namespace Battle
                     if (isHit)
                     {
                         role.releaseSpecialSkill(TRIGGER_TYPE.SELF_HURT);
-                        if (role.releaseSpecialSkill_SELF_HURT_0(tempValue) <= 0)
+                        if (role.releaseSpecialSkill_SELF_HURT_0(curEffectValue) <= 0)
                         {
-                            int curHPTmp = (int)role.curHP;
-                            role.getHurt(tempValue, isCrit(), (int)myRole.CritMultiple, EFFECT_TYPE.MAGICAL_DAMAGE, myRole, (releaseType == RELEASE_TYPE.MELEE));
-                            int curHPTmp2 = (int)role.curHP;
-                            if (curHPTmp > 0 && curHPTmp2 <= 0)
+                            int hpBefore = (int)role.curHP;
+                            role.getHurt(curEffectValue, isCrit(), (int)myRole.CritMultiple, EFFECT_TYPE.MAGICAL_DAMAGE, myRole, (releaseType == RELEASE_TYPE.MELEE));
+                            int hpAfter = (int)role.curHP;
+                            if (hpBefore > 0 && hpAfter <= 0)
                             {//杀了一个人nuqi增加
                                 BattleManager.Instance.addNuqi(myRole.myTeam, myRole.myData.profession, myData.mpKillAdd);
                             }
@@ -1341,7 +1340,7 @@ namespace Battle
                     }
                     break;
                 case EFFECT_TYPE.CURE://治疗
-                    role.getCure(tempValue, isCrit(), (int)myRole.CritMultiple);
+                    role.getCure(curEffectValue, isCrit(), (int)myRole.CritMultiple);
                     break;
                 case EFFECT_TYPE.RELIVE://复活
                     role.getRelive();
@@ -1374,8 +1373,8 @@ namespace Battle
         //生小恶魔
         public Soldier effectPet(EFFECT_TYPE etype, TRIGGER_TYPE tType, int lastTime, float attrRate)
         {
-            // Allowed in the Battle state and in the state with value 0.
-            if (BattleManager.Instance.bState != BattleManager.BattleState.Battle && (int)BattleManager.Instance.bState != 0)
+            // Allowed in the Start and Battle states.
+            if (BattleManager.Instance.bState != BattleManager.BattleState.Battle && BattleManager.Instance.bState != BattleManager.BattleState.Start)
             {
                 return null;
             }
@@ -1564,7 +1563,7 @@ namespace Battle
         private void realReleaseChild(RoleBase targetRole)
         {
             BattleManager.Instance.addNuqi(myRole.myTeam, myRole.myData.profession, myData.mpSelfAdd);
-            if (releaseType == RELEASE_TYPE.NONE || (int)releaseType == 0)
+            if (releaseType == RELEASE_TYPE.NONE || releaseType == RELEASE_TYPE.MELEE)
             {//直接效果，不用飞行道具
                 effectRole(targetRole, 0, myRole.myTrans.position);
             }
@@ -1589,7 +1588,7 @@ namespace Battle
         {
             // isInheritTarget 1 reuses the given target as it is. Type 1 children pass null, and
             // effectRole then fires only that child's own type 2 children on the caster.
-            if (myData.isInheritTarget == 1)
+            if (myData.isInheritTarget == SkillData.isInheritTarget_yes)
             {//一样的目标
                 realReleaseChild(targetRole);
             }
@@ -1657,10 +1656,10 @@ namespace Battle
                     else
                     {
                         List<RoleBase> newList = sortReleaseTarget(list);
-                        int tmpT = 0;
+                        int targetCount = 0;
                         for (int i = 0; i < newList.Count; i++)
                         {
-                            if (tmpT < myData.targetNum)
+                            if (targetCount < myData.targetNum)
                             {
                                 if (newList[i].isDead)
                                 {
@@ -1671,7 +1670,7 @@ namespace Battle
                                     continue;
                                 }
                                 realReleaseChild(newList[i]);
-                                tmpT++;
+                                targetCount++;
                             }
                         }
 
