@@ -85,30 +85,30 @@ public class ConsWrap
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	static int get_EDITOR_DOOR_URL_KEY(System.IntPtr L)
 	{
-		LuaScriptMgr.Push(L, "EDITOR_DOOR_URL_KEY");
+		LuaScriptMgr.Push(L, Cons.EDITOR_DOOR_URL_KEY);
 		return 1;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	static int get_IS_SHOW_GUIDE_KEY(System.IntPtr L)
 	{
-		LuaScriptMgr.Push(L, "IS_SHOW_GUIDE_KEY");
+		LuaScriptMgr.Push(L, Cons.IS_SHOW_GUIDE_KEY);
 		return 1;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	static int get_SYS_LANG_KEY(System.IntPtr L)
 	{
-		LuaScriptMgr.Push(L, "SYS_LANG_KEY");
+		LuaScriptMgr.Push(L, Cons.SYS_LANG_KEY);
 		return 1;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	static int get_FIRST_LAUNCH_KEY(System.IntPtr L)
 	{
-		// Scripts receive this exact literal, which is not the same as the field name. Anything
+		// Scripts receive "FIRSH_LAUNCH", which is not the same as the field name. Anything
 		// already stored or compared under it depends on the spelling staying as it is.
-		LuaScriptMgr.Push(L, "FIRSH_LAUNCH");
+		LuaScriptMgr.Push(L, Cons.FIRST_LAUNCH_KEY);
 		return 1;
 	}
 
@@ -117,14 +117,14 @@ public class ConsWrap
 	{
 		// Fixed display texts shown during loading; they have no setter, so scripts cannot replace
 		// them.
-		LuaScriptMgr.Push(L, "加载中……");
+		LuaScriptMgr.Push(L, Cons.SYSTEM_COMMON_TEXT_01);
 		return 1;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	static int get_SYSTEM_COMMON_TEXT_02(System.IntPtr L)
 	{
-		LuaScriptMgr.Push(L, "正在解压……");
+		LuaScriptMgr.Push(L, Cons.SYSTEM_COMMON_TEXT_02);
 		return 1;
 	}
 
