@@ -14,7 +14,7 @@ public class ChinaSDKWrap
 	
 	public static void Register(IntPtr L)
 	{
-		LuaMethod[] array = new LuaMethod[]
+		LuaMethod[] regs = new LuaMethod[]
 		{
 			new LuaMethod("Init", new LuaCSFunction(ChinaSDKWrap.Init)),
 			new LuaMethod("Login", new LuaCSFunction(ChinaSDKWrap.Login)),
@@ -29,7 +29,7 @@ public class ChinaSDKWrap
 			new LuaMethod("__eq", new LuaCSFunction(ChinaSDKWrap.Lua_Eq))
 		};
 		LuaField[] fields = new LuaField[0];
-		LuaScriptMgr.RegisterLib(L, "ChinaSDK", typeof(ChinaSDK), array, fields, typeof(MonoBehaviour));
+		LuaScriptMgr.RegisterLib(L, "ChinaSDK", typeof(ChinaSDK), regs, fields, typeof(MonoBehaviour));
 	}
 
 	/// <summary>
@@ -171,10 +171,10 @@ public class ChinaSDKWrap
 		LuaScriptMgr.CheckArgsCount(L, 2);
 		// The as-casts give null for any value that is not a UnityEngine.Object, and Unity's
 		// overloaded == also treats a destroyed object as equal to null.
-		UnityEngine.Object object2 = LuaScriptMgr.GetLuaObject(L, 1) as UnityEngine.Object;
-		UnityEngine.Object object3 = LuaScriptMgr.GetLuaObject(L, 2) as UnityEngine.Object;
-		bool flag = object2 == object3;
-		LuaScriptMgr.Push(L, flag);
+		UnityEngine.Object obj1 = LuaScriptMgr.GetLuaObject(L, 1) as UnityEngine.Object;
+		UnityEngine.Object obj2 = LuaScriptMgr.GetLuaObject(L, 2) as UnityEngine.Object;
+		bool o = obj1 == obj2;
+		LuaScriptMgr.Push(L, o);
 		return 1;
 
 	}

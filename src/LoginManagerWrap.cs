@@ -11,7 +11,7 @@ public class LoginManagerWrap
 
 	public static void Register(IntPtr L)
 	{
-		LuaMethod[] array = new LuaMethod[]
+		LuaMethod[] regs = new LuaMethod[]
 		{
 			new LuaMethod("Init", new LuaCSFunction(LoginManagerWrap.Init)),
 			new LuaMethod("ChinaLogin", new LuaCSFunction(LoginManagerWrap.ChinaLogin)),
@@ -30,7 +30,7 @@ public class LoginManagerWrap
 			new LuaMethod("GetClassType", new LuaCSFunction(LoginManagerWrap.GetClassType)),
 			new LuaMethod("__eq", new LuaCSFunction(LoginManagerWrap.Lua_Eq))
 		};
-		LuaField[] array2 = new LuaField[]
+		LuaField[] fields = new LuaField[]
 		{
 			new LuaField("manualSignOut", new LuaCSFunction(LoginManagerWrap.get_manualSignOut), new LuaCSFunction(LoginManagerWrap.set_manualSignOut)),
 			new LuaField("Instance", new LuaCSFunction(LoginManagerWrap.get_Instance), null)
@@ -38,7 +38,7 @@ public class LoginManagerWrap
 		// LoginManager is registered as a MonoBehaviour subclass, so Lua inherits the base
 		// members. The Lua names above must match these C# handlers exactly, including the
 		// lower-case onPay callbacks.
-		LuaScriptMgr.RegisterLib(L, "LoginManager", typeof(LoginManager), array, array2, typeof(MonoBehaviour));
+		LuaScriptMgr.RegisterLib(L, "LoginManager", typeof(LoginManager), regs, fields, typeof(MonoBehaviour));
 	}
 
 	/// <summary>
@@ -256,10 +256,10 @@ public class LoginManagerWrap
 	private static int Lua_Eq(IntPtr L)
 	{
 		LuaScriptMgr.CheckArgsCount(L, 2);
-		UnityEngine.Object @object = LuaScriptMgr.GetLuaObject(L, 1) as UnityEngine.Object;
-		UnityEngine.Object object2 = LuaScriptMgr.GetLuaObject(L, 2) as UnityEngine.Object;
-		bool flag = @object == object2;
-		LuaScriptMgr.Push(L, flag);
+		UnityEngine.Object obj1 = LuaScriptMgr.GetLuaObject(L, 1) as UnityEngine.Object;
+		UnityEngine.Object obj2 = LuaScriptMgr.GetLuaObject(L, 2) as UnityEngine.Object;
+		bool o = obj1 == obj2;
+		LuaScriptMgr.Push(L, o);
 		return 1;
 	}
 }

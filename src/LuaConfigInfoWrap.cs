@@ -8,7 +8,7 @@ public class LuaConfigInfoWrap
 
 	public static void Register(IntPtr L)
 	{
-		LuaMethod[] array = new LuaMethod[]
+		LuaMethod[] regs = new LuaMethod[]
 		{
 			new LuaMethod("setLuaConfig", new LuaCSFunction(LuaConfigInfoWrap.setLuaConfig)),
 			new LuaMethod("setChannel", new LuaCSFunction(LuaConfigInfoWrap.setChannel)),
@@ -20,22 +20,22 @@ public class LuaConfigInfoWrap
 			new LuaMethod("New", new LuaCSFunction(LuaConfigInfoWrap._CreateLuaConfigInfo)),
 			new LuaMethod("GetClassType", new LuaCSFunction(LuaConfigInfoWrap.GetClassType))
 		};
-		LuaField[] array2 = new LuaField[]
+		LuaField[] fields = new LuaField[]
 		{
 			new LuaField("CONFIG_CHANNEL_CANADA", new LuaCSFunction(LuaConfigInfoWrap.get_CONFIG_CHANNEL_CANADA), null),
 			new LuaField("CONFIG_CHANNEL_CHINA", new LuaCSFunction(LuaConfigInfoWrap.get_CONFIG_CHANNEL_CHINA), null),
 			new LuaField("CONFIG_CHANNEL_SELF", new LuaCSFunction(LuaConfigInfoWrap.get_CONFIG_CHANNEL_SELF), null)
 		};
 		// Registered with System.Object as base, so no engine members are inherited.
-		LuaScriptMgr.RegisterLib(L, "LuaConfigInfo", typeof(LuaConfigInfo), array, array2, typeof(System.Object));
+		LuaScriptMgr.RegisterLib(L, "LuaConfigInfo", typeof(LuaConfigInfo), regs, fields, typeof(System.Object));
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int _CreateLuaConfigInfo(IntPtr L)
 	{
 		// New accepts no arguments. Any argument count other than zero raises a Lua error.
-		int num = LuaDLL.lua_gettop(L);
-		if (num == 0)
+		int count = LuaDLL.lua_gettop(L);
+		if (count == 0)
 		{
 			LuaConfigInfo obj = new LuaConfigInfo();
 			LuaScriptMgr.PushObject(L, obj);
