@@ -75,20 +75,20 @@ public class ChinaSDKWrap
 	{
 		// The count must be exactly 11; positions map one-to-one onto the SubmitInfo parameters.
 		LuaScriptMgr.CheckArgsCount(L, 11);
-		int luaInt = (int)LuaScriptMgr.GetNumber(L, 1);
-		string luaString = LuaScriptMgr.GetLuaString(L, 2);
-		string luaString2 = LuaScriptMgr.GetLuaString(L, 3);
-		string luaString3 = LuaScriptMgr.GetLuaString(L, 4);
-		string luaString4 = LuaScriptMgr.GetLuaString(L, 5);
+		int userExtraDataType = (int)LuaScriptMgr.GetNumber(L, 1);
+		string userId = LuaScriptMgr.GetLuaString(L, 2);
+		string roleId = LuaScriptMgr.GetLuaString(L, 3);
+		string roleName = LuaScriptMgr.GetLuaString(L, 4);
+		string roleLevel = LuaScriptMgr.GetLuaString(L, 5);
 		// A double holds integers exactly only up to 2^53, so larger values have already lost
 		// digits before this cast.
-		long luaLong = (long)LuaScriptMgr.GetNumber(L, 6);
-		string luaString5 = LuaScriptMgr.GetLuaString(L, 7);
-		int luaInt2 = (int)LuaScriptMgr.GetNumber(L, 8);
-		string luaString6 = LuaScriptMgr.GetLuaString(L, 9);
-		string luaString7 = LuaScriptMgr.GetLuaString(L, 10);
-		string luaString8 = LuaScriptMgr.GetLuaString(L, 11);
-		ChinaSDK.SubmitInfo(luaInt, luaString, luaString2, luaString3, luaString4, luaLong, luaString5, luaInt2, luaString6, luaString7, luaString8);
+		long roleCTime = (long)LuaScriptMgr.GetNumber(L, 6);
+		string payLevel = LuaScriptMgr.GetLuaString(L, 7);
+		int serverId = (int)LuaScriptMgr.GetNumber(L, 8);
+		string serverName = LuaScriptMgr.GetLuaString(L, 9);
+		string userName = LuaScriptMgr.GetLuaString(L, 10);
+		string extension = LuaScriptMgr.GetLuaString(L, 11);
+		ChinaSDK.SubmitInfo(userExtraDataType, userId, roleId, roleName, roleLevel, roleCTime, payLevel, serverId, serverName, userName, extension);
 		return 0;
 	}
 	
