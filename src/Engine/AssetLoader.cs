@@ -162,9 +162,9 @@ namespace Engine
                 }
             }
             assetDic.Clear();
-            foreach (AssetsConfig.AssetInfo bi in assetsConfig.assetInfo)
+            foreach (AssetsConfig.AssetInfo ai in assetsConfig.assetInfo)
             {
-                assetDic.Add(bi.name, bi.bundleName);
+                assetDic.Add(ai.name, ai.bundleName);
             }
 			Dabug.Log("init end");
         }
@@ -580,17 +580,17 @@ namespace Engine
         {
             foreach (string key in bundleDepDic.Keys)
             {
-                List<string> newL = new List<string>();
+                List<string> allDeps = new List<string>();
                 // Walks the graph depth first; a bundle already in the list is skipped, so cycles
                 // end. Example: A depends on B and C, B on C, giving A, B, C.
-                newL = getBundleAllDep2(key, newL);
+                allDeps = getBundleAllDep(key, allDeps);
                 // Add throws if a bundle was already stored, for example by GetBundleDep2 before
                 // this ran.
-                bundleAllDepDic.Add(key, newL);
+                bundleAllDepDic.Add(key, allDeps);
             }
         }
 
-        private List<string> getBundleAllDep2(string name, List<string> list)
+        private List<string> getBundleAllDep(string name, List<string> list)
         {
             if (list.Contains(name))
             {
@@ -606,7 +606,7 @@ namespace Engine
                     {
                         // The same list is passed down and returned, so all levels write into one
                         // list.
-                        list = getBundleAllDep2(innerList[i], list);
+                        list = getBundleAllDep(innerList[i], list);
                     }
                 }
                 return list;
