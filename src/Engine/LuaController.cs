@@ -56,8 +56,7 @@ namespace Engine
         /// </summary>
         internal object[] callFunction(object function, params object[] args)
         {
-            object[] ret = ((LuaFunction)function).Call(args);
-            return ret;
+            return ((LuaFunction)function).Call(args);
         }
     }
 }
