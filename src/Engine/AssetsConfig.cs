@@ -74,14 +74,14 @@ namespace Engine
                         settings.XmlResolver = null;
                         using (XmlReader reader = XmlReader.Create(stream, settings))
                         {
-                            XmlSerializer sz = new XmlSerializer(typeof(AssetsConfig));
-                            AssetsConfig ec = (AssetsConfig)sz.Deserialize(reader);
+                            XmlSerializer serializer = new XmlSerializer(typeof(AssetsConfig));
+                            AssetsConfig loaded = (AssetsConfig)serializer.Deserialize(reader);
                             // Lists are replaced only on success; a parse error is logged and
                             // leaves them unchanged.
-                            if (ec != null)
+                            if (loaded != null)
                             {
-                                assetInfo = ec.assetInfo;
-                                bundleInfo = ec.bundleInfo;
+                                assetInfo = loaded.assetInfo;
+                                bundleInfo = loaded.bundleInfo;
                             }
                         }
                     }

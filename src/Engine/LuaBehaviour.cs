@@ -42,9 +42,9 @@ namespace Engine
         /// Toggles bit k, so it sets it if clear and clears it if set. Example: getEventModel(1, 2)
         /// gives 5 and getEventModel(5, 2) gives 1.
         /// </summary>
-        public static int getEventModel(int num, int k)
+        public static int getEventModel(int eventModel, int k)
         {
-            return num ^ (1 << k);
+            return eventModel ^ (1 << k);
         }
         private string ET2Name(EventType et)
         {
